@@ -13,6 +13,7 @@ using System.Windows.Forms;
 using System.Data.Common;
 using AlvorioWinLib.Common;
 using System.Configuration;
+using TorveRex.UI.EvroLix;
 
 namespace TorveRex.Bizlogic.山东省
 {

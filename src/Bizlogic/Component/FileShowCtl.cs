@@ -1,0 +1,36 @@
+using System;
+using System.Windows.Forms;
+
+namespace TorveRex.Bizlogic.Component
+{
+    /// <summary>
+    /// 文件查看控件
+    /// </summary>
+    public class FileShowCtl : UserControl
+    {
+        public void ShowFile(string path, bool copyNew)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void OpenFile(string path, bool copyNew)
+        {
+            ShowFile(path, copyNew);
+        }
+
+        public void GoToPagePos(int page)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int GetVScrollLocation()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void CloseFile()
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

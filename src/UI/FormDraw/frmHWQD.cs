@@ -1,0 +1,9 @@
+namespace TorveRex.UI.FormDraw
+{
+    /// <summary>
+    /// 货物清单
+    /// </summary>
+    public class frmHWQD : BaseForm
+    {
+    }
+}

@@ -1,0 +1,19 @@
+// Namespaces of outside libraries that the code imports without using a member of them.
+namespace Alvorio.ZTB.Core { internal static class NamespaceAnchor { } }
+namespace Alvorio.ZTB.Core.TBCommon { internal static class NamespaceAnchor { } }
+namespace Alvorio.ZTB.Core.Document { internal static class NamespaceAnchor { } }
+namespace Alvorio.ZTB.Core.Document.API { internal static class NamespaceAnchor { } }
+namespace Alvorio.ZTB.Core.Document.API.SDKData { internal static class NamespaceAnchor { } }
+namespace Alvorio.ZTB.Core.CommonData { internal static class NamespaceAnchor { } }
+namespace Alvorio.ZTB.Core.CommonData.Sign { internal static class NamespaceAnchor { } }
+namespace Alvorio.ZTB.Core.CommonData.Sql { internal static class NamespaceAnchor { } }
+namespace Alvorio.ZTB.Core.CommonData.File { internal static class NamespaceAnchor { } }
+namespace Alvorio.ZTB.Core.CommonData.JH { internal static class NamespaceAnchor { } }
+namespace Alvorio.ZTB.Core.Serializer { internal static class NamespaceAnchor { } }
+namespace Alvorio.ZTB.Core.Sign { internal static class NamespaceAnchor { } }
+namespace Alvorio.ZTB.Core.Signer { internal static class NamespaceAnchor { } }
+namespace Alvorio.ZTB.Core.Signer.ZBB { internal static class NamespaceAnchor { } }
+namespace Alvorio.ZTB.Core.Signer.JH { internal static class NamespaceAnchor { } }
+namespace Alvorio.ZTB.Core.Signer.Common { internal static class NamespaceAnchor { } }
+namespace AlvorioExcelConverter { internal static class NamespaceAnchor { } }
+namespace CCWin.SkinControl { internal static class NamespaceAnchor { } }
