@@ -1,7 +1,5 @@
 using System;
 using System.Data;
-using System.IO;
-using System.Security.Cryptography;
 using System.Windows.Forms;
 using Alvorio.CtlSkin;
 
@@ -13,22 +11,6 @@ namespace TorveRex.Bizlogic.@global
         /// 超级清单批量文件：把 bin 列的内容存到 folder 下，返回不含 bin 列的表
         /// </summary>
         protected DataTable GetLHTTable(string folder, string xmlFile)
-        {
-            throw new NotImplementedException();
-        }
-
-        /// <summary>
-        /// 当前范本是否可以导入清单招标文件
-        /// </summary>
-        public bool FilterByTemplate4InsertQDZBFile()
-        {
-            throw new NotImplementedException();
-        }
-
-        /// <summary>
-        /// 把挑选结果（IsChoose）写回会员资料表
-        /// </summary>
-        public void SaveZhiShengSelectInfo(DataTable dt, string tableName)
         {
             throw new NotImplementedException();
         }

@@ -1,0 +1,1 @@
+namespace QDPDFWriterDlg { internal static class Placeholder { } }

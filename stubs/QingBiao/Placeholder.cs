@@ -1,0 +1,1 @@
+namespace Alvorio.PingBiao.QingBiao { internal static class Placeholder { } }
