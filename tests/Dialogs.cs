@@ -8,12 +8,13 @@ namespace TorveRex.Tests
 {
     /// <summary>
     /// Answers the program's modal dialogs in order, as a user would: message boxes, file and
-    /// folder dialogs, and the program's own forms. Every message box text is recorded.
+    /// folder dialogs, and the program's own forms. Every message box text is recorded; a message
+    /// box that comes when no answer is left gets its first button.
     /// </summary>
     public sealed class Dialogs : IDisposable
     {
         private const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance;
-        private readonly Queue<Func<Form, bool>> answers = new Queue<Func<Form, bool>>();
+        private readonly List<KeyValuePair<Func<Form, bool>, Action<Form>>> answers = new List<KeyValuePair<Func<Form, bool>, Action<Form>>>();
         private readonly Timer timer = new Timer { Interval = 50 };
 
         public readonly List<string> Messages = new List<string>();
@@ -27,47 +28,52 @@ namespace TorveRex.Tests
         /// <summary>Clicks the button whose text starts with <paramref name="button"/> (OK, Yes, No, Cancel).</summary>
         public Dialogs Message(string button = "OK")
         {
-            answers.Enqueue(f => f.GetType().Name == "MessageBoxForm" && Click(f, button));
-            return this;
+            return Add(f => f.GetType().Name == "MessageBoxForm", f => Click(f, button));
         }
 
         /// <summary>Types <paramref name="path"/> into an open or save file dialog and accepts it.</summary>
         public Dialogs File(string path)
         {
-            answers.Enqueue(delegate (Form f)
+            return Add(f => Owner(f) is FileDialog, delegate (Form f)
             {
-                FileDialog dialog = Owner(f) as FileDialog;
-                if (dialog == null) return false;
-                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Hidden).GetValue(dialog)).Text = path;
-                ((Button)typeof(FileDialog).GetField("openSaveButton", Hidden).GetValue(dialog)).PerformClick();
-                return true;
+                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Hidden).GetValue(Owner(f))).Text = path;
+                ((Button)typeof(FileDialog).GetField("openSaveButton", Hidden).GetValue(Owner(f))).PerformClick();
             });
-            return this;
         }
 
         /// <summary>Picks <paramref name="path"/> in a folder dialog.</summary>
         public Dialogs Folder(string path)
         {
-            answers.Enqueue(delegate (Form f)
+            return Add(f => Owner(f) is FolderBrowserDialog, delegate (Form f)
             {
-                FolderBrowserDialog dialog = Owner(f) as FolderBrowserDialog;
-                if (dialog == null) return false;
-                dialog.SelectedPath = path;
-                return Click(f, "OK");
+                ((FolderBrowserDialog)Owner(f)).SelectedPath = path;
+                Click(f, "OK");
             });
-            return this;
         }
 
         /// <summary>Hands the next form of type <typeparamref name="T"/> to <paramref name="act"/>.</summary>
         public Dialogs Form<T>(Action<T> act) where T : Form
         {
-            answers.Enqueue(delegate (Form f)
+            return Add(f => f is T, f => act((T)f));
+        }
+
+        /// <summary>Clicks the button with text <paramref name="text"/> anywhere in <paramref name="form"/>.</summary>
+        public static void Press(Control form, string text)
+        {
+            foreach (Control c in form.Controls)
             {
-                T form = f as T;
-                if (form == null || !form.Visible) return false;
-                act(form);
-                return true;
-            });
+                if (c is Button && c.Text == text)
+                {
+                    ((Button)c).PerformClick();
+                    return;
+                }
+                Press(c, text);
+            }
+        }
+
+        private Dialogs Add(Func<Form, bool> match, Action<Form> act)
+        {
+            answers.Add(new KeyValuePair<Func<Form, bool>, Action<Form>>(match, act));
             return this;
         }
 
@@ -83,17 +89,16 @@ namespace TorveRex.Tests
             return owner == null ? null : owner.GetValue(f);
         }
 
-        private static bool Click(Control form, string text)
+        private static void Click(Control form, string text)
         {
             foreach (Control c in form.Controls)
             {
                 if (c is Button && c.Text.StartsWith(text, StringComparison.OrdinalIgnoreCase))
                 {
                     ((Button)c).PerformClick();
-                    return true;
+                    return;
                 }
             }
-            return false;
         }
 
         private void Tick(object sender, EventArgs e)
@@ -104,10 +109,19 @@ namespace TorveRex.Tests
                 {
                     f.Tag = "seen";
                     Messages.Add((string)f.GetType().GetField("msgbox_text", Hidden).GetValue(f));
+                    if (answers.Count == 0)
+                    {
+                        // An unexpected message box gets its first button, so no test hangs on it.
+                        f.BeginInvoke(new Action<Control, string>(Click), f, "");
+                        return;
+                    }
                 }
-                if (answers.Count > 0 && f.Visible && answers.Peek()(f))
+                if (answers.Count > 0 && f.Visible && answers[0].Key(f))
                 {
-                    answers.Dequeue();
+                    Action<Form> act = answers[0].Value;
+                    answers.RemoveAt(0);
+                    // Posted, so that a dialog the answer opens can be answered by the next tick.
+                    f.BeginInvoke(act, f);
                     return;
                 }
             }
