@@ -10,6 +10,8 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Web.Services.Description;
 using System.Windows.Forms;
+using System.Xml;
+using System.Xml.Schema;
 using AlvorioWinLib.Common;
 using TorveRex.Bizlogic.@global;
 
@@ -25,7 +27,7 @@ namespace TorveRex.Bizlogic
         /// </summary>
         public string CheckXML(TBContext ctx, string xmlPath, string xsdCheckArea, string xmType, string biaoDuanType, string extra)
         {
-            throw new NotImplementedException();
+            return CheckSchema(xmlPath, xsdCheckArea, "XiangMuInfo");
         }
 
         /// <summary>
@@ -33,7 +35,46 @@ namespace TorveRex.Bizlogic
         /// </summary>
         public string CheckQDXML(TBContext ctx, string xmlPath, string xsdCode, string xmType, string biaoDuanType, string useZBTempCode)
         {
-            throw new NotImplementedException();
+            return CheckSchema(xmlPath, xsdCode, "JingJiBiao");
+        }
+
+        /// <summary>
+        /// 按程序目录 Template\XSD\&lt;代码&gt;.xsd 校验 XML，根节点须为 root；通过返回空串，否则返回错误说明
+        /// </summary>
+        private static string CheckSchema(string xmlPath, string code, string root)
+        {
+            string xsd = Path.Combine(Application.StartupPath, "Template", "XSD", code + ".xsd");
+            if (!File.Exists(xsd))
+            {
+                return "找不到校验文件" + code + ".xsd";
+            }
+            StringBuilder errors = new StringBuilder();
+            XmlReaderSettings settings = new XmlReaderSettings();
+            settings.ValidationType = ValidationType.Schema;
+            settings.CloseInput = true;
+            settings.Schemas.Add(null, xsd);
+            settings.ValidationEventHandler += delegate (object sender, ValidationEventArgs e)
+            {
+                errors.AppendLine("第" + e.Exception.LineNumber + "行：" + e.Message);
+            };
+            try
+            {
+                using (XmlReader reader = XmlReader.Create(File.OpenRead(xmlPath), settings))
+                {
+                    if (reader.MoveToContent() != XmlNodeType.Element || reader.LocalName != root)
+                    {
+                        return "根节点不是" + root;
+                    }
+                    while (reader.Read())
+                    {
+                    }
+                }
+            }
+            catch (XmlException ex)
+            {
+                errors.AppendLine(ex.Message);
+            }
+            return errors.ToString();
         }
 
         /// <summary>

@@ -1,1 +1,0 @@
-namespace QDPDFWriterDlg { internal static class Placeholder { } }
