@@ -2,10 +2,12 @@ using System;
 using System.CodeDom;
 using System.CodeDom.Compiler;
 using System.Collections;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Security.Cryptography;
 using System.Text;
 using System.Web.Services.Description;
@@ -86,7 +88,7 @@ namespace TorveRex.Bizlogic
             unit.Namespaces.Add(ns);
             importer.Import(ns, unit);
             CompilerParameters parameters = new CompilerParameters { GenerateInMemory = true };
-            parameters.ReferencedAssemblies.AddRange(new string[] { "System.dll", "System.XML.dll", "System.Web.Services.dll", "System.Data.dll" });
+            parameters.ReferencedAssemblies.AddRange(new string[] { "System.dll", "System.Xml.dll", "System.Web.Services.dll", "System.Data.dll" });
             CompilerResults results;
             using (CodeDomProvider provider = CodeDomProvider.CreateProvider("CSharp"))
             {
@@ -99,7 +101,19 @@ namespace TorveRex.Bizlogic
             Type type = results.CompiledAssembly.GetType(ns.Name + "." + className, true, true);
             object proxy = Activator.CreateInstance(type);
             type.GetProperty("Url").SetValue(proxy, wsdl.Substring(0, wsdl.Length - 5));
-            return type.GetMethod(methodName).Invoke(proxy, args ?? new object[0]);
+            args = args ?? new object[0];
+            // 重载的方法（WSDL 中以 MessageName 区分）按参数个数选择
+            MethodInfo method = Array.Find(type.GetMethods(), m => m.Name == methodName && m.GetParameters().Length == args.Length);
+            try
+            {
+                return method.Invoke(proxy, args);
+            }
+            catch (TargetInvocationException ex)
+            {
+                // 服务的错误（如 SOAP 错误的文字）原样交给调用方
+                ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+                throw;
+            }
         }
 
         public static string GetHtmlValue(HtmlDocument doc, string id)
@@ -198,9 +212,26 @@ namespace TorveRex.Bizlogic
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// 用桌面的浏览器打开网址（Linux 上交给 xdg-open）；没有可用的浏览器时提示网址
+        /// </summary>
         public static void CallWebBrowserRun(string url)
         {
-            throw new NotImplementedException();
+            try
+            {
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    Process.Start(new ProcessStartInfo("xdg-open", url) { UseShellExecute = false });
+                }
+                else
+                {
+                    Process.Start(url);
+                }
+            }
+            catch (Win32Exception)
+            {
+                MsgBox.ShowInformation("未找到浏览器，请在浏览器中打开：\r\n" + url);
+            }
         }
     }
 }
