@@ -1,0 +1,4 @@
+using Xunit;
+
+// The tests drive one WinForms message loop; they run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
