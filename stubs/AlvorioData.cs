@@ -63,6 +63,8 @@ namespace Alvorio.Data
             {
                 table.Load(reader);
             }
+            table.PrimaryKey = null;
+            table.Constraints.Clear();
             foreach (DataColumn col in table.Columns)
             {
                 col.ReadOnly = false;
@@ -70,7 +72,6 @@ namespace Alvorio.Data
                 col.Unique = false;
                 col.AutoIncrement = false;
             }
-            table.PrimaryKey = null;
             table.AcceptChanges();
             return table.DefaultView;
         }

@@ -1,7 +1,10 @@
 using System;
 using System.Data;
+using System.IO;
+using System.Security.Cryptography;
 using System.Windows.Forms;
 using Alvorio.CtlSkin;
+using TorveRex.Bizlogic.Common;
 
 namespace TorveRex.Bizlogic.@global
 {
@@ -12,7 +15,24 @@ namespace TorveRex.Bizlogic.@global
         /// </summary>
         protected DataTable GetLHTTable(string folder, string xmlFile)
         {
-            throw new NotImplementedException();
+            DataTable source = new DataTable();
+            source.ReadXml(xmlFile);
+            DataTable table = new DataTable("LHTXY");
+            table.Columns.Add("XH");
+            table.Columns.Add("Name");
+            table.Columns.Add("Path");
+            table.Columns.Add("Hash");
+            foreach (DataRow row in source.Rows)
+            {
+                byte[] bin = row["bin"] as byte[] ?? Convert.FromBase64String(row["bin"].ToString());
+                string path = Path.Combine(folder, ComFunction.ReplaceFileName(row["Name"].ToString()));
+                File.WriteAllBytes(path, bin);
+                using (SHA1 sha = SHA1.Create())
+                {
+                    table.Rows.Add(row["XH"], row["Name"], path, BitConverter.ToString(sha.ComputeHash(bin)).Replace("-", ""));
+                }
+            }
+            return table;
         }
 
         /// <summary>
@@ -34,7 +54,50 @@ namespace TorveRex.Bizlogic.@global
         /// </summary>
         public void InitalTopMemuToolBar(ToolStrip navToolLeft, MenuStrip ucMainMenu)
         {
-            throw new NotImplementedException();
+            navToolLeft.Items.Clear();
+            AddTool(navToolLeft, "关闭工程", "M_CloseProj");
+            if (context.CanExpQD)
+            {
+                AddTool(navToolLeft, "导出招标清单", "M_ExpQD");
+            }
+        }
+
+        private static void AddTool(ToolStrip bar, string text, string moduleCode)
+        {
+            ToolStripButton button = new ToolStripButton(text);
+            button.Click += delegate { ((TorveRex.UI.frmHomeBase)bar.FindForm()).OpenFormByModuleCode(moduleCode); };
+            bar.Items.Add(button);
+        }
+
+        /// <summary>
+        /// 关闭工程：工作库和 saveData 写回工程文件（原文件留作备份），清空工作目录
+        /// </summary>
+        public void CloseProject()
+        {
+            string fileName = context.ProjectFilePathName;
+            string db = File.Exists(context.TemplatePath + "\\Project.db3") ? context.TemplatePath + "\\Project.db3" : context.TemplatePath + "\\Project.accdb";
+            if (!string.IsNullOrEmpty(fileName) && File.Exists(db))
+            {
+                string pack = Path.Combine(context.FileTmpPath, "close");
+                DirectoryOpi.TruncateDirPath(pack, true);
+                string packDB = Path.Combine(pack, "ZTBProjectDB" + Path.GetExtension(db));
+                File.Copy(db, packDB);
+                string saveData = context.TemplatePath + "\\saveData";
+                DirectoryOpi.Exists(saveData, true);
+                context.ZipFile.MakeZipFile(saveData + "\\", Directory.GetFiles(saveData, "*", SearchOption.AllDirectories), Path.Combine(pack, "saveData.zip"), 6);
+                if (File.Exists(fileName))
+                {
+                    DirectoryOpi.Exists(context.BackupPath, true);
+                    File.Copy(fileName, Path.Combine(context.BackupPath, Path.GetFileNameWithoutExtension(fileName) + DateTime.Now.ToString("_yyyyMMddHHmmss") + Path.GetExtension(fileName)), true);
+                }
+                context.ZipFile.MakeZipFile(pack + "\\", new string[] { packDB, Path.Combine(pack, "saveData.zip") }, fileName, 6, "AlvorioTB");
+                Directory.Delete(pack, true);
+            }
+            DirectoryOpi.TruncateDirPath(context.TemplatePath, true);
+            context.ProjectFilePathName = "";
+            context.IsOpened = false;
+            context.CanExpQD = false;
+            m_currentProject = null;
         }
     }
 }

@@ -119,6 +119,8 @@ namespace TorveRex.Bizlogic.@global
                 {
                     table.Load(reader);
                 }
+                table.PrimaryKey = null;
+                table.Constraints.Clear();
                 foreach (DataColumn col in table.Columns)
                 {
                     col.ReadOnly = false;
@@ -126,7 +128,6 @@ namespace TorveRex.Bizlogic.@global
                     col.Unique = false;
                     col.AutoIncrement = false;
                 }
-                table.PrimaryKey = null;
                 table.AcceptChanges();
                 return table.DefaultView;
             });
