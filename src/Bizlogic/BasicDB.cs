@@ -137,6 +137,7 @@ namespace TorveRex.Bizlogic
         public string WebServiceIP { get; set; }
         public string IsNeedCADogNum { get; set; }
         public string ShowZhiLiaoIP { get; set; }
+        public string BinZhouHYUrl { get; set; }
         public bool IsNeedCheckBS { get; set; }
         public bool DisableBSCheck { get; set; }
         public bool IsSpliteQB { get; set; }

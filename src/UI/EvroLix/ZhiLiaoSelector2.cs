@@ -400,7 +400,7 @@ namespace TorveRex.UI.EvroLix
                         argsType = "4";
                         break;
                 }
-                return "http://203.0.113.10/jshyxt/biddingdocking/jumpRelatedPagesByIdsAndArgsType.do?argsType=" + argsType + "&ids=" + ClientGuid;
+                return TBContext.BasicDB.BinZhouHYUrl + "/jshyxt/biddingdocking/jumpRelatedPagesByIdsAndArgsType.do?argsType=" + argsType + "&ids=" + ClientGuid;
             }
             return TorveRex.UI.HyZhiLiao.ZhiLiaoSelector2.GetMeterialLink(TBContext, DanWeiGuid, ClientGuid, DanWeiType, CLBM, FileCode, TableName);
         }
