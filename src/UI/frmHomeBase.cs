@@ -54,6 +54,15 @@ namespace TorveRex.UI
             context.InitProcessBar += Context_InitProcessBar;
             context.DoProcess += Context_DoProcess;
             context.ProcessEnd += Context_ProcessEnd;
+            FormClosing += delegate (object sender, FormClosingEventArgs e)
+            {
+                // 退出前关闭工程，工作目录只在非法关闭时留下
+                if (TBContext.IsOpened)
+                {
+                    OpenFormByModuleCode("M_CloseProj");
+                    e.Cancel = TBContext.IsOpened;
+                }
+            };
         }
 
         public TBContext TBContext { get; private set; }

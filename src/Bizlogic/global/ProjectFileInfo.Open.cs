@@ -70,10 +70,15 @@ namespace TorveRex.Bizlogic.@global
         }
 
         /// <summary>
-        /// 关闭工程：工作库和 saveData 写回工程文件（原文件留作备份），清空工作目录
+        /// 关闭工程：工作库和 saveData 写回工程文件（原文件留作备份），清空工作目录。
+        /// 既没有打开也没有新建工程时工作目录不动：那里的工程库是非法关闭留下的，打开工程时询问是否沿用。
         /// </summary>
         public void CloseProject()
         {
+            if (!context.IsOpened && string.IsNullOrEmpty(context.ProjectFilePathName))
+            {
+                return;
+            }
             string fileName = context.ProjectFilePathName;
             string db = File.Exists(context.TemplatePath + "\\Project.db3") ? context.TemplatePath + "\\Project.db3" : context.TemplatePath + "\\Project.accdb";
             if (!string.IsNullOrEmpty(fileName) && File.Exists(db))
@@ -88,7 +93,7 @@ namespace TorveRex.Bizlogic.@global
                 if (File.Exists(fileName))
                 {
                     DirectoryOpi.Exists(context.BackupPath, true);
-                    File.Copy(fileName, Path.Combine(context.BackupPath, Path.GetFileNameWithoutExtension(fileName) + DateTime.Now.ToString("_yyyyMMddHHmmss") + Path.GetExtension(fileName)), true);
+                    File.Copy(fileName, Path.Combine(context.BackupPath, Path.GetFileNameWithoutExtension(fileName) + DateTime.Now.ToString("_yyyyMMddHHmmssfff") + Path.GetExtension(fileName)), true);
                 }
                 context.ZipFile.MakeZipFile(pack + "\\", new string[] { packDB, Path.Combine(pack, "saveData.zip") }, fileName, 6, "AlvorioTB");
                 Directory.Delete(pack, true);

@@ -275,7 +275,7 @@ namespace TorveRex.UI.EvroLix.VelraLin
                 }
                 else
                 {
-                    MenuTreeImg.Images.Add(Image.FromFile(filename));
+                    MenuTreeImg.Images.Add(Image.FromFile(Path.GetFullPath(filename)));
                     lstIndex++;
                 }
             }
@@ -284,7 +284,7 @@ namespace TorveRex.UI.EvroLix.VelraLin
 
             //添加 浏览招标文件
             XPanderPanel panelView = new XPanderPanel();
-            panelView.Image = System.Drawing.Image.FromFile(Application.StartupPath + "\\Icon\\LeftNav\\ZBFileBrowser.png");
+            panelView.Image = System.Drawing.Image.FromFile(Path.GetFullPath(Application.StartupPath + "\\Icon\\LeftNav\\ZBFileBrowser.png"));
             panelView.Text = (TBContext.ProjectFileInfo.CurrentProject.IsZGYS == 1 ? "浏览资格预审文件" : "浏览招标文件");
             panelView.ExpandClick += new EventHandler<EventArgs>(Panel_ExpandClick);
             this.xpplMain.Controls.Add(panelView);
@@ -323,7 +323,7 @@ namespace TorveRex.UI.EvroLix.VelraLin
             foreach (DataRowView row in RowFileList)
             {
                 XPanderPanel panelNew = new XPanderPanel();
-                panelNew.Image = System.Drawing.Image.FromFile(Application.StartupPath + "\\Icon\\LeftNav\\TBFileEdit.png");
+                panelNew.Image = System.Drawing.Image.FromFile(Path.GetFullPath(Application.StartupPath + "\\Icon\\LeftNav\\TBFileEdit.png"));
                 panelNew.Text = row["FileName"].ToString();
                 panelNew.ExpandClick += new EventHandler<EventArgs>(Panel_ExpandClick);
                 this.xpplMain.Controls.Add(panelNew);
@@ -351,7 +351,7 @@ namespace TorveRex.UI.EvroLix.VelraLin
 
             //添加 生成投标文件
             XPanderPanel panelProd = new XPanderPanel();
-            panelProd.Image = System.Drawing.Image.FromFile(Application.StartupPath + "\\Icon\\LeftNav\\TBFileGen.png");
+            panelProd.Image = System.Drawing.Image.FromFile(Path.GetFullPath(Application.StartupPath + "\\Icon\\LeftNav\\TBFileGen.png"));
             panelProd.Text = (TBContext.ProjectFileInfo.CurrentProject.IsZGYS == 1 ? "生成资格送审文件" : "生成投标文件");
             panelProd.ExpandClick += new EventHandler<EventArgs>(Panel_ExpandClick);
             this.xpplMain.Controls.Add(panelProd);
@@ -418,6 +418,7 @@ namespace TorveRex.UI.EvroLix.VelraLin
             // invoke on.
             thdNews = new Thread(this.GetNews);
             thdNews.Name = "新闻获取线程";
+            thdNews.IsBackground = true;
             thdNews.Start();
         }
 
