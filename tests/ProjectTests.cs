@@ -53,6 +53,7 @@ namespace TorveRex.Tests
             TBContext context = Context(dir);
             context.FormTypelst["-104"] = typeof(Page);
             context.FormTypelst["1"] = typeof(Page);
+            context.FormTypelst.Remove("5");
             using (frmHomeBase home = Home(context))
             using (Dialogs dialogs = new Dialogs())
             {

@@ -111,6 +111,8 @@ namespace LorroLin
                 fileName += TBContext.BasicDB.ExtendFileName;
             }
             btnOK.Enabled = false;
+            // 新建会清空工作目录，先关闭打开的工程
+            frmHomeBase.OpenFormByModuleCode("M_CloseProj");
             TBContext.InitProcessBar += new TBContext.ProcessHandler(TBContext_InitProcessBar);
             TBContext.DoProcess += new TBContext.ProcessHandler(TBContext_DoProcess);
             ZBFileInfo zbInfo = ZBFileInfo.CreateInstance(TBContext.Area, "");
