@@ -242,15 +242,64 @@ namespace TorveRex.Bizlogic
         /// </summary>
         public static void CallAppExRun(string exe, string args)
         {
-            throw new NotImplementedException();
+            string path = args;
+            try
+            {
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    // "/select,文件" 打开文件所在的目录
+                    path = args.Replace('\\', '/');
+                    if (path.StartsWith("/select,"))
+                    {
+                        path = Path.GetDirectoryName(path.Substring(8));
+                    }
+                    Process.Start(new ProcessStartInfo("xdg-open", "\"" + path + "\"") { UseShellExecute = false });
+                }
+                else
+                {
+                    Process.Start(exe, args);
+                }
+            }
+            catch (Win32Exception)
+            {
+                MsgBox.ShowInformation("未找到文件管理器，请打开目录：\r\n" + path);
+            }
         }
 
         /// <summary>
-        /// 由扩展名判断查看方式
+        /// 由扩展名判断查看方式：1 PDF、2 Word、3 Excel、4 压缩包、5 图片、6 图纸、7 其他（4、7 提供下载）
         /// </summary>
         public static string GetFileTypeByFileName(string fileName)
         {
-            throw new NotImplementedException();
+            switch (Path.GetExtension(fileName).ToLower())
+            {
+                case ".pdf":
+                    return "1";
+                case ".doc":
+                case ".docx":
+                case ".rtf":
+                    return "2";
+                case ".xls":
+                case ".xlsx":
+                    return "3";
+                case ".zip":
+                case ".rar":
+                case ".7z":
+                    return "4";
+                case ".jpg":
+                case ".jpeg":
+                case ".png":
+                case ".bmp":
+                case ".gif":
+                case ".tif":
+                    return "5";
+                case ".dwg":
+                case ".dxf":
+                case ".dwf":
+                    return "6";
+                default:
+                    return "7";
+            }
         }
 
         /// <summary>

@@ -80,18 +80,6 @@ namespace TorveRex.UI
     }
 
     /// <summary>
-    /// 答疑文件与工程的差异
-    /// </summary>
-    public class DYFileCompare : Form
-    {
-        public TorveRex.Bizlogic.@global.TBContext TBContext { get; set; }
-
-        public TorveRex.Bizlogic.@global.ZBFileInfo dyFileInfo { get; set; }
-
-        public System.Data.DataTable tbfilelst { get; private set; }
-    }
-
-    /// <summary>
     /// 清标库模板
     /// </summary>
     public static class ImportCommon

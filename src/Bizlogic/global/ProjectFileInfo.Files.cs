@@ -207,11 +207,11 @@ namespace TorveRex.Bizlogic.@global
         }
 
         /// <summary>
-        /// 该轮次的招标文件（不含评标办法）
+        /// 该轮次的招标文件（不含评标办法）；重新导入的答疑文件留下的同名记录只列最新的一条
         /// </summary>
         public DataView GetZBFileForm(int zbdyTimes)
         {
-            return Query("select FileName,RealName,FileType from TBFiles where FileCatalog='-1' and FileType<>199 and ifnull(ZBDYTimes,0)=@p0 order by ID", zbdyTimes);
+            return Query("select FileName,RealName,FileType from TBFiles where ID in (select max(ID) from TBFiles where FileCatalog='-1' and FileType<>199 and ifnull(ZBDYTimes,0)=@p0 group by RealName) order by ID", zbdyTimes);
         }
         #endregion
     }

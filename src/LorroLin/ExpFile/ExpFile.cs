@@ -6,17 +6,17 @@ namespace LorroLin.ExpFile
     /// <summary>
     /// 导出招标文件/答疑文件的内容
     /// </summary>
-    public class ZBFileExp : ModuleBase
+    public abstract class ZBFileExp : ModuleBase
     {
         public override void RunModule(params object[] parameters)
         {
             ExpZBORDYFile(parameters.Length > 0 && parameters[0] != null ? parameters[0].ToString() : "ZB");
         }
 
-        public virtual void ExpZBORDYFile(string FileType)
-        {
-            throw new NotImplementedException();
-        }
+        /// <summary>
+        /// 选择招标文件（"ZB"）或答疑文件（"DY"）并把其中的文件解到用户选择的目录
+        /// </summary>
+        public abstract void ExpZBORDYFile(string FileType);
     }
 
     /// <summary>
