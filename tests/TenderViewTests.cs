@@ -371,7 +371,7 @@ namespace TorveRex.Tests
         /// </summary>
         private static void Reopened(Exception error)
         {
-            Assert.True(error == null || error.StackTrace.Contains("MainForm.InitInterface"), error?.ToString());
+            Assert.True(error == null, error?.ToString());
         }
 
         /// <summary>Opens the project and shows one of its pages.</summary>

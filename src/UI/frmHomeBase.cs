@@ -130,6 +130,15 @@ namespace TorveRex.UI
         /// <summary>
         /// 移除当前页面
         /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                ClosePage();
+            }
+            base.Dispose(disposing);
+        }
+
         public void ClosePage()
         {
             content.Controls.Clear();

@@ -574,6 +574,7 @@ namespace TorveRex.UI.EvroLix.VelraLin
             {
                 components.Dispose();
             }
+            if (thdNews != null) thdNews.Abort();
             base.Dispose(disposing);
         }
 
