@@ -82,6 +82,14 @@ namespace TorveRex.Bizlogic.@global
             return Query(sql);
         }
 
+        /// <summary>
+        /// 带参数的查询（@p0、@p1…）
+        /// </summary>
+        public DataView ExecuteDataView(string sql, params object[] args)
+        {
+            return Query(sql, args);
+        }
+
         public int ExecuteToInt(string sql)
         {
             object o = Scalar(sql);
