@@ -19,6 +19,9 @@ namespace TorveRex.Tests
 
         public readonly List<string> Messages = new List<string>();
 
+        /// <summary>The filters of the file dialogs answered, in order.</summary>
+        public readonly List<string> Filters = new List<string>();
+
         public Dialogs()
         {
             timer.Tick += Tick;
@@ -36,6 +39,7 @@ namespace TorveRex.Tests
         {
             return Add(f => Owner(f) is FileDialog, delegate (Form f)
             {
+                Filters.Add(((FileDialog)Owner(f)).Filter);
                 ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Hidden).GetValue(Owner(f))).Text = path;
                 ((Button)typeof(FileDialog).GetField("openSaveButton", Hidden).GetValue(Owner(f))).PerformClick();
             });

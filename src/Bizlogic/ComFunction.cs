@@ -242,7 +242,23 @@ namespace TorveRex.Bizlogic
         /// </summary>
         public static void CallAppExRun(string exe, string args)
         {
-            throw new NotImplementedException();
+            try
+            {
+                if (Environment.OSVersion.Platform == PlatformID.Unix && exe == "Explorer")
+                {
+                    // "/select,文件" 打开文件所在的文件夹
+                    string path = args.StartsWith("/select,") ? Path.GetDirectoryName(args.Substring(8).Replace('\\', '/')) : args;
+                    Process.Start(new ProcessStartInfo("xdg-open", "\"" + path + "\"") { UseShellExecute = false });
+                }
+                else
+                {
+                    Process.Start(exe, args);
+                }
+            }
+            catch (Win32Exception)
+            {
+                MsgBox.ShowInformation("未找到文件夹打开程序，位置：\r\n" + args.Replace("/select,", ""));
+            }
         }
 
         /// <summary>

@@ -8,9 +8,16 @@ namespace TorveRex.Bizlogic.Component
     /// </summary>
     public class FileShowCtl : UserControl
     {
+        private readonly Label name = new Label { Dock = DockStyle.Fill };
+
+        public FileShowCtl()
+        {
+            Controls.Add(name);
+        }
+
         public void ShowFile(string path, bool copyNew)
         {
-            throw new NotImplementedException();
+            name.Text = System.IO.Path.GetFileName(path);
         }
 
         public void OpenFile(string path, bool copyNew)
@@ -30,7 +37,7 @@ namespace TorveRex.Bizlogic.Component
 
         public void CloseFile()
         {
-            throw new NotImplementedException();
+            name.Text = "";
         }
     }
 }
