@@ -7,6 +7,8 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Alvorio.CtlSkin;
+using ICSharpCode.SharpZipLib.Zip;
+using TorveRex.Bizlogic;
 using TorveRex.Bizlogic.@global;
 using TorveRex.UI;
 using TorveRex.UI.EvroLix.VelraLin;
@@ -40,8 +42,12 @@ namespace TorveRex.Tests
                 new XAttribute("DanWeiGcName", "土建"), new XAttribute("DanWei", "台"), new XAttribute("Count", "2"), new XAttribute("GuiGe", "DN50"), new XAttribute("BeiZhu", ""), new XAttribute("ChanDi", ""));
         }
 
-        /// <summary>Makes the project of <paramref name="tender"/> and opens it in a project window, as M_OpenFile does.</summary>
-        private static MainForm Open(TestTender tender, out TBContext context, out string dir, Action<TBContext> beforeOpen = null)
+        /// <summary>
+        /// Makes the project of <paramref name="tender"/> as the new-project wizard does, and gives the project window that
+        /// will show it. The branch tests work on this state; the job tests open the project in the window first
+        /// (OnPrepareOpen, as M_OpenFile does) where it matters, since the open takes two seconds.
+        /// </summary>
+        private static MainForm Created(TestTender tender, out TBContext context, out string dir, Action<TBContext> beforeOpen = null)
         {
             context = TestTender.NewContext(out dir);
             string project = tender.CreateProject(context, dir);
@@ -49,7 +55,13 @@ namespace TorveRex.Tests
             {
                 beforeOpen(context);
             }
-            MainForm main = new MainForm(project) { TBContext = context, frmHomeBase = new frmHomeBase(context) };
+            Assert.True(File.Exists(context.ProjectFileInfo.PbzbPath));
+            return new MainForm(project) { TBContext = context, frmHomeBase = new frmHomeBase(context) };
+        }
+
+        private static MainForm Open(TestTender tender, out TBContext context, out string dir, Action<TBContext> beforeOpen = null)
+        {
+            MainForm main = Created(tender, out context, out dir, beforeOpen);
             Assert.True(main.OnPrepareOpen());
             return main;
         }
@@ -145,6 +157,270 @@ namespace TorveRex.Tests
             {
                 context.BasicDB.XSDCheckArea = xsd;
             }
+        }
+    
+        [Fact]
+        public void Page4FillsTheGoodsListOnceAndKeepsWhatTheBidderEnters()
+        {
+            TBContext context;
+            string dir;
+            MainForm main = Created(Tender(), out context, out dir);
+            BaseForm page = Page(main, "货物清单", "4*2.2");
+            DataTable goods = (DataTable)page.GetMailPanel().Controls.OfType<DataGridView>().Single().DataSource;
+            Assert.Equal("水泵,阀门", string.Join(",", goods.Rows.Cast<DataRow>().Select(r => r["BookMarkName"])));
+            goods.Rows[0]["DanJia"] = "1200";
+            Page(main, "货物清单", "4*2.2");
+            Assert.Equal("2|1200", context.ProjectFileInfo.ExecuteToString("select count(*) || '|' || max(ifnull(DanJia,'')) from EconHWQingDanCS"));
+        }
+
+        [Fact]
+        public void MExpQDWritesTheTenderBillAndAsksBeforeOverwritingIt()
+        {
+            TestTender tender = Tender();
+            tender.Files["EcoMain.xml"] = Encoding.UTF8.GetBytes(TestTender.Bill(false).ToString());
+            TBContext context;
+            string dir;
+            MainForm main = Created(tender, out context, out dir);
+            string folder = Directory.CreateDirectory(Path.Combine(dir, "导出")).FullName;
+            string file = Path.Combine(folder, "测试教学楼工程.sdzbx");
+            foreach (string answer in new[] { "", "Cancel", "OK" })
+            {
+                if (answer != "")
+                {
+                    File.WriteAllText(file, "old");
+                }
+                using (Dialogs dialogs = answer == "" ? new Dialogs().Folder(folder).Message("OK") : new Dialogs().Folder(folder).Message(answer).Message("OK"))
+                {
+                    main.frmHomeBase.OpenFormByModuleCode("M_ExpQD");
+                    Assert.Equal(answer != "", dialogs.Messages[0] == "目录下存在同名文件，是否覆盖？");
+                    Assert.StartsWith("清单文件导出成功，保存在：" + folder, dialogs.Messages[answer == "" ? 0 : 1]);
+                }
+                string[] written = Directory.GetFiles(folder);
+                Assert.Equal(answer == "" ? 1 : 2, written.Length);
+                Assert.Equal(answer == "Cancel", File.ReadAllText(file) == "old");
+                XElement bill = XElement.Parse(Unzlib(answer == "Cancel" ? written.Single(f => f != file) : file));
+                Assert.True(bill.Element("KBInfo") == null && bill.Elements("Dxgcxx").Count() == 1);
+            }
+        }
+
+        private static string Unzlib(string file)
+        {
+            string xml = Path.GetTempFileName();
+            DelSole.DotZLibCompressor.DotZLib.Decompress(file, xml);
+            return File.ReadAllText(xml);
+        }
+
+        /// <summary>The export name follows the tender bill's version, the area and the template; the file is zlib-compressed, zipped or plain.</summary>
+        [Theory]
+        [InlineData("1.0", "DQWeiFang", "SDSGGZY", ".sdzb", "zlib")]
+        [InlineData("3.1", "DQWeiFang", "SDSGGZY", ".sdzbx", "zlib")]
+        [InlineData("3.0", "DQWeiFang", "DYSLZB", ".sdslzb", "zlib")]
+        [InlineData("4.0", "DQZiBo", "SDSGGZY", ".zbzb", "zip")]
+        [InlineData("4.0", "DQRiZhao", "SDSGGZY", ".rzzb", "xml")]
+        [InlineData("4.0", "DQWeiFang", "SDSGGZY", ".sdzbqx", "xml")]
+        public void TheExportedTenderBillIsNamedAndPackedByVersionAreaAndTemplate(string version, string area, string template, string extension, string form)
+        {
+            TestTender tender = Tender(version);
+            tender["AreaName"] = area;
+            tender["UseZBTempCode"] = template;
+            tender.Files["EcoMain.xml"] = Encoding.UTF8.GetBytes(TestTender.Bill(false).ToString());
+            TBContext context;
+            string dir;
+            MainForm main = Created(tender, out context, out dir);
+            string folder = Directory.CreateDirectory(Path.Combine(dir, "导出")).FullName;
+            using (new Dialogs().Folder(folder).Message("OK"))
+            {
+                main.frmHomeBase.OpenFormByModuleCode("M_ExpQD");
+            }
+            string file = Directory.GetFiles(folder).Single();
+            Assert.Equal("测试教学楼工程" + extension, Path.GetFileName(file));
+            string head = Encoding.ASCII.GetString(File.ReadAllBytes(file), 0, 2);
+            Assert.Equal(form, head == "PK" ? "zip" : head.StartsWith("<") || head[0] == 0xEF ? "xml" : XElement.Parse(Unzlib(file)).Name == "JingJiBiao" ? "zlib" : "?");
+        }
+
+        /// <summary>With no bill in the tender, M_ExpQD offers the tender bill import (frmQDNew) when an import extension is set and the template has a bill.</summary>
+        [Theory]
+        [InlineData("SDSGGZY", true)]
+        [InlineData("DYZBHQD", true)]
+        [InlineData("DYZBSG", false)]
+        [InlineData("LYJLZBWFB", false)]
+        public void WithNoTenderBillMExpQDOffersItsImport(string template, bool offered)
+        {
+            TestTender tender = new TestTender();
+            tender["UseZBTempCode"] = template;
+            TBContext context;
+            string dir;
+            MainForm main = Created(tender, out context, out dir);
+            string bill = Path.Combine(dir, "招标清单.sdslzb");
+            File.WriteAllText(bill, TestTender.Bill(false).ToString());
+            string ext = context.BasicDB.QDZBFileExt;
+            context.BasicDB.QDZBFileExt = "sdslzb";
+            try
+            {
+                using (Dialogs dialogs = offered
+                    ? new Dialogs().Folder(dir).Message("Yes").Form<LorroLin.frmQDNew>(f => { Dialogs.Press(f, "浏览..."); Dialogs.Press(f, "确定"); }).File(bill)
+                    : new Dialogs().Folder(dir))
+                {
+                    main.frmHomeBase.OpenFormByModuleCode("M_ExpQD");
+                    Assert.Equal(offered ? new[] { "需要导入清单招标文件，是否导入？" } : new string[0], dialogs.Messages);
+                    Assert.Equal(offered ? new[] { "清单招标文件(*.sdslzb)|*.sdslzb" } : new string[0], dialogs.Filters);
+                }
+                Assert.Equal(offered ? "招标清单.sdslzb" : "", context.ProjectFileInfo.ExecuteToString("select FileName from TBFiles where FileType=911"));
+            }
+            finally
+            {
+                context.BasicDB.QDZBFileExt = ext;
+            }
+        }
+
+        /// <summary>
+        /// The bid bill extension offered follows the tender bill's version, the area and the template; a file that
+        /// is not a bill of that kind is refused.
+        /// </summary>
+        [Theory]
+        [InlineData("1.0", "DQWeiFang", "SDSGGZY", "01", "DQSDGGZY", "sdtb", "清单不正确，请重新确认！")]
+        [InlineData("3.2", "DQWeiFang", "SDSGGZY", "01", "DQSDGGZY", "sdtbx", "清单不正确，请重新确认！")]
+        [InlineData("5.0", "DQWeiFang", "SDSGGZY", "01", "DQSDGGZY", "sdtb", "清单不正确，请重新确认！")]
+        [InlineData("4.0", "DQZiBo", "SDSGGZY", "01", "DQSDGGZY", "zbtb", "清单不正确，请重新确认！")]
+        [InlineData("4.1", "DQWeiFang", "SDSGGZY", "01", "DQSDGGZY", "wftb", "清单不正确，请重新确认！")]
+        [InlineData("4.1", "DQTaiAn", "SDSGGZY", "01", "DQSDGGZY", "sdtbqx", "")]
+        [InlineData("3.0", "DQWeiFang", "DZSGLSGZB", "01", "DQSDGGZY", "sdgltb", "清单不正确，请重新确认！")]
+        [InlineData("3.0", "DQWeiFang", "LYGLJYGCS", "2", "DQSDGGZY", "sdgltb", "清单不正确，请重新确认！")]
+        [InlineData("3.0", "DQWeiFang", "DYSLZB", "01", "DQSDGGZY", "sdsltb", "所选文件不是规范的招投标接口文件！")]
+        [InlineData("", "DQWeiFang", "SDSGGZY", "01", "DQGuangRao", "sdtb", "未找到招标清单，无法判断清单版本，建议您使用答疑文件新建工程|清单不正确，请重新确认！")]
+        public void TheBidBillFilterFollowsVersionAreaAndTemplate(string version, string area, string template, string projectType, string dqInfo, string extension, string messages)
+        {
+            TestTender tender = Tender(version);
+            if (version == "")
+            {
+                tender.Files["PBZB.xml"] = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(tender.Files["PBZB.xml"]).Replace("Version=\"\"", ""));
+            }
+            tender["AreaName"] = area;
+            tender["UseZBTempCode"] = template;
+            tender["ProjectType"] = projectType;
+            string before = BasicDB.Instance.DQInfo;
+            BasicDB.Instance.DQInfo = dqInfo;
+            try
+            {
+                TBContext context;
+                string dir;
+                BaseForm page = Page(Created(tender, out context, out dir), "已标价工程量清单", "3*2.1");
+                string file = Path.Combine(dir, "投标清单." + extension);
+                File.WriteAllText(file, "not a bill");
+                using (Dialogs dialogs = (version == "" ? new Dialogs().Message("OK") : new Dialogs()).File(file))
+                {
+                    Click(page.GetMailPanel(), "导入清单");
+                    Assert.Equal(new[] { "清单文件(*." + extension + ")|*." + extension }, dialogs.Filters);
+                    Assert.Equal(messages, string.Join("|", dialogs.Messages));
+                }
+            }
+            finally
+            {
+                BasicDB.Instance.DQInfo = before;
+            }
+        }
+
+        /// <summary>A Binzhou .qdz bid bill must carry an allowed version, the same as the tender's.</summary>
+        [Theory]
+        [InlineData("0030", "0030", "清单版本号不符合，请联系您使用的造价软件公司！")]
+        [InlineData("0026", "0020", "清单不正确！\n原因：清单版本号与招标清单不一致")]
+        public void BinzhouQdzBillsNeedAnAllowedVersionEqualToTheTenders(string bid, string zb, string message)
+        {
+            TestTender tender = new TestTender();
+            tender["AreaName"] = "DQBinZhou";
+            XElement pbzb = TestTender.Pbzb();
+            pbzb.Add(new XElement("JingJiBiao", new XAttribute("DataType", "qdz"), Convert.ToBase64String(Qdz(zb))));
+            tender.Files["PBZB.xml"] = Encoding.UTF8.GetBytes(pbzb.ToString());
+            string dqInfo = BasicDB.Instance.DQInfo, filter = BasicDB.Instance.EconTBFileFilter;
+            BasicDB.Instance.DQInfo = "DQBinZhou";
+            // as the open of a tender whose bill is a .qdz sets it
+            BasicDB.Instance.EconTBFileFilter = "QDZ";
+            try
+            {
+                TBContext context;
+                string dir;
+                BaseForm page = Page(Created(tender, out context, out dir), "已标价工程量清单", "3*2.1");
+                string file = Path.Combine(dir, "投标清单.qdz");
+                File.WriteAllBytes(file, Qdz(bid));
+                using (Dialogs dialogs = new Dialogs().File(file))
+                {
+                    Click(page.GetMailPanel(), "导入清单");
+                    Assert.Equal(new[] { "清单文件(*.QDZ)|*.QDZ" }, dialogs.Filters);
+                    Assert.Equal(new[] { message }, dialogs.Messages);
+                }
+                Assert.Equal(0, context.ProjectFileInfo.ExecuteToInt("select count(*) from TBFiles where FileType in (330,990)"));
+            }
+            finally
+            {
+                BasicDB.Instance.DQInfo = dqInfo;
+                BasicDB.Instance.EconTBFileFilter = filter;
+            }
+        }
+
+        /// <summary>A .qdz bill: 4 version digits, 2 bill-type digits (02 bid), then a zip.</summary>
+        private static byte[] Qdz(string version)
+        {
+            return Encoding.ASCII.GetBytes(version + "02PK\u0003\u0004").Concat(new byte[30]).ToArray();
+        }
+
+        [Fact]
+        public void AWaterBillIsMadeInTheExcelPanelOfPage3()
+        {
+            TestTender tender = Tender();
+            tender["UseZBTempCode"] = "DYSLZB";
+            tender["ProjectType"] = "03";
+            // The tender bill file of interface version 2.0, imported when the project was made (frmNew → frmQDNew).
+            string zbBill = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".sdslzb");
+            XElement tenderBill = TestTender.Bill(false);
+            tenderBill.SetAttributeValue("Version", "2.0");
+            tenderBill.Save(zbBill);
+            DelSole.DotZLibCompressor.DotZLib.Compress(zbBill, zbBill);
+            TBContext context;
+            string dir;
+            MainForm main = Open(tender, out context, out dir, c => c.ProjectFileInfo.SaveFile("清单招标文件", "-1", zbBill, "911", ""));
+            Assert.Equal("2.0", context.ProjectFileInfo.GetProjectInforEx("水利清单接口版本"));
+            string xsd = context.BasicDB.XSDCheckArea;
+            context.BasicDB.XSDCheckArea = "134";
+            try
+            {
+                BaseForm page = Page(main, "已标价工程量清单", "3*2.1");
+                string xlsx = Xlsx(Path.Combine(dir, "水利清单.xlsx"),
+                    new[] { "单项工程", "单位工程", "项目编码", "项目名称", "项目特征", "计量单位", "工程量", "综合单价", "合价" },
+                    new[] { "渠道", "土方", "500101001001", "土方开挖", "", "m3", "100", "12.5", "1250" },
+                    new[] { "渠道", "土方", "500101002001", "土方回填", "", "m3", "80", "10", "800" });
+                using (new Dialogs().File(xlsx))
+                {
+                    Click(page.GetMailPanel(), "导入Excel清单");
+                }
+                using (Dialogs dialogs = new Dialogs().Message("OK"))
+                {
+                    Click(page.GetMailPanel(), "生成清单");
+                    Assert.Equal(new[] { "转换成功!" }, dialogs.Messages);
+                }
+                Assert.Equal("0,330,990", Types(context, "2.1"));
+                XElement bill = XElement.Load(context.ProjectFileInfo.GetFile("已标价工程量清单", "2.1", "0"));
+                Assert.Equal("2.0|2050|土方开挖,土方回填", bill.Attribute("Version").Value + "|" + bill.Attribute("Tbzj").Value + "|" + string.Join(",", bill.Descendants("Qdxm").Select(q => q.Attribute("Mc").Value)));
+                Assert.NotEqual("", context.ProjectFileInfo.GetPDFFile("已标价工程量清单", "2.1"));
+            }
+            finally
+            {
+                context.BasicDB.XSDCheckArea = xsd;
+            }
+        }
+
+        /// <summary>A workbook whose first sheet holds <paramref name="rows"/> as inline strings.</summary>
+        private static string Xlsx(string path, params string[][] rows)
+        {
+            XNamespace x = "http://schemas.openxmlformats.org/spreadsheetml/2006/main";
+            XElement sheet = new XElement(x + "worksheet", new XElement(x + "sheetData", rows.Select((row, i) => new XElement(x + "row",
+                row.Select((value, j) => new XElement(x + "c", new XAttribute("r", (char)('A' + j) + (i + 1).ToString()), new XAttribute("t", "inlineStr"), new XElement(x + "is", new XElement(x + "t", value))))))));
+            using (ZipOutputStream zip = new ZipOutputStream(File.Create(path)))
+            {
+                zip.PutNextEntry(new ZipEntry("xl/worksheets/sheet1.xml"));
+                byte[] bytes = Encoding.UTF8.GetBytes(sheet.ToString());
+                zip.Write(bytes, 0, bytes.Length);
+            }
+            return path;
         }
     }
 }
