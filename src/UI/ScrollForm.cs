@@ -90,20 +90,4 @@ namespace TorveRex.UI
 
         public System.Data.DataTable tbfilelst { get; private set; }
     }
-
-    /// <summary>
-    /// 清标库模板
-    /// </summary>
-    public static class ImportCommon
-    {
-        public static void CopyDB2(string targetPath)
-        {
-            throw new NotImplementedException();
-        }
-
-        public static void CopyDB(string targetPath)
-        {
-            throw new NotImplementedException();
-        }
-    }
 }

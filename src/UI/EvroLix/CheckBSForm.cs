@@ -909,7 +909,7 @@ namespace TorveRex.UI.EvroLix
         /// <summary>
         /// For XMType "2", any non-zero compliance or calculation count counts as an error. For
         /// "3", only the compliance count is used. Both read the strings last set by the summary
-        /// view, and a null value (summary never shown) also counts as an error. All other types
+        /// view; a count it never set is read from the check database by the base. All other types
         /// defer to the base class.
         /// </summary>
         public override bool HasError()

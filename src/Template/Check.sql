@@ -1,0 +1,30 @@
+-- 清标库模板：ImportCommon.CopyDB2 执行，生成 tmp\123.db3。BDGuid 标段键，DWGuid 投标人键（插件的 "Test"/"TestDW"）
+CREATE TABLE pingbiao_kaibiaotoubiao (BDGuid TEXT, DWGuid TEXT, DWName TEXT, TouBiaoTotal REAL, GongQi TEXT);
+CREATE TABLE PingBiao_ZB_QingDanItem (BDGuid TEXT, DanWeiGCNo TEXT, DanWeiGCName TEXT, Row_id INTEGER, QingDanNO TEXT, QingDanName TEXT, XiangMuTZ TEXT, Unit TEXT, Quantity REAL, ZongHeUnitPrice REAL, ZongHeTotalPrice REAL, zgj REAL);
+CREATE TABLE PingBiao_TB_QingDanItem (BDGuid TEXT, DWGuid TEXT, danweiname TEXT, DanWeiGCNo TEXT, DanWeiGCName TEXT, Row_id INTEGER, QingDanNO TEXT, QingDanName TEXT, XiangMuTZ TEXT, Unit TEXT, Quantity REAL, ZongHeUnitPrice REAL, ZongHeTotalPrice REAL, zgj REAL);
+CREATE TABLE PingBiao_ZB_MeasureItem (BDGuid TEXT, DanWeiGCNo TEXT, DanWeiGCName TEXT, Row_ID INTEGER, MeasureItemName TEXT, Xmtz TEXT, Unit TEXT, Quantity REAL, ZongHeUnitPrice REAL, Je REAL);
+CREATE TABLE PingBiao_TB_MeasureItem (BDGuid TEXT, DWGuid TEXT, DanWeiGCNo TEXT, DanWeiGCName TEXT, Row_ID INTEGER, MeasureItemName TEXT, Xmtz TEXT, Unit TEXT, Quantity REAL, ZongHeUnitPrice REAL, Je REAL);
+CREATE TABLE PingBiao_ZB_OtherItem (BDGuid TEXT, DanWeiGCNo TEXT, DanWeiGCName TEXT, OrderNum INTEGER, OtherItemName TEXT, DW TEXT, TotalPrice REAL, Remark TEXT);
+CREATE TABLE PingBiao_TB_OtherItem (BDGuid TEXT, DWGuid TEXT, DanWeiGCNo TEXT, DanWeiGCName TEXT, OrderNum INTEGER, OtherItemName TEXT, DW TEXT, TotalPrice REAL, Remark TEXT);
+CREATE TABLE PingBiao_TouBiao_DetailBaoJia (BDGuid TEXT, DWGuid TEXT, Row_ID INTEGER, OrderNum INTEGER, DanWeiGCNo TEXT, DanWeiGcName TEXT, TouBiaoTotal REAL, QingDanTotal REAL, MeasureTotal REAL, OtherTotal REAL, GuiFeiTotal REAL, ShuiJinTotal REAL, zhiliangcn TEXT, TemporaryRate REAL, SafeCivilizationCost REAL);
+CREATE TABLE PingBiao_Eval_QingDanAccordCheck (BDGuid TEXT, DWGuid TEXT, DanWeiGCNo TEXT, DanWeiGCName TEXT, QingDanNO TEXT, QingDanName TEXT, ErrorType TEXT, ErrorContent TEXT, RightContent TEXT);
+CREATE TABLE PingBiao_Eval_MeasureAccordCheck (BDGuid TEXT, DWGuid TEXT, DanWeiGCNo TEXT, DanWeiGCName TEXT, XH TEXT, MeasureItemName TEXT, ErrorType TEXT, ErrorDescription TEXT, ErrorContent TEXT, RightContent TEXT);
+CREATE TABLE PingBiao_Eval_OtherAccordCheck (BDGuid TEXT, DWGuid TEXT, DanWeiGCNo TEXT, DanWeiGCName TEXT, XH TEXT, ItemName TEXT, ErrorType TEXT, ErrorDescription TEXT, ErrorContent TEXT, RightContent TEXT);
+CREATE TABLE PingBiao_Eval_QuFeiCheck (BDGuid TEXT, DWGuid TEXT, IsOK TEXT, DanWeiGCNo TEXT, DanWeiGCName TEXT, FeiyongxLb TEXT, QuFeiName TEXT, FeiYongPrice REAL, FeiLv REAL, TouBiaoPriced REAL, GuiDingFl REAL, CalPrice REAL, TiaoZhengPrice REAL);
+CREATE TABLE PingBiao_Eval_MathErrors (BDGuid TEXT, DWGuid TEXT, DanWeiGCNo TEXT, DanWeiGCName TEXT, Formula TEXT, ErrorDW TEXT, TSXX TEXT, TotalPrice REAL, CalTotalPrice REAL);
+-- 以下清单表本插件不填写，清标页面照常显示为空
+CREATE TABLE PingBiao_ZB_MeasureItem_Main (DanWeiGCNo TEXT, DanWeiGCName TEXT, xh TEXT, MC TEXT, jsjc TEXT, fl REAL, Quantity REAL);
+CREATE TABLE PingBiao_ZB_ZanLieJEMX (DanWeiGCNo TEXT, DanWeiGCName TEXT, xh TEXT, mc TEXT, dw TEXT, zdje REAL, bz TEXT);
+CREATE TABLE PingBiao_ZB_CaiLiaoZGMX (DanWeiGCNo TEXT, DanWeiGCName TEXT, Clbh TEXT, mc TEXT, dw TEXT, dj REAL, bz TEXT);
+CREATE TABLE PingBiao_ZB_ZhuanYeGCZGJ (DanWeiGCNo TEXT, DanWeiGCName TEXT, xh TEXT, mc TEXT, gcnr TEXT, je REAL, bz TEXT);
+CREATE TABLE PingBiao_ZB_JiRiGMX (DanWeiGCNo TEXT, DanWeiGCName TEXT, xh TEXT, mc TEXT, dw TEXT, zdsl REAL, zdsl_ok REAL, zhdj REAL, zhdj_ok REAL, zhhj REAL, zhhj_ok REAL);
+CREATE TABLE PingBiao_ZB_ZongChengBFWFMX (DanWeiGCNo TEXT, DanWeiGCName TEXT, xh TEXT, mc TEXT, xmjz REAL, fwnr TEXT, fl REAL, je REAL);
+CREATE TABLE PingBiao_ZB_JiaGongCL (DanWeiGCNo TEXT, DanWeiGCName TEXT, xh TEXT, clbm TEXT, mc TEXT, ggxh TEXT, dw TEXT, sl REAL, dj REAL, hj REAL, bz TEXT);
+CREATE TABLE PingBiao_TB_FywjMx (DanWeiGCNo TEXT, DanWeiGCName TEXT, xh TEXT, mc TEXT, je REAL, zgj REAL);
+CREATE TABLE PingBiao_TB_Csxm1Mx (DanWeiGCNo TEXT, DanWeiGCName TEXT, Xh TEXT, Mc TEXT, jsjc TEXT, fl REAL, je REAL);
+CREATE TABLE PingBiao_TB_ZanLieJEMX (DanWeiGCNo TEXT, DanWeiGCName TEXT, xh TEXT, mc TEXT, dw TEXT, zdje REAL, bz TEXT);
+CREATE TABLE PingBiao_TB_CaiLiaoZGMX (DanWeiGCNo TEXT, DanWeiGCName TEXT, Clbh TEXT, mc TEXT, Ggxh TEXT, dw TEXT, sl REAL, dj REAL, hj REAL, bz TEXT);
+CREATE TABLE PingBiao_TB_ZhuanYeGCZGJMX (DanWeiGCNo TEXT, DanWeiGCName TEXT, xh TEXT, mc TEXT, gcnr TEXT, je REAL, bz TEXT);
+CREATE TABLE PingBiao_TB_JiRiGMX (DanWeiGCNo TEXT, DanWeiGCName TEXT, xh TEXT, mc TEXT, dw TEXT, zdsl REAL, zdsl_ok REAL, zhdj REAL, zhdj_ok REAL, zhhj REAL, zhhj_ok REAL);
+CREATE TABLE PingBiao_TB_ZongChengBFWFMX (DanWeiGCNo TEXT, DanWeiGCName TEXT, xh TEXT, mc TEXT, xmjz REAL, fwnr TEXT, fl REAL, je REAL);
+CREATE TABLE PingBiao_TB_FeiYongWJ (DanWeiGCNo TEXT, DanWeiGCName TEXT, Row_ID INTEGER, FeiYongName TEXT, JsJc TEXT, FeiLv REAL, TotalPrice REAL);

@@ -1,1 +1,0 @@
-namespace Alvorio.PingBiao.QingBiao { internal static class Placeholder { } }
