@@ -40,6 +40,10 @@ namespace TorveRex.Tests
                 {
                     return;
                 }
+                // Mono: once a WSDL was read in the tests' AppDomain, a first read of the provider
+                // table sees machine.config only (DbProviderFactories loses "System.Data.SQLite" of
+                // the tests' config); reading it now keeps it. The program's own domain is not hit.
+                System.Data.Common.DbProviderFactories.GetFactoryClasses();
                 string repo = AppDomain.CurrentDomain.BaseDirectory;
                 while (!Directory.Exists(Path.Combine(repo, "stubs", "web")))
                 {
