@@ -107,6 +107,7 @@ namespace TorveRex.Tests
                 Run(() => home.OpenFormByModuleCode("M_OpenFile", project));
                 context.ProjectFileInfo.ExecuteNonQuery("update ProjectInfor set XiangMuMC='改过的名称'");
                 File.WriteAllText(context.TemplateSavaPath + "备注.txt", "留着");
+                File.WriteAllText(context.TemplateTmpPath + "投标函正文.pdf", "%PDF 生成的页面");
                 Menu(home, "关闭");
                 Assert.Null(home.CurrentPage);
                 Assert.False(context.IsOpened);
@@ -115,6 +116,7 @@ namespace TorveRex.Tests
                 Run(() => home.OpenFormByModuleCode("M_OpenFile", project));
                 Assert.Equal("改过的名称", context.ProjectFileInfo.ExecuteToString("select XiangMuMC from ProjectInfor"));
                 Assert.Equal("留着", File.ReadAllText(context.TemplateSavaPath + "备注.txt"));
+                Assert.Equal("%PDF 生成的页面", File.ReadAllText(context.ProjectFileInfo.GetPDFFile("投标函正文", "1.1")));
 
                 Run(() => Menu(home, "备份"));
                 Assert.True(dialogs.Done);

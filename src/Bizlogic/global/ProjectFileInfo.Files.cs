@@ -143,11 +143,17 @@ namespace TorveRex.Bizlogic.@global
         }
 
         /// <summary>
-        /// 页面生成的 PDF（工作目录 tmp\名称.pdf）
+        /// 页面生成的 PDF（工作目录 tmp\名称.pdf）；重新打开的工程从 saveData 中取回
         /// </summary>
         public string GetPDFFile(string realName, string fileCatalog, string fileType = "")
         {
             string path = context.TemplateTmpPath + realName + ".pdf";
+            string saved = context.TemplateSavaPath + realName + ".pdf";
+            if (!File.Exists(path) && File.Exists(saved))
+            {
+                Directory.CreateDirectory(context.TemplateTmpPath);
+                File.Copy(saved, path);
+            }
             return File.Exists(path) ? path : "";
         }
 
@@ -159,6 +165,7 @@ namespace TorveRex.Bizlogic.@global
         public void DeletePDF(string realName, string fileCatalog)
         {
             FileOpi.Delete(context.TemplateTmpPath + realName + ".pdf");
+            FileOpi.Delete(context.TemplateSavaPath + realName + ".pdf");
             Execute("update TBFiles set PDFFile=null where RealName=@p0 and FileCatalog=@p1", realName, fileCatalog);
         }
 

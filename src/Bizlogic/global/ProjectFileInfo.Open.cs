@@ -83,6 +83,11 @@ namespace TorveRex.Bizlogic.@global
             string db = File.Exists(context.TemplatePath + "\\Project.db3") ? context.TemplatePath + "\\Project.db3" : context.TemplatePath + "\\Project.accdb";
             if (!string.IsNullOrEmpty(fileName) && File.Exists(db))
             {
+                // 页面生成的 PDF 存入工程库，打开时展开到 saveData
+                foreach (string pdf in Directory.Exists(context.TemplateTmpPath) ? Directory.GetFiles(context.TemplateTmpPath, "*.pdf") : new string[0])
+                {
+                    Execute("update TBFiles set PDFFile=@p1 where RealName=@p0 and FileType=0 and ifnull(FileGuid,'')=''", Path.GetFileNameWithoutExtension(pdf), File.ReadAllBytes(pdf));
+                }
                 string pack = Path.Combine(context.FileTmpPath, "close");
                 DirectoryOpi.TruncateDirPath(pack, true);
                 string packDB = Path.Combine(pack, "ZTBProjectDB" + Path.GetExtension(db));
