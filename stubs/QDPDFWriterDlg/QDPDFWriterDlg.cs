@@ -187,6 +187,16 @@ namespace QDPDFWriterDlg
     {
         internal static XmlDocument Load(byte[] data)
         {
+            XmlDocument doc = Read(data);
+            if (doc.DocumentElement.Name != "JingJiBiao")
+            {
+                throw new InvalidDataException("不是工程量清单文件");
+            }
+            return doc;
+        }
+
+        internal static XmlDocument Read(byte[] data)
+        {
             if (data.Length > 2 && data[0] == 0x78)
             {
                 using (DeflateStream zlib = new DeflateStream(new MemoryStream(data, 2, data.Length - 2), CompressionMode.Decompress))
@@ -198,10 +208,6 @@ namespace QDPDFWriterDlg
             }
             XmlDocument doc = new XmlDocument();
             doc.Load(new MemoryStream(data));
-            if (doc.DocumentElement.Name != "JingJiBiao")
-            {
-                throw new InvalidDataException("不是工程量清单文件");
-            }
             return doc;
         }
 

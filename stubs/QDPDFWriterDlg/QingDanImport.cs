@@ -6,7 +6,6 @@ using System;
 using System.Data.Common;
 using System.Globalization;
 using System.IO;
-using System.IO.Compression;
 using System.Xml;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using QDPDFWriterDlg;
@@ -79,17 +78,7 @@ namespace QingDanImport
 
         internal static XmlElement Load(byte[] data)
         {
-            if (data.Length > 2 && data[0] == 0x78)
-            {
-                using (DeflateStream zlib = new DeflateStream(new MemoryStream(data, 2, data.Length - 2), CompressionMode.Decompress))
-                using (MemoryStream ms = new MemoryStream())
-                {
-                    zlib.CopyTo(ms);
-                    data = ms.ToArray();
-                }
-            }
-            XmlDocument doc = new XmlDocument();
-            doc.Load(new MemoryStream(data));
+            XmlDocument doc = QDFile.Read(data);
             XmlElement root = doc.DocumentElement.Name == "JingJiBiao" ? doc.DocumentElement : doc.DocumentElement["JingJiBiao"];
             if (root == null)
             {
