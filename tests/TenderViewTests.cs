@@ -160,7 +160,7 @@ namespace TorveRex.Tests
                 TestTender tender = Tender();
                 tender["BiaoDuanType"] = "1";
                 tender.Files["PBZB.xml"] = Pbzb("1");
-                tender.CreateProject(home.TBContext, dir);
+                // From the home window with no project open.
                 string output = Directory.CreateDirectory(Path.Combine(dir, "导出")).FullName;
                 string opener = Path.Combine(dir, "xdg-open");
                 File.WriteAllText(opener, "#!/bin/sh\necho \"$1\" > \"$0.txt\"\n");

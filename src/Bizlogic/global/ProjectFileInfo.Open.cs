@@ -5,6 +5,7 @@ using System.Security.Cryptography;
 using System.Windows.Forms;
 using Alvorio.CtlSkin;
 using TorveRex.Bizlogic.Common;
+using TorveRex.Bizlogic.Entities;
 
 namespace TorveRex.Bizlogic.@global
 {
@@ -107,7 +108,7 @@ namespace TorveRex.Bizlogic.@global
             context.ProjectFilePathName = "";
             context.IsOpened = false;
             context.CanExpQD = false;
-            m_currentProject = null;
+            m_currentProject = new ProjectInfor();
         }
     }
 }

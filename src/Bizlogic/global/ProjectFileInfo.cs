@@ -18,7 +18,10 @@ namespace TorveRex.Bizlogic.@global
     public abstract partial class ProjectFileInfo
     {
         protected TBContext context;
-        protected ProjectInfor m_currentProject;
+        /// <summary>
+        /// 当前工程；没有打开工程时是空的工程信息（如从主窗口导出招标文件时）
+        /// </summary>
+        protected ProjectInfor m_currentProject = new ProjectInfor();
 
         /// <summary>
         /// 工作中的工程库文件
