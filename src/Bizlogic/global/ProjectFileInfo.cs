@@ -80,13 +80,8 @@ namespace TorveRex.Bizlogic.@global
             return Execute(sql);
         }
 
-        public DataView ExecuteDataView(string sql)
-        {
-            return Query(sql);
-        }
-
         /// <summary>
-        /// 带参数的查询（@p0、@p1…）
+        /// 查询，args 依次作为参数 @p0、@p1…
         /// </summary>
         public DataView ExecuteDataView(string sql, params object[] args)
         {
