@@ -34,7 +34,7 @@ namespace TorveRex.Tests
             using (frmHomeBase home = Home(context))
             using (new Dialogs().File(project))
             {
-                Run(() => Menu(home, "打开"));
+                Menu(home, "打开");
                 Assert.IsType<MainForm>(home.CurrentPage);
                 Assert.Equal(project, context.ProjectFilePathName);
                 Assert.Equal("BD-2026-001", context.ProjectFileInfo.CurrentProject.GCBH);
@@ -104,7 +104,7 @@ namespace TorveRex.Tests
                 Dialogs.Press(f, "打开");
             }))
             {
-                Run(() => home.OpenFormByModuleCode("M_OpenFile", project));
+                home.OpenFormByModuleCode("M_OpenFile", project);
                 context.ProjectFileInfo.ExecuteNonQuery("update ProjectInfor set XiangMuMC='改过的名称'");
                 File.WriteAllText(context.TemplateSavaPath + "备注.txt", "留着");
                 File.WriteAllText(context.TemplateTmpPath + "投标函正文.pdf", "%PDF 生成的页面");
@@ -113,12 +113,12 @@ namespace TorveRex.Tests
                 Assert.False(context.IsOpened);
                 Assert.Empty(Directory.GetFileSystemEntries(context.TemplatePath));
 
-                Run(() => home.OpenFormByModuleCode("M_OpenFile", project));
+                home.OpenFormByModuleCode("M_OpenFile", project);
                 Assert.Equal("改过的名称", context.ProjectFileInfo.ExecuteToString("select XiangMuMC from ProjectInfor"));
                 Assert.Equal("留着", File.ReadAllText(context.TemplateSavaPath + "备注.txt"));
                 Assert.Equal("%PDF 生成的页面", File.ReadAllText(context.ProjectFileInfo.GetPDFFile("投标函正文", "1.1")));
 
-                Run(() => Menu(home, "备份"));
+                Menu(home, "备份");
                 Assert.True(dialogs.Done);
                 Assert.StartsWith("测试工程_", listed.Single());
                 Assert.Equal(Path.Combine(context.BackupPath, listed[0]), context.ProjectFilePathName);
@@ -143,7 +143,7 @@ namespace TorveRex.Tests
             using (frmHomeBase home = Home(context))
             using (Dialogs dialogs = new Dialogs().Message("OK").Form<frmBackupFile>(f => { offered = true; f.Close(); }))
             {
-                Run(() => home.OpenFormByModuleCode("M_OpenFile", project));
+                home.OpenFormByModuleCode("M_OpenFile", project);
                 Assert.Equal(message, dialogs.Messages.Single());
                 Assert.True(offered);
                 Assert.Null(home.CurrentPage);
@@ -204,13 +204,13 @@ namespace TorveRex.Tests
             string project = Project(out dir);
             TBContext first = Context(dir);
             frmHomeBase crashed = Home(first);
-            Run(() => crashed.OpenFormByModuleCode("M_OpenFile", project));
+            crashed.OpenFormByModuleCode("M_OpenFile", project);
             first.ProjectFileInfo.ExecuteNonQuery("update ProjectInfor set XiangMuMC='未保存的修改'");
             TBContext next = Context(dir);
             using (frmHomeBase home = Home(next))
             using (Dialogs dialogs = new Dialogs().Message("Yes"))
             {
-                Run(() => home.OpenFormByModuleCode("M_OpenFile", project));
+                home.OpenFormByModuleCode("M_OpenFile", project);
                 Assert.Equal("系统非法关闭，是否打开上次的文件", dialogs.Messages.Single());
                 Assert.Equal("未保存的修改", next.ProjectFileInfo.ExecuteToString("select XiangMuMC from ProjectInfor"));
                 home.Close();
@@ -218,6 +218,30 @@ namespace TorveRex.Tests
                 Assert.False(next.IsOpened);
             }
             crashed.Dispose();
+        }
+
+        /// <summary>
+        /// Commands that work on the project database, run with no project open and after close,
+        /// say so instead of ending the program; the home window goes on.
+        /// </summary>
+        [Fact]
+        public void ACommandThatNeedsAProjectSaysSoAndTheHomeWindowGoesOn()
+        {
+            string dir;
+            string project = Project(out dir);
+            TBContext context = Context(dir);
+            using (frmHomeBase home = Home(context))
+            using (Dialogs dialogs = new Dialogs().Message().Folder(dir))
+            {
+                Menu(home, "获取会员信息");
+                Menu(home, "导出招标清单");
+                home.OpenFormByModuleCode("M_OpenFile", project);
+                Menu(home, "关闭");
+                Menu(home, "获取会员信息");
+                Assert.Equal(Enumerable.Repeat("请先新建或打开投标工程！", 3), dialogs.Messages);
+                Assert.Empty(Directory.GetFileSystemEntries(context.TemplatePath));
+                Assert.True(home.Visible);
+            }
         }
 
         [Theory]
@@ -241,7 +265,7 @@ namespace TorveRex.Tests
                 using (frmHomeBase home = Home(context))
                 using (Dialogs dialogs = new Dialogs().Message("OK").Form<frmBackupFile>(f => { offered = true; f.Close(); }))
                 {
-                    Run(() => home.OpenFormByModuleCode("M_OpenFile", project));
+                    home.OpenFormByModuleCode("M_OpenFile", project);
                     Assert.Equal(message, dialogs.Messages.Single());
                     Assert.Null(home.CurrentPage);
                     Assert.Equal("", context.ProjectFilePathName);
@@ -371,24 +395,6 @@ namespace TorveRex.Tests
             frmHomeBase home = new frmHomeBase(context);
             home.Show();
             return home;
-        }
-
-        /// <summary>
-        /// Pages of other issues may still be skeletons: what they throw is recorded, as the
-        /// program's message loop hands it to Application.ThreadException.
-        /// </summary>
-        private static readonly List<Exception> Skeletons = new List<Exception>();
-
-        private static void Run(Action act)
-        {
-            try
-            {
-                act();
-            }
-            catch (NotImplementedException ex)
-            {
-                Skeletons.Add(ex);
-            }
         }
 
         private static void Menu(frmHomeBase home, string text)

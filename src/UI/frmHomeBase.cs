@@ -85,9 +85,25 @@ namespace TorveRex.UI
         }
 
         /// <summary>
-        /// 按模块代码创建注册的类并启动；给出参数时用带 string 参数的构造函数
+        /// 按模块代码启动模块；模块出错时提示并记日志，主窗口继续
         /// </summary>
         public void OpenFormByModuleCode(string moduleCode, string arg)
+        {
+            try
+            {
+                RunModule(moduleCode, arg);
+            }
+            catch (Exception ex)
+            {
+                Golobal.Log.Error("模块 " + moduleCode + " 出错:", ex);
+                MsgBox.ShowError(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// 按模块代码创建注册的类并启动；给出参数时用带 string 参数的构造函数
+        /// </summary>
+        private void RunModule(string moduleCode, string arg)
         {
             Type type;
             if (!TBContext.FormTypelst.TryGetValue(moduleCode, out type))

@@ -47,12 +47,24 @@ namespace TorveRex.Bizlogic.@global
         #region 工程库
         protected Database GetDataBase()
         {
-            return new ProjectDB(ProjectFile).GetDataBase();
+            return OpenedDB().GetDataBase();
         }
 
         public Alvorio.Data.DB GetProjectDB()
         {
-            return new ProjectDB(ProjectFile).GetProjectDB();
+            return OpenedDB().GetProjectDB();
+        }
+
+        /// <summary>
+        /// 工作中的工程库；没有新建或打开工程（关闭后库已清空）时提示先新建或打开
+        /// </summary>
+        private ProjectDB OpenedDB()
+        {
+            if (!File.Exists(ProjectFile))
+            {
+                throw new InvalidOperationException("请先新建或打开投标工程！");
+            }
+            return new ProjectDB(ProjectFile);
         }
 
         protected CommonDataRow GetCommonDataRow(string table, Database db, DbConnection con)
