@@ -82,6 +82,52 @@ namespace TorveRex.Tests
             }
         }
 
+        /// <summary>
+        /// With two summary pages the empty items are yellow and typed into; 确定 checks what was
+        /// typed (a number item refuses text) and the bid file carries it. With one, they stay read-only.
+        /// </summary>
+        [Fact]
+        public void TheYellowItemsAreTypedInCheckedAndWritten()
+        {
+            using (frmHomeBase home = Open("DQWeiFang", false))
+            {
+                TBContext context = home.TBContext;
+                SaveBill(context, "");
+                bool typed = true;
+                using (BiaoShuInfoConfirm confirm = ProvinceTypes.Create<BiaoShuInfoConfirm>())
+                using (new Dialogs().Form<BiaoShuInfoConfirm>(f => { typed = Type(f, 0, "3000.00"); Dialogs.Press(f, "取消"); }))
+                {
+                    confirm.TBContext = context;
+                    confirm.ShowDialog();
+                }
+                Assert.False(typed);
+                context.ProjectFileInfo.ExecuteNonQuery("insert into TBFileForm (FileName,DisplayType,FileCatalog) values ('开标一览表',19,'1.3')");
+                string output = Output(context, "投标.SDTF");
+                using (Dialogs dialogs = new Dialogs().File(output)
+                    .Form<BiaoShuInfoConfirm>(f => Dialogs.Press(f, Type(f, 0, "三千") && Type(f, 1, "180") ? "确定" : "取消"))
+                    .Message("OK").Form<BiaoShuInfoConfirm>(f => Dialogs.Press(f, Type(f, 0, "3000.00") ? "确定" : "取消")))
+                {
+                    Generate(home);
+                    Assert.Equal("投标总价必须为数字！\r\n", dialogs.Messages.Single());
+                }
+                string[] entries;
+                Assert.Equal("投标总价=3000.00,工期=180", string.Join(",", Manifest(output, out entries).Elements("TBInfo").Select(i => i.Attribute("Key").Value + "=" + i.Attribute("Value").Value)));
+            }
+        }
+
+        /// <summary>Types <paramref name="text"/> into the 内容 cell of row <paramref name="row"/> and leaves it; false when it can't be edited.</summary>
+        private static bool Type(Form confirm, int row, string text)
+        {
+            DataGridView grid = Find<DataGridView>(confirm);
+            grid.CurrentCell = grid[1, row];
+            if (!grid.BeginEdit(true))
+            {
+                return false;
+            }
+            grid.EditingControl.Text = text;
+            return grid.EndEdit();
+        }
+
         [Fact]
         public void TheSummarySheetPageOpensAndLeavingItSavesWhatTheCodeSaves()
         {

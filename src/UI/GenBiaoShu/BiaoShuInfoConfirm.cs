@@ -61,6 +61,28 @@ namespace TorveRex.UI.GenBiaoShu
         }
 
         /// <summary>
+        /// Mono 中只读列的单元格即使本身设为可写也不能编辑：各省建好开标项后，
+        /// 内容列改为可写，原来只读的单元格逐个设为只读
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            List<DataGridViewCell> readOnly = new List<DataGridViewCell>();
+            foreach (DataGridViewRow row in dataGridView1.Rows)
+            {
+                if (row.Cells[1].ReadOnly)
+                {
+                    readOnly.Add(row.Cells[1]);
+                }
+            }
+            dataGridView1.Columns[1].ReadOnly = false;
+            foreach (DataGridViewCell cell in readOnly)
+            {
+                cell.ReadOnly = true;
+            }
+        }
+
+        /// <summary>
         /// 各省建立开标项；框架本身没有开标项来源，直接确认
         /// </summary>
         protected virtual void BiaoShuInfoConfirm_Load(object sender, EventArgs e)
