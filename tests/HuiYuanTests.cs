@@ -198,6 +198,42 @@ namespace TorveRex.Tests
             }
         }
 
+        /// <summary>
+        /// 企业业绩 (A5) offers the company's own records (MyType 0) once each, whatever the
+        /// managers picked; the page and the missing-submission check read the same records.
+        /// </summary>
+        [Fact]
+        public void TheCompanyTrackRecordsAreOfferedOnceAndShownOnce()
+        {
+            TBContext context = Project("DQWeiFang");
+            context.ProjectFileInfo.ExecuteNonQuery("insert into NetZiLiao (CLMC,CLBM,Depth,NetType) values ('企业业绩','A5','1',1),('中标通知书','A501','2',1)");
+            List<string> messages = new List<string>();
+            List<string> offered = null;
+            using (new WebServices())
+            using (frmHomeBase home = new frmHomeBase(context))
+            {
+                Download(home, "2", "hengda", "hd@2024", messages);
+                context.ProjectFileInfo.ExecuteNonQuery("update QyYeJiList set IsChoose=1 where MyType=1");
+                BaseForm page = CompanyPage(home);
+                using (Dialogs dialogs = new Dialogs().Form<TorveRex.UI.HyZhiLiao.ZhiLiaoSelector2>(f =>
+                {
+                    DataGridView grid = Find<DataGridView>(f).Single();
+                    offered = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value + "=" + r.Cells[0].Value).ToList();
+                    foreach (DataGridViewRow row in grid.Rows)
+                    {
+                        row.Cells[0].Value = true;
+                    }
+                    Dialogs.Press(f, "确定");
+                }).Message("OK"))
+                {
+                    Invoke(Find<LinkLabel>(page.GetMailPanel()).Single(l => l.Text == "企业业绩"), "OnLinkClicked", new LinkLabelLinkClickedEventArgs(null));
+                    Assert.Equal("还有以下资料未在会员库中提交，请上传后再挑选：\r\n高新区综合服务中心工程的中标通知书", dialogs.Messages.Single());
+                }
+                Assert.Equal(new[] { "历城区第三中学教学楼工程=False", "高新区综合服务中心工程=False" }, offered);
+                Assert.Equal("历城区第三中学教学楼工程、高新区综合服务中心工程", Find<Label>(page.GetMailPanel()).Single(l => l.Name == "A5").Text);
+            }
+        }
+
         [Fact]
         public void OnTheCompanyPagePickingTwoManagersSavesThemAndOpensTheirTrackRecords()
         {

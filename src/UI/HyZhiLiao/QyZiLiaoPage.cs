@@ -51,16 +51,17 @@ namespace TorveRex.UI.HyZhiLiao
         }
 
         /// <summary>
-        /// 只挑当前身份类型下载的资料（单位键为"Guid★身份类型"）
+        /// 只挑当前身份类型下载的资料（单位键为"Guid★身份类型"）；企业业绩只挑企业自己的（MyType 0），人员业绩由人员挑选
         /// </summary>
         private string Where(string clbm)
         {
             string type = TBContext.ProjectFileInfo.CurrentProject.DanWeType;
+            string own = clbm == "A5" ? " and MyType=0" : "";
             if (string.IsNullOrEmpty(type))
             {
-                return "";
+                return own;
             }
-            return "and " + (clbm == "A0" ? "Guid" : "danweiguid") + " like '%★" + int.Parse(type) + "'";
+            return "and " + (clbm == "A0" ? "Guid" : "danweiguid") + " like '%★" + int.Parse(type) + "'" + own;
         }
 
         private string Chosen(string clbm)
