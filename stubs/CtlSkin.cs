@@ -42,6 +42,8 @@ namespace Alvorio.CtlSkin
             BorderStyle = BorderStyle.None;
             ItemHeight = 22;
             IntegralHeight = false;
+            // 页面名用普通文字颜色，不随导航面板（标题用白字）
+            ForeColor = SystemColors.WindowText;
         }
     }
 
