@@ -31,25 +31,16 @@ namespace TorveRex.Tests
                 File.WriteAllText(context.TemplateTmpPath + "投标函.pdf", "%PDF-1.4 投标函");
                 string output = Output(context, "投标.SDTF");
                 string[] shown = null;
-                string xsd = context.BasicDB.XSDCheckArea;
-                context.BasicDB.XSDCheckArea = "109";
-                try
+                using (Dialogs dialogs = new Dialogs().File(output).Form<BiaoShuInfoConfirm>(f =>
                 {
-                    using (Dialogs dialogs = new Dialogs().File(output).Form<BiaoShuInfoConfirm>(f =>
-                    {
-                        shown = Find<DataGridView>(f).Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "=" + r.Cells[1].Value).ToArray();
-                        Dialogs.Press(f, "确定");
-                    }))
-                    {
-                        Control page = Generate(home);
-                        Assert.Empty(dialogs.Messages);
-                        Assert.Equal("此处预览将不会显示图纸文件，不会影响正常投标。", Find<Label>(page).Text);
-                        Assert.StartsWith("投标文件：" + output, (string)Find<ListBox>(page).Items[0]);
-                    }
-                }
-                finally
+                    shown = Find<DataGridView>(f).Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "=" + r.Cells[1].Value).ToArray();
+                    Dialogs.Press(f, "确定");
+                }))
                 {
-                    context.BasicDB.XSDCheckArea = xsd;
+                    Control page = Generate(home);
+                    Assert.Empty(dialogs.Messages);
+                    Assert.Equal("此处预览将不会显示图纸文件，不会影响正常投标。", Find<Label>(page).Text);
+                    Assert.StartsWith("投标文件：" + output, (string)Find<ListBox>(page).Items[0]);
                 }
                 Assert.Equal(new[] { "投标总价=3000.00", "工期=180", "质量标准=合格", "项目经理=张三", "投标保证金=50000" }, shown);
                 string[] entries;

@@ -118,45 +118,36 @@ namespace TorveRex.Tests
             TBContext context;
             string dir;
             MainForm main = Open(Tender(), out context, out dir);
-            string xsd = context.BasicDB.XSDCheckArea;
-            context.BasicDB.XSDCheckArea = "109";
-            try
+            BaseForm page = Page(main, "已标价工程量清单", "3*2.1");
+            using (Dialogs dialogs = new Dialogs().File(BidBill(Path.Combine(dir, "投标清单.sdtbx"))))
             {
-                BaseForm page = Page(main, "已标价工程量清单", "3*2.1");
-                using (Dialogs dialogs = new Dialogs().File(BidBill(Path.Combine(dir, "投标清单.sdtbx"))))
-                {
-                    Click(page.GetMailPanel(), "导入清单");
-                    Assert.Equal(new[] { "清单文件(*.sdtbx)|*.sdtbx" }, dialogs.Filters);
-                    Assert.Empty(dialogs.Messages);
-                }
-                Assert.Equal("教学楼,综合楼", string.Join(",", Grid(page).Rows.Cast<DataRow>().Select(r => r["Name"])));
-                Assert.Equal("0,330,990", Types(context, "2.1"));
-
-                using (Dialogs dialogs = new Dialogs().Message("OK"))
-                {
-                    Click(page.GetMailPanel(), "生成清单");
-                    Assert.Equal(new[] { "转换成功!" }, dialogs.Messages);
-                }
-                string pdf = context.ProjectFileInfo.GetPDFFile("已标价工程量清单", "2.1");
-                Assert.StartsWith("%PDF", File.ReadAllText(pdf));
-
-                // The stored bill comes back when the page is opened again.
-                page = Page(main, "已标价工程量清单", "3*2.1");
-                Assert.Equal(2, Grid(page).Rows.Count);
-
-                using (Dialogs dialogs = new Dialogs().Message("Yes"))
-                {
-                    Click(page.GetMailPanel(), "删除清单");
-                    Assert.Equal(new[] { "确认要删除清单文件吗？" }, dialogs.Messages);
-                }
-                Assert.Null(Grid(page));
-                Assert.Equal("", Types(context, "2.1"));
-                Assert.Equal("", context.ProjectFileInfo.GetPDFFile("已标价工程量清单", "2.1"));
+                Click(page.GetMailPanel(), "导入清单");
+                Assert.Equal(new[] { "清单文件(*.sdtbx)|*.sdtbx" }, dialogs.Filters);
+                Assert.Empty(dialogs.Messages);
             }
-            finally
+            Assert.Equal("教学楼,综合楼", string.Join(",", Grid(page).Rows.Cast<DataRow>().Select(r => r["Name"])));
+            Assert.Equal("0,330,990", Types(context, "2.1"));
+
+            using (Dialogs dialogs = new Dialogs().Message("OK"))
             {
-                context.BasicDB.XSDCheckArea = xsd;
+                Click(page.GetMailPanel(), "生成清单");
+                Assert.Equal(new[] { "转换成功!" }, dialogs.Messages);
             }
+            string pdf = context.ProjectFileInfo.GetPDFFile("已标价工程量清单", "2.1");
+            Assert.StartsWith("%PDF", File.ReadAllText(pdf));
+
+            // The stored bill comes back when the page is opened again.
+            page = Page(main, "已标价工程量清单", "3*2.1");
+            Assert.Equal(2, Grid(page).Rows.Count);
+
+            using (Dialogs dialogs = new Dialogs().Message("Yes"))
+            {
+                Click(page.GetMailPanel(), "删除清单");
+                Assert.Equal(new[] { "确认要删除清单文件吗？" }, dialogs.Messages);
+            }
+            Assert.Null(Grid(page));
+            Assert.Equal("", Types(context, "2.1"));
+            Assert.Equal("", context.ProjectFileInfo.GetPDFFile("已标价工程量清单", "2.1"));
         }
     
         [Fact]
@@ -238,7 +229,7 @@ namespace TorveRex.Tests
             Assert.Equal(form, head == "PK" ? "zip" : head.StartsWith("<") || head[0] == 0xEF ? "xml" : XElement.Parse(Unzlib(file)).Name == "JingJiBiao" ? "zlib" : "?");
         }
 
-        /// <summary>With no bill in the tender, M_ExpQD offers the tender bill import (frmQDNew) when an import extension is set and the template has a bill.</summary>
+        /// <summary>With no bill in the tender, M_ExpQD offers the tender bill import (frmQDNew) when an import extension is set and the template has a bill; the imported file is exported.</summary>
         [Theory]
         [InlineData("SDSGGZY", true)]
         [InlineData("DYZBHQD", true)]
@@ -253,23 +244,24 @@ namespace TorveRex.Tests
             MainForm main = Created(tender, out context, out dir);
             string bill = Path.Combine(dir, "招标清单.sdslzb");
             File.WriteAllText(bill, TestTender.Bill(false).ToString());
-            string ext = context.BasicDB.QDZBFileExt;
-            context.BasicDB.QDZBFileExt = "sdslzb";
-            try
+            using (Dialogs dialogs = offered
+                ? new Dialogs().Folder(dir).Message("Yes").Form<LorroLin.frmQDNew>(f => { Dialogs.Press(f, "浏览..."); Dialogs.Press(f, "确定"); }).File(bill)
+                : new Dialogs().Folder(dir))
             {
-                using (Dialogs dialogs = offered
-                    ? new Dialogs().Folder(dir).Message("Yes").Form<LorroLin.frmQDNew>(f => { Dialogs.Press(f, "浏览..."); Dialogs.Press(f, "确定"); }).File(bill)
-                    : new Dialogs().Folder(dir))
+                main.frmHomeBase.OpenFormByModuleCode("M_ExpQD");
+                Assert.Equal(offered ? new[] { "需要导入清单招标文件，是否导入？" } : new string[0], dialogs.Messages);
+                Assert.Equal(offered ? new[] { "清单招标文件(*.sdslzb)|*.sdslzb" } : new string[0], dialogs.Filters);
+            }
+            Assert.Equal(offered ? "招标清单.sdslzb" : "", context.ProjectFileInfo.ExecuteToString("select FileName from TBFiles where FileType=911"));
+            if (offered)
+            {
+                // The imported tender bill file is what M_ExpQD exports from then on.
+                string exported = Directory.CreateDirectory(Path.Combine(dir, "导出")).FullName;
+                using (new Dialogs().Folder(exported).Message("OK"))
                 {
                     main.frmHomeBase.OpenFormByModuleCode("M_ExpQD");
-                    Assert.Equal(offered ? new[] { "需要导入清单招标文件，是否导入？" } : new string[0], dialogs.Messages);
-                    Assert.Equal(offered ? new[] { "清单招标文件(*.sdslzb)|*.sdslzb" } : new string[0], dialogs.Filters);
                 }
-                Assert.Equal(offered ? "招标清单.sdslzb" : "", context.ProjectFileInfo.ExecuteToString("select FileName from TBFiles where FileType=911"));
-            }
-            finally
-            {
-                context.BasicDB.QDZBFileExt = ext;
+                Assert.Equal(File.ReadAllText(bill), File.ReadAllText(Path.Combine(exported, "招标清单.sdslzb")));
             }
         }
 
@@ -406,6 +398,53 @@ namespace TorveRex.Tests
             {
                 context.BasicDB.XSDCheckArea = xsd;
             }
+        }
+
+        /// <summary>
+        /// On a new super-bill project (XMType 3) page 3 shows the Excel panel; a two-unit workbook becomes the bill
+        /// and is kept as file 108, so after close and reopen the page shows the panel with the workbook again.
+        /// </summary>
+        [Fact]
+        public void TheExcelPanelOfANewSuperBillProjectKeepsItsWorkbookThroughReopen()
+        {
+            TestTender tender = Tender();
+            tender["ProjectType"] = "03";
+            TBContext context;
+            string dir;
+            MainForm main = Open(tender, out context, out dir);
+            frmHomeBase home = main.frmHomeBase;
+            home.Show();
+            home.ShowPage(main);
+            BaseForm page = Page(main, "已标价工程量清单", "3*2.1");
+            Assert.True(ExcelPanel(page).Visible);
+            string xlsx = Xlsx(Path.Combine(dir, "清单.xlsx"),
+                new[] { "单项工程", "单位工程", "项目编码", "项目名称", "项目特征", "计量单位", "工程量", "综合单价", "合价" },
+                new[] { "教学楼", "土建", "010101001001", "挖一般土方", "", "m3", "100", "12.5", "1250" },
+                new[] { "教学楼", "安装", "030101001001", "配电箱", "", "台", "2", "800", "1600" });
+            using (new Dialogs().File(xlsx))
+            {
+                Click(page.GetMailPanel(), "导入Excel清单");
+            }
+            using (Dialogs dialogs = new Dialogs().Message("OK"))
+            {
+                Click(page.GetMailPanel(), "生成清单");
+                Assert.Equal(new[] { "转换成功!" }, dialogs.Messages);
+            }
+            Assert.Equal("土建,安装", string.Join(",", XElement.Load(context.ProjectFileInfo.GetFile("已标价工程量清单", "2.1", "0")).Descendants("Dwgcxx").Select(u => u.Attribute("Dwgcmc").Value)));
+
+            string project = context.ProjectFilePathName;
+            home.OpenFormByModuleCode("M_CloseProj");
+            home.OpenFormByModuleCode("M_OpenFile", project);
+            page = Page((MainForm)home.CurrentPage, "已标价工程量清单", "3*2.1");
+            Assert.True(ExcelPanel(page).Visible && ExcelPanel(page).IsUsed);
+            home.Dispose();
+        }
+
+        /// <summary>The Excel panel of page 3, with its tab 选择清单 selected as the user does.</summary>
+        private static TorveRex.Bizlogic.Offer.QingDan.ExcelQDImportPanel ExcelPanel(BaseForm page)
+        {
+            ((TabControl)typeof(TorveRex_UI.QDManage.frmXMLQD).GetField("tabUploadQD", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page)).SelectedIndex = 0;
+            return (TorveRex.Bizlogic.Offer.QingDan.ExcelQDImportPanel)typeof(TorveRex_UI.QDManage.frmXMLQD).GetField("excelQDImportPanel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
         }
 
         /// <summary>A workbook whose first sheet holds <paramref name="rows"/> as inline strings.</summary>

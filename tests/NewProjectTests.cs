@@ -33,9 +33,10 @@ namespace TorveRex.Tests
                     browse[1].PerformClick();
                     Dialogs.Press(f, "确定");
                 })
-                .File(tender).File(project))
+                .File(tender).File(project).Message("No"))
             {
                 home.OpenFormByModuleCode("M_NewFile");
+                Assert.Equal("需要导入清单招标文件，是否导入？", dialogs.Messages.Single());
             }
             Application.ThreadException -= record;
 

@@ -109,6 +109,7 @@ namespace TorveRex_UI.QDManage
             {
                 filePath = excelQDImportPanel.ConvertToXML();
                 TBContext.ProjectFileInfo.SaveFile(OpenNodeName, FileCatalog, filePath, "0", "");
+                excelQDImportPanel.SaveProjectPath();
             }
             if (!File.Exists(filePath))
             {
@@ -146,7 +147,7 @@ namespace TorveRex_UI.QDManage
         }
 
         /// <summary>
-        /// Excel 清单面板（允许 Excel 制作清单时）：有 Excel 清单工程时显示并重新载入，已有清单文件时隐藏
+        /// Excel 清单面板（允许 Excel 制作清单时）：有 Excel 清单工程时显示并重新载入，否则本页还没有清单文件时显示
         /// </summary>
         protected virtual void InitExcelQDPanel()
         {
@@ -181,7 +182,7 @@ namespace TorveRex_UI.QDManage
             }
             else
             {
-                ShowExcelQDPanel(!TBContext.ProjectFileInfo.ContainsFile(OpenNodeName, FileCatalog, "0"));
+                ShowExcelQDPanel(!File.Exists(TBContext.ProjectFileInfo.GetFile(OpenNodeName, FileCatalog, "0")));
             }
         }
 
