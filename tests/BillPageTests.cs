@@ -164,11 +164,11 @@ namespace TorveRex.Tests
             Assert.Equal("2|1200", context.ProjectFileInfo.ExecuteToString("select count(*) || '|' || max(ifnull(DanJia,'')) from EconHWQingDanCS"));
         }
 
+        /// <summary>The tender's EcoMain.xml wraps the bill in XiangMuInfo; the export leaves out its opening items.</summary>
         [Fact]
         public void MExpQDWritesTheTenderBillAndAsksBeforeOverwritingIt()
         {
             TestTender tender = Tender();
-            tender.Files["EcoMain.xml"] = Encoding.UTF8.GetBytes(TestTender.Bill(false).ToString());
             TBContext context;
             string dir;
             MainForm main = Created(tender, out context, out dir);
@@ -239,6 +239,7 @@ namespace TorveRex.Tests
         {
             TestTender tender = new TestTender();
             tender["UseZBTempCode"] = template;
+            tender.Files["PBZB.xml"] = Encoding.UTF8.GetBytes(TestTender.Pbzb().ToString());
             TBContext context;
             string dir;
             MainForm main = Created(tender, out context, out dir);

@@ -48,7 +48,7 @@ namespace TorveRex.Tests
             {
                 Assert.Equal("BD-2026-001", db.ExecuteToString("select GCBH from ProjectInfor"));
                 Assert.Equal("1", db.ExecuteToString("select XMType from ProjectInfor"));
-                Assert.Equal("招标公告,招标文件正文", db.ExecuteToString("select group_concat(RealName) from TBFiles where FileCatalog='-1' and FileType in (1,2)"));
+                Assert.Equal("招标公告.pdf,招标文件正文.pdf", db.ExecuteToString("select group_concat(RealName) from TBFiles where FileCatalog='-1' and FileType in (1,2)"));
                 Assert.Equal(1, db.ExecuteToInt("select count(*) from TBFiles where RealName='PBZB.xml' and FileType=199"));
                 Assert.Equal(1, db.ExecuteToInt("select count(*) from TBFiles where RealName='工程量清单.xml' and FileType=99"));
                 Assert.Equal(7, db.ExecuteToInt("select count(*) from TBFileForm"));

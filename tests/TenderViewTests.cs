@@ -31,7 +31,7 @@ namespace TorveRex.Tests
         {
             using (frmHomeBase home = Home())
             {
-                TestTender tender = Tender();
+                TestTender tender = new TestTender();
                 tender.ZBFiles.Add(new XElement("ZBFile", new XAttribute("FileName", "附件.zip"), new XAttribute("RealName", "附件.zip"), new XAttribute("FileType", "3"), new XAttribute("FileLX", "1")));
                 tender.Files["附件.zip"] = new byte[] { 80, 75, 5, 6 };
                 OpenPage<frmViewZBFile>(home, tender.CreateProject(home.TBContext, Dir(home)), "-104");
@@ -57,7 +57,7 @@ namespace TorveRex.Tests
         {
             using (frmHomeBase home = Home())
             {
-                TestTender tender = Tender();
+                TestTender tender = new TestTender();
                 tender["AreaName"] = "DQJiNan";
                 frmViewZBFile page = OpenPage<frmViewZBFile>(home, tender.CreateProject(home.TBContext, Dir(home)), "-104");
                 DataGridView grid = Field<DataGridView>(Field<ZBInfor>(page, "infor"), "dgvList");
@@ -72,7 +72,7 @@ namespace TorveRex.Tests
             using (frmHomeBase home = Home())
             {
                 TBContext context = home.TBContext;
-                string project = Tender().CreateProject(context, Dir(home));
+                string project = new TestTender().CreateProject(context, Dir(home));
                 TestTender dy = Clarification();
                 DataTable listed = null;
                 using (Dialogs dialogs = new Dialogs().File(dy.Save(Path.Combine(Dir(home), "答疑.SDCF"))).Form<DYFileCompare>(f => { listed = f.tbfilelst; Dialogs.Press(f, "确定"); }).Message("OK"))
@@ -95,7 +95,7 @@ namespace TorveRex.Tests
         {
             using (frmHomeBase home = Home())
             {
-                frmViewZBFile page = OpenPage<frmViewZBFile>(home, Tender().CreateProject(home.TBContext, Dir(home)), "-104");
+                frmViewZBFile page = OpenPage<frmViewZBFile>(home, new TestTender().CreateProject(home.TBContext, Dir(home)), "-104");
                 foreach (string[] section in new[] { new[] { "BD-2026-002", null, "" }, new[] { "BD-2026-001;BD-2026-002", "1;2", "taken" }, new[] { "BD-2026-009;BD-2026-002", "1;2", "" } })
                 {
                     TestTender dy = Clarification();
@@ -123,7 +123,7 @@ namespace TorveRex.Tests
             using (frmHomeBase home = Home())
             {
                 TBContext context = home.TBContext;
-                string project = Tender().CreateProject(context, Dir(home));
+                string project = new TestTender().CreateProject(context, Dir(home));
                 OpenPage<frmViewZBFile>(home, project, "-104");
                 TestTender dy = Clarification();
                 ImportRound(home, dy);
@@ -157,7 +157,7 @@ namespace TorveRex.Tests
             using (frmHomeBase home = Home())
             {
                 string dir = Dir(home);
-                TestTender tender = Tender();
+                TestTender tender = new TestTender();
                 tender["BiaoDuanType"] = "1";
                 tender.Files["PBZB.xml"] = Pbzb("1");
                 // From the home window with no project open.
@@ -193,7 +193,7 @@ namespace TorveRex.Tests
             using (frmHomeBase home = Home())
             {
                 string dir = Dir(home);
-                TestTender tender = Tender();
+                TestTender tender = new TestTender();
                 tender["BiaoDuanType"] = "1";
                 tender["AreaName"] = area;
                 XElement bill = TestTender.Bill(false);
@@ -232,7 +232,7 @@ namespace TorveRex.Tests
             using (Dialogs dialogs = new Dialogs())
             {
                 TBContext context = home.TBContext;
-                TestTender tender = Tender();
+                TestTender tender = new TestTender();
                 tender["AreaName"] = "DQVelraLin";
                 tender.Files["PBZB.xml"] = Encoding.UTF8.GetBytes(TestTender.Pbzb().ToString().Replace("PSType=\"2\"", "PSType=\"7\""));
                 frmViewRelatePFD page = OpenPage<frmViewRelatePFD>(home, tender.CreateProject(context, Dir(home)), "-105");
@@ -310,21 +310,10 @@ namespace TorveRex.Tests
             return (string)home.Tag;
         }
 
-        /// <summary>The test tender with the documents' real names carrying their extension, as the viewer needs.</summary>
-        private static TestTender Tender()
-        {
-            TestTender tender = new TestTender();
-            foreach (XElement file in tender.ZBFiles)
-            {
-                file.SetAttributeValue("RealName", (string)file.Attribute("FileName"));
-            }
-            return tender;
-        }
-
         /// <summary>A clarification of the test tender: a changed document, a changed bid page and a new drawing.</summary>
         private static TestTender Clarification()
         {
-            TestTender dy = Tender();
+            TestTender dy = new TestTender();
             dy.Root = "DYFileContent";
             dy.Files["招标文件正文.pdf"] = Encoding.UTF8.GetBytes("%PDF-1.4 答疑后的招标文件正文");
             dy.Files["立面图.dwg"] = Encoding.UTF8.GetBytes("elevation");

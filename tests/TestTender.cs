@@ -31,8 +31,8 @@ namespace TorveRex.Tests
 
         public readonly List<XElement> ZBFiles = new List<XElement>
         {
-            new XElement("ZBFile", new XAttribute("FileName", "招标公告.pdf"), new XAttribute("RealName", "招标公告"), new XAttribute("FileType", "1"), new XAttribute("FileLX", "1")),
-            new XElement("ZBFile", new XAttribute("FileName", "招标文件正文.pdf"), new XAttribute("RealName", "招标文件正文"), new XAttribute("FileType", "2"), new XAttribute("FileLX", "1")),
+            new XElement("ZBFile", new XAttribute("FileName", "招标公告.pdf"), new XAttribute("RealName", "招标公告.pdf"), new XAttribute("FileType", "1"), new XAttribute("FileLX", "1")),
+            new XElement("ZBFile", new XAttribute("FileName", "招标文件正文.pdf"), new XAttribute("RealName", "招标文件正文.pdf"), new XAttribute("FileType", "2"), new XAttribute("FileLX", "1")),
         };
 
         /// <summary>The bid pages the tender prescribes: FileName, DisplayType, FileCatalog.</summary>
@@ -54,7 +54,9 @@ namespace TorveRex.Tests
             Files["招标公告.pdf"] = Encoding.UTF8.GetBytes("%PDF-1.4 招标公告");
             Files["招标文件正文.pdf"] = Encoding.UTF8.GetBytes("%PDF-1.4 招标文件正文");
             Files["首层平面图.dwg"] = Encoding.UTF8.GetBytes("AC1027 drawing");
-            Files["PBZB.xml"] = Encoding.UTF8.GetBytes(Pbzb().ToString());
+            XElement pbzb = Pbzb();
+            pbzb.Add(Bill(false));
+            Files["PBZB.xml"] = Encoding.UTF8.GetBytes(pbzb.ToString());
             Files["EcoMain.xml"] = Encoding.UTF8.GetBytes(new XElement("XiangMuInfo", Bill(false)).ToString());
         }
 
@@ -64,7 +66,7 @@ namespace TorveRex.Tests
             set { Info[key] = value; }
         }
 
-        /// <summary>The evaluation method: a technical review with two items.</summary>
+        /// <summary>The evaluation method: a technical review with two items (the tender's PBZB.xml adds the tender bill).</summary>
         public static XElement Pbzb()
         {
             return new XElement("XiangMuInfo",

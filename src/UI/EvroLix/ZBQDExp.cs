@@ -206,8 +206,8 @@ namespace TorveRex.UI.EvroLix
                                 xmlDoc.Load(ms);
                                 // The type-99 bytes are parsed here and replace the template
                                 // document, so from this point jingjibiao refers to that file's
-                                // root-level JingJiBiao node.
-                                jingjibiao = xmlDoc.SelectSingleNode("/JingJiBiao");
+                                // JingJiBiao node, at the root or under XiangMuInfo.
+                                jingjibiao = xmlDoc.SelectSingleNode("/JingJiBiao|/XiangMuInfo/JingJiBiao");
                                 XmlNode kbinfoNode = xmlDoc.SelectSingleNode("/XiangMuInfo/JingJiBiao/KBInfo");
                                 if (kbinfoNode == null)
                                 {
