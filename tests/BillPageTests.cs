@@ -377,19 +377,9 @@ namespace TorveRex.Tests
             try
             {
                 BaseForm page = Page(main, "已标价工程量清单", "3*2.1");
-                string xlsx = Xlsx(Path.Combine(dir, "水利清单.xlsx"),
-                    new[] { "单项工程", "单位工程", "项目编码", "项目名称", "项目特征", "计量单位", "工程量", "综合单价", "合价" },
+                BillFromWorkbook(page, Path.Combine(dir, "水利清单.xlsx"),
                     new[] { "渠道", "土方", "500101001001", "土方开挖", "", "m3", "100", "12.5", "1250" },
                     new[] { "渠道", "土方", "500101002001", "土方回填", "", "m3", "80", "10", "800" });
-                using (new Dialogs().File(xlsx))
-                {
-                    Click(page.GetMailPanel(), "导入Excel清单");
-                }
-                using (Dialogs dialogs = new Dialogs().Message("OK"))
-                {
-                    Click(page.GetMailPanel(), "生成清单");
-                    Assert.Equal(new[] { "转换成功!" }, dialogs.Messages);
-                }
                 Assert.Equal("0,330,990", Types(context, "2.1"));
                 XElement bill = XElement.Load(context.ProjectFileInfo.GetFile("已标价工程量清单", "2.1", "0"));
                 Assert.Equal("2.0|2050|土方开挖,土方回填", bill.Attribute("Version").Value + "|" + bill.Attribute("Tbzj").Value + "|" + string.Join(",", bill.Descendants("Qdxm").Select(q => q.Attribute("Mc").Value)));
@@ -418,19 +408,9 @@ namespace TorveRex.Tests
             home.ShowPage(main);
             BaseForm page = Page(main, "已标价工程量清单", "3*2.1");
             Assert.True(ExcelPanel(page).Visible);
-            string xlsx = Xlsx(Path.Combine(dir, "清单.xlsx"),
-                new[] { "单项工程", "单位工程", "项目编码", "项目名称", "项目特征", "计量单位", "工程量", "综合单价", "合价" },
+            BillFromWorkbook(page, Path.Combine(dir, "清单.xlsx"),
                 new[] { "教学楼", "土建", "010101001001", "挖一般土方", "", "m3", "100", "12.5", "1250" },
                 new[] { "教学楼", "安装", "030101001001", "配电箱", "", "台", "2", "800", "1600" });
-            using (new Dialogs().File(xlsx))
-            {
-                Click(page.GetMailPanel(), "导入Excel清单");
-            }
-            using (Dialogs dialogs = new Dialogs().Message("OK"))
-            {
-                Click(page.GetMailPanel(), "生成清单");
-                Assert.Equal(new[] { "转换成功!" }, dialogs.Messages);
-            }
             Assert.Equal("土建,安装", string.Join(",", XElement.Load(context.ProjectFileInfo.GetFile("已标价工程量清单", "2.1", "0")).Descendants("Dwgcxx").Select(u => u.Attribute("Dwgcmc").Value)));
 
             string project = context.ProjectFilePathName;
@@ -446,6 +426,24 @@ namespace TorveRex.Tests
         {
             ((TabControl)typeof(TorveRex_UI.QDManage.frmXMLQD).GetField("tabUploadQD", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page)).SelectedIndex = 0;
             return (TorveRex.Bizlogic.Offer.QingDan.ExcelQDImportPanel)typeof(TorveRex_UI.QDManage.frmXMLQD).GetField("excelQDImportPanel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+        }
+
+        /// <summary>
+        /// Writes a workbook of the column header and <paramref name="items"/>, imports it in page 3's Excel panel
+        /// and makes the bill from it (生成清单), which must succeed.
+        /// </summary>
+        private static void BillFromWorkbook(BaseForm page, string path, params string[][] items)
+        {
+            string[] header = { "单项工程", "单位工程", "项目编码", "项目名称", "项目特征", "计量单位", "工程量", "综合单价", "合价" };
+            using (new Dialogs().File(Xlsx(path, new[] { header }.Concat(items).ToArray())))
+            {
+                Click(page.GetMailPanel(), "导入Excel清单");
+            }
+            using (Dialogs dialogs = new Dialogs().Message("OK"))
+            {
+                Click(page.GetMailPanel(), "生成清单");
+                Assert.Equal(new[] { "转换成功!" }, dialogs.Messages);
+            }
         }
 
         /// <summary>A workbook whose first sheet holds <paramref name="rows"/> as inline strings.</summary>
