@@ -161,17 +161,20 @@ namespace TorveRex.Tests
             context.FormTypelst["-104"] = typeof(Page);
             string ini = Path.Combine(Application.StartupPath, "ini.ini");
             string saved = File.Exists(ini) ? File.ReadAllText(ini) : null;
-            File.Delete(ini);
+            // A date stored before the area's newest item: it pops up and its date is stored, and
+            // the thread waits an hour (on a first run it would fetch again at once, and closing
+            // the window would abort it in the middle of that fetch).
+            File.WriteAllText(ini, "[lastUpNewDate]" + Environment.NewLine + "lastUpNewDate=2024-04-01 00:00:00" + Environment.NewLine);
             string area = BasicDB.Instance.XiaQuCode;
             BasicDB.Instance.XiaQuCode = "371600";
             try
             {
-                using (new WebServices())
+                using (new WebServices(news: true))
                 using (frmHomeBase home = Home(context))
                 {
                     home.OpenFormByModuleCode("M_OpenFile", project);
                     ScrollForm news = null;
-                    for (DateTime end = DateTime.Now.AddSeconds(30); news == null && DateTime.Now < end; Thread.Sleep(50))
+                    for (DateTime end = DateTime.Now.AddSeconds(30); (news == null || !File.ReadAllText(ini).Contains("=2024-04-10")) && DateTime.Now < end; Thread.Sleep(50))
                     {
                         Application.DoEvents();
                         news = Application.OpenForms.OfType<ScrollForm>().FirstOrDefault();
@@ -179,7 +182,7 @@ namespace TorveRex.Tests
                     Assert.NotNull(news);
                     Assert.Equal("滨州市诚信库企业资料请于开标前完成年度更新。", news.InfoID);
                     news.Close();
-                    Assert.StartsWith("[lastUpNewDate]" + Environment.NewLine + "lastUpNewDate=" + DateTime.Now.ToString("yyyy-MM-dd"), File.ReadAllText(ini));
+                    Assert.StartsWith("[lastUpNewDate]" + Environment.NewLine + "lastUpNewDate=2024-04-10 10:00:00", File.ReadAllText(ini));
                 }
             }
             finally

@@ -9,7 +9,8 @@ namespace TorveRex.Tests
 {
     /// <summary>
     /// The web server of the .asmx stand-ins (stubs/lighttpd.conf), started once on a free port for
-    /// the tests that call the services; while in use, BasicDB's service addresses point at it.
+    /// the tests that call the services; while in use, BasicDB's service address points at it, and
+    /// the news address too when <c>news</c> is asked for.
     /// </summary>
     public sealed class WebServices : IDisposable
     {
@@ -19,11 +20,14 @@ namespace TorveRex.Tests
         private readonly string webServiceIP = BasicDB.Instance.WebServiceIP;
         private readonly string supportUrl = BasicDB.Instance.T_SupportUrl;
 
-        public WebServices()
+        public WebServices(bool news = false)
         {
             Start();
             BasicDB.Instance.WebServiceIP = root + "/WebService.asmx";
-            BasicDB.Instance.T_SupportUrl = root;
+            if (news)
+            {
+                BasicDB.Instance.T_SupportUrl = root;
+            }
         }
 
         public void Dispose()
