@@ -158,8 +158,6 @@ namespace TorveRex.Tests
             {
                 string dir = Dir(home);
                 TestTender tender = new TestTender();
-                tender["BiaoDuanType"] = "1";
-                tender.Files["PBZB.xml"] = Pbzb("1");
                 // From the home window with no project open.
                 string output = Directory.CreateDirectory(Path.Combine(dir, "导出")).FullName;
                 string opener = Path.Combine(dir, "xdg-open");

@@ -69,7 +69,7 @@ namespace TorveRex.Tests
         /// <summary>The evaluation method: a technical review with two items (the tender's PBZB.xml adds the tender bill).</summary>
         public static XElement Pbzb()
         {
-            return new XElement("XiangMuInfo",
+            return new XElement("XiangMuInfo", new XAttribute("ProjectType", "1"),
                 new XElement("BiaoShu",
                     new XElement("PFMethod",
                         new XElement("PBBFSet", new XAttribute("Remark", "2:技术标评审")),

@@ -49,7 +49,7 @@ namespace LorroLin.ExpFile.山东省
             zfi.SeparateZBFile();
             string newpath = sfd.SelectedPath + "\\" + DateTime.Now.ToString("HHmmss") + zfi.BiaoDuanMC;
             DirectoryOpi.Exists(newpath, true);
-            if (zfi.BiaoDuanType == "1")
+            if (zfi.BiaoDuanType.TrimStart('0') == "1")
             {
                 if (!(zfi.UseZBTempCode == "GRGCZBWB" && FileType == "ZB"))
                 {
