@@ -136,6 +136,14 @@ namespace TorveRex.Tests
                 Assert.True(ShowPage(home, "9", "投标一览表", "1.2").OnPrepareClose());
                 Assert.Equal("0|1", Sheet(context));
                 Assert.Equal("3000.00", context.ProjectFileInfo.ExecuteToString("select Value from TBYiLanBiao where ID=1"));
+
+                // An element that the page's script removed after the load counts as a change: the stale PDF goes.
+                File.WriteAllText(context.TemplateTmpPath + "投标一览表.pdf", "%PDF-1.4 投标一览表");
+                BaseForm sheet = ShowPage(home, "9", "投标一览表", "1.2");
+                typeof(WordShow.TBYLBFrm).GetField("values", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .SetValue(sheet, new System.Collections.Generic.Dictionary<string, string> { { "text9", "" } });
+                Assert.True(sheet.OnPrepareClose());
+                Assert.Equal("", context.ProjectFileInfo.GetPDFFile("投标一览表", "1.2"));
             }
         }
 
@@ -239,6 +247,7 @@ namespace TorveRex.Tests
         [InlineData("DQGuangRao", "GRCGHW", "投标总价=3000.004;工期=180", "")]
         [InlineData("DQZaoZhuang", "SDSGGZY", "投标总价=3000.00;工期=180;项目经理=张三", "\n您还未挑选项目经理(总监)!")]
         [InlineData("DQDongYing", "DYZB", "投标总价=3000.00;工期=200;建造师=张三", "存在以下问题：\n标书信息确认中工期与清单中不一致\n标书信息确认中工期为：200\n清单中工期为：180\n请修改后再生成!")]
+        [InlineData("DQLaiWu", "CSYQD", "投标总价=3000.00;工期=180", "")]
         public void TheConfirmDialogComparesTheItemsWithTheBillByArea(string area, string template, string items, string message)
         {
             TBContext context = Create(area, template);
@@ -258,6 +267,46 @@ namespace TorveRex.Tests
             }
             Assert.Equal(message == "" ? new string[0] : new[] { message }, dialogs.Messages);
             Assert.Equal(message == "" ? DialogResult.OK : DialogResult.Cancel, result);
+        }
+
+        /// <summary>
+        /// Without a priced bill 确定 passes, there being nothing to compare with; a bill without the node the
+        /// opening items are read from leaves them blank, to be filled in.
+        /// </summary>
+        [Theory]
+        [InlineData("DQZiBo", "ZBSGWFB", false, "投标总价=3000.00;工期=180")]
+        [InlineData("DQSDGGZY", "SDSGGZY", true, "投标总价=;工期=;质量标准=;项目经理=;投标保证金=")]
+        [InlineData("DQZiBo", "SDSGGZY", true, "投标总价=;工期=;质量标准=;项目经理=;投标保证金=")]
+        public void TheConfirmDialogWorksWithoutWhatItReadsFromTheBill(string area, string template, bool bill, string items)
+        {
+            TBContext context = Create(area, template);
+            if (bill)
+            {
+                // The tender's form of the bill: no TouBiaoXx, the node the items are read from.
+                string path = context.TemplateTmpPath + "bill.xml";
+                TestTender.Bill(false).Save(path);
+                context.ProjectFileInfo.SaveFile("投标原始清单", "2.1", path, "330", "");
+                context.ProjectFileInfo.ExecuteNonQuery("delete from TBYiLanBiao");
+            }
+            else
+            {
+                Items(context, items);
+            }
+            string shown = null;
+            DialogResult result;
+            using (Dialogs dialogs = new Dialogs().Form<BiaoShuInfoConfirm>(f =>
+            {
+                shown = string.Join(";", Find<DataGridView>(f).Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "=" + r.Cells[1].Value));
+                Dialogs.Press(f, bill ? "取消" : "确定");
+            }))
+            using (BiaoShuInfoConfirm confirm = ProvinceTypes.Create<BiaoShuInfoConfirm>())
+            {
+                confirm.TBContext = context;
+                result = confirm.ShowDialog();
+                Assert.Empty(dialogs.Messages);
+            }
+            Assert.Equal(items, shown);
+            Assert.Equal(bill ? DialogResult.Cancel : DialogResult.OK, result);
         }
 
         /// <summary>Runs the province BiaoShuManage as page "-100" does, into &lt;work&gt;\&lt;genType&gt;.SDTF.</summary>

@@ -44,12 +44,15 @@ namespace TorveRex.Tests
                     new Random(1).NextBytes(signature);
                     File.WriteAllBytes(file, File.ReadAllBytes(file).Concat(signature).ToArray());
                 }
+                byte[] picked = File.ReadAllBytes(file);
                 string xml;
                 using (Dialogs dialogs = message == "" ? new Dialogs() : new Dialogs().Message("OK"))
                 {
                     xml = new CheckHashQD().GetXmlFromFile(file, ztbFlag);
                     Assert.Equal(message == "" ? new string[0] : new[] { message }, dialogs.Messages);
                 }
+                // The picked file is read, never rewritten: a second open finds it as it was.
+                Assert.Equal(picked, File.ReadAllBytes(file));
                 if (message == "")
                 {
                     Assert.Equal(Bill, File.ReadAllText(xml));

@@ -162,6 +162,14 @@ namespace TorveRex.Tests
             goods.Rows[0]["DanJia"] = "1200";
             Page(main, "货物清单", "4*2.2");
             Assert.Equal("2|1200", context.ProjectFileInfo.ExecuteToString("select count(*) || '|' || max(ifnull(DanJia,'')) from EconHWQingDanCS"));
+
+            // Without the tender's evaluation file the page says it cannot read the goods and opens.
+            context.ProjectFileInfo.ExecuteNonQuery("delete from EconHWQingDanCS; delete from TBFiles where FileType=199");
+            using (Dialogs dialogs = new Dialogs().Message("OK"))
+            {
+                Assert.IsType<TorveRex.UI.ZennoRio.frmHWQD>(Page(main, "货物清单", "4*2.2"));
+                Assert.Equal(new[] { "解析货物清单出错!" }, dialogs.Messages);
+            }
         }
 
         /// <summary>The tender's EcoMain.xml wraps the bill in XiangMuInfo; the export leaves out its opening items.</summary>
@@ -209,7 +217,9 @@ namespace TorveRex.Tests
         [InlineData("4.0", "DQZiBo", "SDSGGZY", ".zbzb", "zip")]
         [InlineData("4.0", "DQRiZhao", "SDSGGZY", ".rzzb", "xml")]
         [InlineData("4.0", "DQWeiFang", "SDSGGZY", ".sdzbqx", "xml")]
-        public void TheExportedTenderBillIsNamedAndPackedByVersionAreaAndTemplate(string version, string area, string template, string extension, string form)
+        [InlineData("4.0", "DQRiZhao", "SDSGGZY", ".rzzb", "xml", "overwritten")]
+        [InlineData("3.0", "DQWeiFang", "SDSGGZY", ".sdzbx", "zlib", "bill at the root")]
+        public void TheExportedTenderBillIsNamedAndPackedByVersionAreaAndTemplate(string version, string area, string template, string extension, string form, string other = "")
         {
             TestTender tender = Tender(version);
             tender["AreaName"] = area;
@@ -219,6 +229,15 @@ namespace TorveRex.Tests
             string dir;
             MainForm main = Created(tender, out context, out dir);
             string folder = Directory.CreateDirectory(Path.Combine(dir, "导出")).FullName;
+            if (other == "overwritten")
+            {
+                File.WriteAllText(Path.Combine(folder, "测试教学楼工程" + extension), "old");
+            }
+            if (other == "bill at the root")
+            {
+                // The layout of an imported tender bill: PBZB.xml is the bill itself.
+                File.WriteAllText(context.ProjectFileInfo.PbzbPath, XElement.Parse(Encoding.UTF8.GetString(tender.Files["PBZB.xml"])).Element("JingJiBiao").ToString());
+            }
             using (new Dialogs().Folder(folder).Message("OK"))
             {
                 main.frmHomeBase.OpenFormByModuleCode("M_ExpQD");
@@ -306,6 +325,45 @@ namespace TorveRex.Tests
                     Assert.Equal(new[] { "清单文件(*." + extension + ")|*." + extension }, dialogs.Filters);
                     Assert.Equal(messages, string.Join("|", dialogs.Messages));
                 }
+            }
+            finally
+            {
+                BasicDB.Instance.DQInfo = before;
+            }
+        }
+
+        /// <summary>
+        /// In Weifang a bid bill archive for a 4.x tender bill must carry the tender's pricing rule (GuiZ), also when the
+        /// tender bill was read already to choose the filter.
+        /// </summary>
+        [Fact]
+        public void AWeifangBidArchiveWithAnotherPricingRuleIsRefused()
+        {
+            TestTender tender = Tender("4.1");
+            XElement pbzb = XElement.Parse(Encoding.UTF8.GetString(tender.Files["PBZB.xml"]));
+            pbzb.Element("JingJiBiao").SetAttributeValue("GuiZ", "2013");
+            tender.Files["PBZB.xml"] = Encoding.UTF8.GetBytes(pbzb.ToString());
+            string before = BasicDB.Instance.DQInfo;
+            BasicDB.Instance.DQInfo = "DQSDGGZY";
+            try
+            {
+                TBContext context;
+                string dir;
+                BaseForm page = Page(Created(tender, out context, out dir), "已标价工程量清单", "3*2.1");
+                string bill = Directory.CreateDirectory(Path.Combine(dir, "bid")).FullName;
+                XElement bid = TestTender.Bill(true);
+                bid.SetAttributeValue("Version", "4.1");
+                bid.SetAttributeValue("GuiZ", "2020");
+                bid.Save(Path.Combine(bill, "投标清单.xml"));
+                string file = Path.Combine(dir, "投标清单.wftb");
+                new FastZip().CreateZip(file, bill, false, null);
+                using (Dialogs dialogs = new Dialogs().File(file))
+                {
+                    Click(page.GetMailPanel(), "导入清单");
+                    Assert.Equal(new[] { "清单文件(*.wftb)|*.wftb" }, dialogs.Filters);
+                    Assert.Equal(new[] { "您导入的清单规范与招标（答疑）不一致，请核对后上传" }, dialogs.Messages);
+                }
+                Assert.Equal(0, context.ProjectFileInfo.ExecuteToInt("select count(*) from TBFiles where FileType in (330,990)"));
             }
             finally
             {

@@ -187,7 +187,9 @@ namespace TorveRex.Tests
         [InlineData(2, "措施项目清单(二)", 0, "MeasureItemName,ZongHeUnitPrice", "脚手架 80")]
         [InlineData(0, "清单单价为零一览表", 0, "DanWeiGCNo,QingDanName", "0102 安装项目二")]
         [InlineData(0, "清单符合性检查", 0, "DanWeiGCNo,ErrorType", "0102 多出招标清单以外的项")]
-        public void TheTablesShowWhatTheirFilterLetsThrough(int root, string node, int unit, string columns, string expected)
+        [InlineData(2, "分部分项清单计价表", 0, "QingDanName,ZongHeUnitPrice", "土建项目一 10|土建项目二 5", "DQBinZhou")]
+        [InlineData(0, "清单单价为零一览表", 0, "DanWeiGCNo,QingDanName", "0102 安装项目二|0102 ", "DQBinZhou")]
+        public void TheTablesShowWhatTheirFilterLetsThrough(int root, string node, int unit, string columns, string expected, string area = "DQWeiFang")
         {
             XElement bid = TestTender.Bill(true);
             XElement last = bid.Descendants("Qdxm").Last();
@@ -195,6 +197,7 @@ namespace TorveRex.Tests
             last.SetAttributeValue("Zhhj", "0");
             last.Parent.Add(new XElement("Qdxm", new XAttribute("Qdbm", "010201003"), new XAttribute("Mc", "安装项目三"), new XAttribute("Dw", "m"), new XAttribute("Sl", "1"), new XAttribute("Zhdj", "5"), new XAttribute("Zhhj", "5")));
             bid.Descendants("Dwgcxx").First().Add(new XElement("Csxm", new XAttribute("Mc", "脚手架"), new XAttribute("Dw", "项"), new XAttribute("Sl", "2"), new XAttribute("Zhdj", "40"), new XAttribute("Je", "80")));
+            last.Parent.Add(new XElement("Csxm", new XAttribute("Mc", "夜间施工"), new XAttribute("Dw", "项"), new XAttribute("Sl", "1"), new XAttribute("Zhdj", "0"), new XAttribute("Je", "0")));
             SaveBid(bid);
             WithPage("1", page =>
             {
@@ -204,6 +207,21 @@ namespace TorveRex.Tests
                 Find<ComboBox>(panel).SelectedIndex = unit;
                 tree.SelectedNode = Node(tree, root, node);
                 Assert.Equal(expected, string.Join("|", Rows(Find<DataGridView>(panel), columns.Split(','))));
+            }, area);
+        }
+
+        /// <summary>The summary counts the checks that the project type lists, and its total is the bid's.</summary>
+        [Theory]
+        [InlineData("3", "清单符合性检查错误：1")]
+        [InlineData("4", "清单符合性检查错误：1|计算错误检查：0")]
+        public void TheSummaryCountsTheChecksOfTheProjectType(string xmType, string expected)
+        {
+            SaveBid(BidBill(101));
+            WithPage(xmType, page =>
+            {
+                page.Show();
+                Control panel = page.GetMailPanel();
+                Assert.Equal(expected, string.Join("|", ((DataTable)Find<DataGridView>(panel).DataSource).Rows.Cast<DataRow>().Select(r => r[0] + "" + r[1])));
             });
         }
 

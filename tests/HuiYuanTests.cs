@@ -198,6 +198,24 @@ namespace TorveRex.Tests
             }
         }
 
+        /// <summary>Tai'an's missing-submission check takes the picker's filter as the load does, with or without its leading "and".</summary>
+        [Fact]
+        public void TheTaiAnPickerClosesWithOKOnAFilterWithoutALeadingAnd()
+        {
+            TBContext context = Project("DQTaiAn");
+            using (Dialogs dialogs = new Dialogs())
+            using (TorveRex.UI.HyZhiLiao.ZhiLiaoSelector2 selector = ProvinceTypes.Create<TorveRex.UI.HyZhiLiao.ZhiLiaoSelector2>())
+            {
+                selector.TBContext = context;
+                selector.CLBM = "A1";
+                selector.tbwhere = "danweiguid like '%★13'";
+                selector.Show();
+                Dialogs.Press(selector, "确定");
+                Assert.Empty(dialogs.Messages);
+                Assert.Equal(DialogResult.OK, selector.DialogResult);
+            }
+        }
+
         /// <summary>
         /// 企业业绩 (A5) offers the company's own records (MyType 0) once each, whatever the
         /// managers picked; the page and the missing-submission check read the same records.

@@ -53,6 +53,7 @@ namespace TorveRex.Tests
             TBContext context = Context(dir);
             context.FormTypelst["-104"] = typeof(Page);
             context.FormTypelst["1"] = typeof(Page);
+            context.FormTypelst["9"] = typeof(Unopened);
             context.FormTypelst.Remove("5");
             using (frmHomeBase home = Home(context))
             using (Dialogs dialogs = new Dialogs())
@@ -77,13 +78,24 @@ namespace TorveRex.Tests
                 Assert.Same(Field<Control>(main, "mainDetailPanel"), page.GetMailPanel().Parent);
                 Assert.Same(page, context.CurrentBaseForm);
 
-                // A page that refuses to be left keeps its place; closing the project asks it too.
+                // A page that refuses to be left keeps its place, also when the refused item is in
+                // another panel that is expanded again later; closing the project asks it too.
                 page.AllowClose = false;
                 Pick(main, "投标函", "投标一览表");
                 Assert.Same(page, main.oldFrm);
                 Assert.Equal("投标函正文", Panel(main, "投标函").Tag);
+                Click(Panel(main, "经济标"));
+                Click(Panel(main, "经济标").Controls[0]);
+                Click(Panel(main, "投标函"));
+                Click(Panel(main, "经济标"));
+                Assert.Same(page, main.oldFrm);
+                // A page that refuses to open leaves the shown page the one asked before leaving.
+                Click(Panel(main, "投标函"));
+                page.AllowClose = true;
+                Pick(main, "投标函", "投标一览表");
+                Assert.Same(page, main.oldFrm);
                 Menu(home, "关闭");
-                Assert.Equal(2, page.Checks);
+                Assert.Equal(8, page.Checks);
                 Assert.Null(home.CurrentPage);
             }
         }
@@ -329,6 +341,7 @@ namespace TorveRex.Tests
             "select group_concat(DisplayType) from TBFileForm where FileCatalog in ('1.1','3.1')", "1,1|n1,n3,n4|7")]
         [InlineData("DQTaiAn", "", "select count(*) from pragma_table_info('QyPMList') where name in ('sex','AwardOrganiz') union all select count(*) from pragma_table_info('QyQiTaList') where name='MyType' union all select count(*) from pragma_table_info('QyQtTBCLZMList') where name='YPName'", "2,1,1|n1,n3,n4|")]
         [InlineData("DQZiBo", "", "select count(*) from TechTreeList where NodeType in (1,3,4)", "0||")]
+        [InlineData("DQBinZhou", "update TBFiles set BinFile=cast('<XiangMuInfo ProjectType=\"1\"/>' as blob) where RealName='PBZB.xml'", "select count(*) from TBFiles where RealName='PBZB.xml'", "1|n1,n3,n4|")]
         public void OpenAppliesTheAreaFixUps(string area, string sql, string query, string expected)
         {
             string dir;
@@ -355,6 +368,15 @@ namespace TorveRex.Tests
             public override void ShowLoad()
             {
                 Loaded = true;
+            }
+        }
+
+        /// <summary>A page that refuses to open.</summary>
+        public class Unopened : BaseForm
+        {
+            public override bool OnPrepareOpen()
+            {
+                return false;
             }
         }
 

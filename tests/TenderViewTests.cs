@@ -143,9 +143,13 @@ namespace TorveRex.Tests
                 dy["ZBRPublicKey"] = "not base64";
                 using (Dialogs dialogs = new Dialogs().File(dy.Save(Path.Combine(Dir(home), "答疑2.SDCF"))).Form<DYFileCompare>(f => Dialogs.Press(f, "确定")).Message("OK"))
                 {
-                    Assert.Null(ImportDY(ShowPage<frmViewZBFile>(home, "-104")));
+                    page = ShowPage<frmViewZBFile>(home, "-104");
+                    Assert.Null(ImportDY(page));
                     Assert.Equal(new[] { "导入答疑文件失败！" }, dialogs.Messages);
                 }
+                // The page stays shown and usable.
+                Assert.False(page.IsDisposed);
+                Assert.True(page.GetMailPanel().Enabled);
                 Assert.Equal(1, context.ProjectFileInfo.ExecuteToInt("select max(ZBDYTimes) from TBFiles"));
                 Assert.Equal(0, context.ProjectFileInfo.ExecuteToInt("select count(*) from TBFiles where FileGuid='" + dy["ZBGuid"] + "'"));
             }
@@ -158,6 +162,7 @@ namespace TorveRex.Tests
             {
                 string dir = Dir(home);
                 TestTender tender = new TestTender();
+                tender["BiaoDuanMC"] = "一标段/二期";
                 // From the home window with no project open.
                 string output = Directory.CreateDirectory(Path.Combine(dir, "导出")).FullName;
                 string opener = Path.Combine(dir, "xdg-open");
@@ -167,6 +172,7 @@ namespace TorveRex.Tests
                 {
                     Opener(dir, () => home.OpenFormByModuleCode("M_ExpZBFile", "ZB"));
                     string folder = Directory.GetDirectories(output).Single();
+                    Assert.EndsWith("一标段二期", folder);
                     Assert.Equal("工程量清单.sdzbx,招标公告.pdf,招标文件正文.pdf,首层平面图.dwg", string.Join(",", Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal)));
                     Assert.Equal(tender.Files["招标公告.pdf"], File.ReadAllBytes(Path.Combine(folder, "招标公告.pdf")));
                     Assert.Equal(new[] { "文件解开成功!\r\n请查看" + output + "\\" + Path.GetFileName(folder) + "目录" }, dialogs.Messages);
@@ -183,17 +189,18 @@ namespace TorveRex.Tests
         [InlineData("3.0", "1", "DQWeiFang", null, "工程量清单.sdzbx", "zlib")]
         [InlineData("4.0", "1", "DQWeiFang", null, "工程量清单.sdzbqx", "xml")]
         [InlineData("4.0", "1", "DQZiBo", null, "工程量清单.zbzb", "zip")]
+        [InlineData("4.0", "1", "DQWeiFang", null, "工程量清单.sdzbqx", "xml", "DQZiBo")]
         [InlineData("3.0", "2", "DQWeiFang", null, "工程量清单.glzb", "zlib")]
         [InlineData("3.0", "1", "DQWeiFang", "qdz", "工程量清单.sdzb", "qdz")]
         [InlineData("3.0", "1", "DQWeiFang", "99", null, null)]
-        public void TheBillIsExportedByTheRulesOfItsVersionAndKind(string version, string projectType, string area, string kind, string billName, string form)
+        public void TheBillIsExportedByTheRulesOfItsVersionAndKind(string version, string projectType, string area, string kind, string billName, string form, string projectArea = null)
         {
             using (frmHomeBase home = Home())
             {
                 string dir = Dir(home);
                 TestTender tender = new TestTender();
                 tender["BiaoDuanType"] = "1";
-                tender["AreaName"] = area;
+                tender["AreaName"] = projectArea ?? area;
                 XElement bill = TestTender.Bill(false);
                 bill.SetAttributeValue("Version", version);
                 if (kind == "qdz")
@@ -203,6 +210,7 @@ namespace TorveRex.Tests
                 tender.Files["EcoMain.xml"] = Encoding.UTF8.GetBytes(new XElement("XiangMuInfo", bill).ToString());
                 tender.Files["PBZB.xml"] = Pbzb(projectType, kind == "99");
                 tender.CreateProject(home.TBContext, dir);
+                tender["AreaName"] = area;
                 string output = Directory.CreateDirectory(Path.Combine(dir, "导出")).FullName;
                 using (Dialogs dialogs = new Dialogs().File(tender.Save(Path.Combine(dir, "招标.SDZF"))).Folder(output))
                 {

@@ -529,6 +529,7 @@ namespace TorveRex.Bizlogic.山东省
                    FileStream fsTech = new FileInfo(fpath).OpenRead();
                     btsZipPDF = new byte[fsTech.Length];
                     fsTech.Read(btsZipPDF, 0, Convert.ToInt32(fsTech.Length));
+                    fsTech.Close();
             }
             if (btsZipPDF != null)
                 
@@ -633,9 +634,9 @@ namespace TorveRex.Bizlogic.山东省
                 string fpath = TBContext.TemplateSavaPath + "Tech\\" + NodeName;
 				   if (!File.Exists(fpath))
 				   {
-					   // The second fallback uses the stored file name with the extension taken
-					   // after the first dot of the built name.
-					   fpath = TBContext.GetTemplatePath() + @"\saveData\Tech\" + FileName + "." + TechFileName.Split('.')[1];
+					   // The second fallback uses the stored file name with the extension of the
+					   // built name.
+					   fpath = TBContext.GetTemplatePath() + @"\saveData\Tech\" + FileName + Path.GetExtension(TechFileName);
 					   if (!File.Exists(fpath))
 					   {
 						   fpath = TBContext.GetTemplatePath() + @"\saveData\" + TechFileName;
@@ -648,6 +649,7 @@ namespace TorveRex.Bizlogic.山东省
                 FileStream fsTech = new FileInfo(fpath).OpenRead();
                 btsZipPDF = new byte[fsTech.Length];
                 fsTech.Read(btsZipPDF, 0, Convert.ToInt32(fsTech.Length));
+                fsTech.Close();
             }
             if (btsZipPDF != null)
             {

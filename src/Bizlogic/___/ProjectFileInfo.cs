@@ -247,6 +247,7 @@ namespace TorveRex.Bizlogic.山东省
                     {
                         if (xmlReader.Name != "DYFileContent" && zbInfo.UseZBTempCode == "GRGCZBWB")
                         {
+                            xmlReader.Close();
                             throw new Exception("请用答疑文件制作投标文件！");
                         }
                     }
@@ -1016,7 +1017,6 @@ namespace TorveRex.Bizlogic.山东省
                     {
                         bin = aa1[0]["BinFile"] as byte[];
                     }
-                    bin = aa1[0]["BinFile"] as byte[];
                     fileType = aa1[0]["FileLX"].ToString();
                     fileCatalog = aa1[0]["FileCatalog"].ToString();
                     fileName = aa1[0]["FileName"].ToString();
@@ -1025,10 +1025,10 @@ namespace TorveRex.Bizlogic.山东省
                 else
                 {
                     bin = System.Text.Encoding.Default.GetBytes("");
-                    aa.RowFilter = "NeedChange=true and ChangeDesc<>'删除' and RealName='" + aa[i]["RealName"] + "'";
-                    fileCatalog = aa[0]["FileCatalog"].ToString();
-                    fileName = aa[0]["RealName"].ToString();
-                    realName = aa[0]["RealName"].ToString();
+                    DataView same = new DataView(aa.Table, "NeedChange=true and ChangeDesc<>'删除' and RealName='" + aa[i]["RealName"] + "'", "", DataViewRowState.CurrentRows);
+                    fileCatalog = same[0]["FileCatalog"].ToString();
+                    fileName = same[0]["RealName"].ToString();
+                    realName = same[0]["RealName"].ToString();
                 }
                 this.InsertFiles(
                     fileName,
@@ -1226,6 +1226,7 @@ namespace TorveRex.Bizlogic.山东省
         /// <returns>工程是否有效</returns>
         public override bool OpenProject(string FileName)
         {
+            DB DBObj = null;
             try
             {
                 context.FireInitProcessBar("打开工程", 0, 100, ProcessEventArgs.SowType.ShowBar);
@@ -1354,7 +1355,7 @@ namespace TorveRex.Bizlogic.山东省
                 context.FireDoProcess("检查工程文件版本", 60);
                 ProjectFile = context.TemplatePath + "\\" + fileExtension;
                 CheckDBVersion(ProjectFile, m_currentProject.DBVersion);
-                DB DBObj = new ProjectDB(ProjectFile).GetProjectDB();
+                DBObj = new ProjectDB(ProjectFile).GetProjectDB();
                 DirectoryOpi.Exists(tempProjectPath + "\\tmp", true);
                 DirectoryOpi.Exists(tempProjectPath + "\\saveData\\Tech", true);
 
@@ -1465,7 +1466,7 @@ namespace TorveRex.Bizlogic.山东省
                         {
                             jjbbiao = doc.SelectSingleNode("/JingJiBiao");
                         }
-                        if (jjbbiao.Attributes["DataType"] != null && jjbbiao.Attributes["DataType"].Value.ToString().ToLower() == "qdz")
+                        if (jjbbiao != null && jjbbiao.Attributes["DataType"] != null && jjbbiao.Attributes["DataType"].Value.ToString().ToLower() == "qdz")
                         {
                             context.BasicDB.EconTBFileFilter = "QDZ";
                         }
@@ -1570,6 +1571,10 @@ namespace TorveRex.Bizlogic.山东省
             }
             catch (Exception ex)
             {
+                if (DBObj != null)
+                {
+                    DBObj.CloseConn();
+                }
                 throw ex;
             }
             finally

@@ -166,19 +166,19 @@ namespace TorveRex.UI.EvroLix
                             xmldoc.XmlResolver = null;
                             xmldoc.Load(tmppath + @"\" + xmlPath);
                         }
-                        // atrPath is an XPath into the bill. The node must exist, or the next
-                        // lines fail on null.
+                        // atrPath is an XPath into the bill. When it matches no node, the value is
+                        // an empty string.
                         XmlNode node = xmldoc.SelectSingleNode(atrPath);
                         if (string.IsNullOrEmpty(AttributeBeiZhu))
                         {
                             // With no attribute name, the whole text of the node is the value.
                             // Otherwise the named attribute is read, and an empty string is used
                             // when it is absent.
-                            value = node.InnerText;
+                            value = node == null ? "" : node.InnerText;
                         }
                         else
                         {
-                            value = node.Attributes[AttributeBeiZhu] == null ? "" : node.Attributes[AttributeBeiZhu].Value;
+                            value = node == null || node.Attributes[AttributeBeiZhu] == null ? "" : node.Attributes[AttributeBeiZhu].Value;
                         }
                     }
                     DataRow dr = KBYLB.NewRow();
@@ -444,11 +444,11 @@ namespace TorveRex.UI.EvroLix
                         XmlNode node = xmldoc1.SelectSingleNode(atrPath);
                         if (string.IsNullOrEmpty(AttributeBeiZhu))
                         {
-                            value = node.InnerText;
+                            value = node == null ? "" : node.InnerText;
                         }
                         else
                         {
-                            value = node.Attributes[AttributeBeiZhu] == null ? "" : node.Attributes[AttributeBeiZhu].Value;
+                            value = node == null || node.Attributes[AttributeBeiZhu] == null ? "" : node.Attributes[AttributeBeiZhu].Value;
                         }
                     }
                 }
@@ -997,9 +997,8 @@ namespace TorveRex.UI.EvroLix
                 string tbzjTBBJ = "";
                 string checkResulte = "";
                 string b2b1sg = "";
-                // dic maps item names to bill node paths. Any item with an EP_ or Ept_ attribute
-                // that reaches the XML comparison must appear in this map, or the lookup below
-                // throws.
+                // dic maps item names to bill node paths. An item with an EP_ or Ept_ attribute
+                // that reaches the XML comparison is compared only when it appears in this map.
                 Dictionary<string, string[]> dic = GetQDHashTable();
                 foreach (System.Data.DataRowView drv in KBYLB.DefaultView)
                 {
@@ -1088,9 +1087,9 @@ namespace TorveRex.UI.EvroLix
                                     myXmlDoc.Load(tmppath + @"\" + xmlPath);
                                 }
 
-                                // sys_ items, such as the bidder name, have no bill counterpart
-                                // and are not compared.
-                                if (!Attribute.Contains("sys_"))
+                                // sys_ items, such as the bidder name, and items missing from the
+                                // map have no bill counterpart and are not compared.
+                                if (!Attribute.Contains("sys_") && dic.ContainsKey(keyName))
                                 {
                                     string tmploopValue = GetQDAttributeValue(keyName, myXmlDoc, dic[keyName]);
                                     if (tmploopValue != value)
@@ -1185,7 +1184,7 @@ namespace TorveRex.UI.EvroLix
                                     double.TryParse(value.ToString(), out result2);
                                     if (result1.ToString("0.00") != result2.ToString("0.00"))
                                     {
-                                        checkResulte += checkResult(keyName, "标书信息确认", TBHTitle, result1.ToString("0.00"), result2.ToString("0.00"));
+                                        checkResulte += checkResult(keyName, "标书信息确认", TBHTitle, result2.ToString("0.00"), result1.ToString("0.00"));
                                     }
                                 }
                                 else
@@ -1551,9 +1550,10 @@ namespace TorveRex.UI.EvroLix
                 {
                     string checkResulte = "";
                     string xmlPath = "";
-                    // Unlike the other branches, a missing bill is not handled here before the
-                    // bytes are written out.
+                    // Without a bill there is nothing to compare, and the check passes.
                     byte[] buffer = TBContext.ProjectFileInfo.GetFileByFileType("330", out xmlPath);
+                    if (buffer == null)
+                        return true;
                     string tmppath = TBContext.GetTemplatePath() + @"\tmp";
                     if (File.Exists(tmppath + @"\" + xmlPath))
                     {
@@ -2272,15 +2272,15 @@ namespace TorveRex.UI.EvroLix
             if (key != "")
             {
                 // Every map entry with this attribute is visited, and the last one found decides
-                // the value. An attribute with no entry in the map gives an empty string rather
-                // than the "not present" marker.
+                // the value. An attribute with no entry in the map gives the "not present" marker.
+                value = "不存在该属性";
                 foreach (KeyValuePair<string, string[]> kv in hash)
                 {
                     string[] v = kv.Value;
                     if (v[1] == key)
                     {
                         XmlNode node = myXmlDoc.SelectSingleNode(v[0]);
-                        if (node.Attributes[key] != null)
+                        if (node != null && node.Attributes[key] != null)
                         {
                             value = node.Attributes[key].Value.ToString();
                         }

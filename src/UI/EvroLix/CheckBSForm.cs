@@ -74,7 +74,8 @@ namespace TorveRex.UI.EvroLix
                         // The txt* fields written here are also what HasError reads. Those results
                         // are therefore only current after the summary node has been shown for the
                         // project type that sets them. XMType "1" counts all six checks; "2" and
-                        // "5" refresh only the calculation-error count.
+                        // "5" refresh only the calculation-error count; "3" and "4" the checks
+                        // their tree lists.
                         if (this.TBContext.ProjectFileInfo.CurrentProject.XMType == "1")
                         {
                             string qry = "select count(1) from PingBiao_Eval_QingDanAccordCheck";
@@ -106,6 +107,16 @@ namespace TorveRex.UI.EvroLix
                             string qry = "select count(1) from PingBiao_Eval_MathErrors";
                             txtJS = db.ExecuteToString(qry);
                             AddRow("计算错误检查：", txtJS);
+                        }
+                        else if (this.TBContext.ProjectFileInfo.CurrentProject.XMType == "3" || this.TBContext.ProjectFileInfo.CurrentProject.XMType == "4")
+                        {
+                            txtQDFHX = db.ExecuteToString("select count(1) from PingBiao_Eval_QingDanAccordCheck");
+                            AddRow("清单符合性检查错误：", txtQDFHX);
+                            if (this.TBContext.ProjectFileInfo.CurrentProject.XMType == "4")
+                            {
+                                txtJS = db.ExecuteToString("select count(1) from PingBiao_Eval_MathErrors");
+                                AddRow("计算错误检查：", txtJS);
+                            }
                         }
 
                         // FileName is resolved with a fallback to the startup folder, but this
@@ -484,9 +495,10 @@ namespace TorveRex.UI.EvroLix
             // ReplaceErrorTypeCode is applied before any merging. The DQBinZhou merge below
             // applies it to the second view separately, because those rows skip this call.
             ReplaceErrorTypeCode(dataSource);            
-            // For DQBinZhou, the zero-unit-price list also includes measure items priced at zero.
-            // ImportRow copies only the columns whose names match those of the bill-item table.
-            if (this.TBContext.ProjectFileInfo.CurrentProject.AreaName == "DQBinZhou" && TableName == "PingBiao_TB_QingDanItem")
+            // For DQBinZhou, the zero-unit-price list (not the bidder bill of one unit project)
+            // also includes measure items priced at zero. ImportRow copies only the columns whose
+            // names match those of the bill-item table.
+            if (this.TBContext.ProjectFileInfo.CurrentProject.AreaName == "DQBinZhou" && TableName == "PingBiao_TB_QingDanItem" && tp != 2)
             {
                 DataView dataSource2 = db.ExecuteDataView("select * from PingBiao_TB_MeasureItem where ZongHeUnitPrice=0");
                 ReplaceErrorTypeCode(dataSource2);
@@ -829,8 +841,7 @@ namespace TorveRex.UI.EvroLix
                 this.TBContext.FireDoProcess("开始" + this.CheckName, 0);
                 // The check assembly has only two candidate locations and no application-folder
                 // fallback. When it is missing, the method returns after both imports have already
-                // run. The finally block still closes the connection, but FireProcessEnd is not
-                // called on that path.
+                // run. The finally block still closes the connection and ends the progress display.
                 dllFile = Application.StartupPath + "\\" + this.TBContext.Area + "\\清单\\Alvorio.PingBiao.QingBiao.dll";
                 if (!File.Exists(dllFile))
                 {
@@ -893,7 +904,6 @@ namespace TorveRex.UI.EvroLix
 
 
                 this.TBContext.FireDoProcess("完成", 100);
-                this.TBContext.FireProcessEnd();
             }
             catch (Exception ex)
             {
@@ -903,6 +913,7 @@ namespace TorveRex.UI.EvroLix
             finally
             {
                 conn.Close();
+                this.TBContext.FireProcessEnd();
             }
         }
 

@@ -22,6 +22,7 @@ namespace TorveRex.UI.EvroLix
                 {
                     Array.Copy(totalData, 0, goodData, 0, totalData.Length - 128);
                     Array.Copy(totalData, goodData.Length, sigBytes, 0, 128);
+                    file = Path.Combine(Path.GetTempPath(), "EZBar.zlib");
                     WriteByteToFile(goodData, file);
                 }
                 string xmlFile = Path.Combine(Path.GetTempPath(), "EZBar.dat");

@@ -65,7 +65,8 @@ namespace TorveRex.UI.EvroLix
                 }
                 for (int i = 0; i < strDanWeitypes.Length; i++)
                 {
-                    if (!(string.IsNullOrEmpty(strDanWeitypes[i])))
+                    // Empty items and items holding '#' are skipped, as in the other branch.
+                    if (!(string.IsNullOrEmpty(strDanWeitypes[i])) && !strDanWeitypes[i].Contains("#"))
                     {
                         // Each entry must parse as an integer; its Sys_DanWeiType name becomes the
                         // label, and the raw code is kept in Tag for Do.

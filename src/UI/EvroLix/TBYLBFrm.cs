@@ -117,8 +117,9 @@ namespace TorveRex.UI.EvroLix
                     foreach (string htmlElemntID in values.Keys)
                     {
                         // Looks up every snapshot ID in newvalues; an ID present at load but gone
-                        // at close throws KeyNotFoundException.
-                        if (!values[htmlElemntID].Equals(newvalues[htmlElemntID]))
+                        // at close counts as a change.
+                        string newvalue;
+                        if (!newvalues.TryGetValue(htmlElemntID, out newvalue) || !values[htmlElemntID].Equals(newvalue))
                         {
                             isChange = true;
                             break;
@@ -131,10 +132,10 @@ namespace TorveRex.UI.EvroLix
             {
                 if (!string.IsNullOrEmpty(e.Id) && e.Id.Contains("sys_"))
                 {
-                    // Only the text between the first and second underscore is kept, so
-                    // "sys_ProjectName" saves under "ProjectName". Every sys_ field is saved
+                    // The text after "sys_" is kept, so "sys_ProjectName" saves under
+                    // "ProjectName", the key it is filled from on load. Every sys_ field is saved
                     // whether or not it changed.
-                    string id = e.Id.Split('_')[1];
+                    string id = e.Id.Substring(e.Id.IndexOf("sys_") + 4);
                     string value = ComFunction.GetHtmlValue(webBrowser1.Document, e.Id);
                     this.TBContext.ProjectFileInfo.SaveProjectExInfor(id, value);
                 }

@@ -164,11 +164,9 @@ namespace TorveRex.UI.EvroLix
                         {
                             if (!filename.EndsWith("glzb"))
                             {
-                                // This SelectSingleNode result is dereferenced without a null
-                                // check, so this branch needs /XiangMuInfo with a Version
-                                // attribute in the template; a template rooted at JingJiBiao would
-                                // throw here.
-                                if ((TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DZSGLSGZB" || TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DYGLGCZB") && xmlDoc.SelectSingleNode("/XiangMuInfo").Attributes["Version"].Value.Equals("2.1"))
+                                // The version is read from the template's JingJiBiao node, at the
+                                // root or under XiangMuInfo; "2.1" is the XiangMuInfo version.
+                                if ((TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DZSGLSGZB" || TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DYGLGCZB") && xmlDoc.SelectSingleNode("/XiangMuInfo[@Version='2.1']") != null)
                                 {
                                     filename = TBContext.ProjectFileInfo.CurrentProject.XiangMuMC + ".sdglzb";
                                 }
@@ -176,15 +174,15 @@ namespace TorveRex.UI.EvroLix
                                 {
                                     filename = TBContext.ProjectFileInfo.CurrentProject.XiangMuMC + ".sdslzb";
                                 }
-                                else if (xmlDoc.SelectSingleNode("/XiangMuInfo/JingJiBiao").Attributes["Version"].Value.Equals("1.0") || xmlDoc.SelectSingleNode("/XiangMuInfo/JingJiBiao").Attributes["Version"].Value.Equals("2.0"))
+                                else if (jingjibiao.Attributes["Version"].Value.Equals("1.0") || jingjibiao.Attributes["Version"].Value.Equals("2.0"))
                                 {
                                     filename = TBContext.ProjectFileInfo.CurrentProject.XiangMuMC + ".sdzb";
                                 }
-                                else if (xmlDoc.SelectSingleNode("/XiangMuInfo/JingJiBiao").Attributes["Version"].Value.Equals("3.0") || xmlDoc.SelectSingleNode("/XiangMuInfo/JingJiBiao").Attributes["Version"].Value.Equals("3.1") || xmlDoc.SelectSingleNode("/XiangMuInfo/JingJiBiao").Attributes["Version"].Value.Equals("3.2"))
+                                else if (jingjibiao.Attributes["Version"].Value.Equals("3.0") || jingjibiao.Attributes["Version"].Value.Equals("3.1") || jingjibiao.Attributes["Version"].Value.Equals("3.2"))
                                 {
                                     filename = TBContext.ProjectFileInfo.CurrentProject.XiangMuMC + ".sdzbx";
                                 }
-                                else if (xmlDoc.SelectSingleNode("/XiangMuInfo/JingJiBiao").Attributes["Version"].Value.Equals("4.0"))
+                                else if (jingjibiao.Attributes["Version"].Value.Equals("4.0"))
                                 {
                                     if (TBContext.ProjectFileInfo.CurrentProject.AreaName == "DQZiBo")
                                     {
@@ -245,9 +243,9 @@ namespace TorveRex.UI.EvroLix
                                 }
                                 else {
                                     File.WriteAllBytes(fileRealName, filebin);
-                                    // XMType "5", ".sdzbqx" and ".zbzb" outputs stay uncompressed.
-                                    // The zbzb file gets zipped later instead.
-                                    if (TBContext.ProjectFileInfo.CurrentProject.XMType != "5" && !filename.EndsWith("sdzbqx") && !filename.EndsWith("zbzb"))
+                                    // XMType "5", ".sdzbqx", ".zbzb" and ".rzzb" outputs stay
+                                    // uncompressed. The zbzb file gets zipped later instead.
+                                    if (TBContext.ProjectFileInfo.CurrentProject.XMType != "5" && !filename.EndsWith("sdzbqx") && !filename.EndsWith("zbzb") && !filename.EndsWith("rzzb"))
                                     {
                                         DelSole.DotZLibCompressor.DotZLib.Compress(fileRealName, fileRealName);
                                     }
@@ -267,7 +265,7 @@ namespace TorveRex.UI.EvroLix
                                 else
                                 {
                                     File.WriteAllBytes(fileRealName, filebin);
-                                    if (TBContext.ProjectFileInfo.CurrentProject.XMType != "5" && !filename.EndsWith("sdzbqx") && !filename.EndsWith("zbzb"))
+                                    if (TBContext.ProjectFileInfo.CurrentProject.XMType != "5" && !filename.EndsWith("sdzbqx") && !filename.EndsWith("zbzb") && !filename.EndsWith("rzzb"))
                                     {
                                         DelSole.DotZLibCompressor.DotZLib.Compress(fileRealName, fileRealName);
                                     }
@@ -285,9 +283,7 @@ namespace TorveRex.UI.EvroLix
                             else
                             {
                                 File.WriteAllBytes(dialog.SelectedPath + "\\" + filename, filebin);
-                                // Unlike the overwrite and rename paths above, this check also
-                                // skips compressing ".rzzb" files. So a Rizhao file is compressed
-                                // only when a file with the same name was already there.
+                                // Same rule as the overwrite and rename paths above.
                                 if (TBContext.ProjectFileInfo.CurrentProject.XMType != "5" && !filename.EndsWith("sdzbqx") && !filename.EndsWith("zbzb") && !filename.EndsWith("rzzb"))
                                 {
                                     DelSole.DotZLibCompressor.DotZLib.Compress(dialog.SelectedPath + "\\" + filename, dialog.SelectedPath + "\\" + filename);

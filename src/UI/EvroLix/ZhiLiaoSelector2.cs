@@ -412,10 +412,14 @@ namespace TorveRex.UI.EvroLix
         /// <summary>
         /// Builds the Tai'an warning text, one "record's missing items" line per chosen top-level
         /// record whose children lack member-library entries. CLMC is a material code; where is
-        /// appended after "where 1=1" and must begin with "and".
+        /// appended after "where 1=1", with an "and" put before it when it has none.
         /// </summary>
         public string GetZhiliaoUpInfo_DQTaiAan(TorveRex.Bizlogic.@global.TBContext TBContext, string CLMC = "", string where = "")
         {
+            if (!string.IsNullOrEmpty(where) && !where.TrimStart().StartsWith("and"))
+            {
+                where = " and " + where;
+            }
             string sql = @"select distinct CLBM  from NetZiLiao where depth=1";
             if (!string.IsNullOrEmpty(CLMC))
             {
@@ -470,13 +474,12 @@ namespace TorveRex.UI.EvroLix
                             // A selected IsNode=1 row with no IsNode=2 row sharing its Guid and
                             // Type counts as not submitted; if the member library holds no track
                             // records, every child falls into this check.
-                            DataView v2 = new DataView(ItemResult.Table);//验证业绩时，会走if (paixv.Count > 0 && v2.Count == 0 && !szNoChoose.Contains(v[i]["MC"].ToString()))，即如果资料库业绩为空，那么一定会走这个，所以就不必再次验证了，提高一定的速度
+                            DataView v2 = new DataView(ItemResult.Table);//验证业绩时，会走if (paixv.Count > 0 && v2.Count == 0 && !("," + szNoChoose).Contains("," + v[i]["MC"] + ","))，即如果资料库业绩为空，那么一定会走这个，所以就不必再次验证了，提高一定的速度
                             v2.RowFilter = @" IsNode=2 and [Guid]='" + v[i]["Guid"] + @"' and Type='" + v[i]["Type"] + "'";
 
-                            // The Contains test stops the same child name being listed twice,
-                            // though a name that is a substring of one already listed is skipped
-                            // too.
-                            if (paixv.Count > 0 && v2.Count == 0 && !szNoChoose.Contains(v[i]["MC"].ToString()))
+                            // The Contains test on whole comma-separated names stops the same
+                            // child name being listed twice.
+                            if (paixv.Count > 0 && v2.Count == 0 && !("," + szNoChoose).Contains("," + v[i]["MC"] + ","))
                             {
                                 szNoChoose += v[i]["MC"] + ",";
                             }
@@ -491,7 +494,7 @@ namespace TorveRex.UI.EvroLix
                                     // already covers them.
                                     if (CLMC == "A1")//需要验证
                                     {
-                                        if (v2.Count == 0 && !szNoChoose.Contains(v[i]["MC"].ToString()))
+                                        if (v2.Count == 0 && !("," + szNoChoose).Contains("," + v[i]["MC"] + ","))
                                         {
                                             szNoChoose += v[i]["MC"] + ",";
                                         }
@@ -509,7 +512,7 @@ namespace TorveRex.UI.EvroLix
                                     // A10, matching how the load query moves them from A7 to A10.
                                     if (CLMC == "A10")//需要验证
                                     {
-                                        if (v2.Count == 0 && !szNoChoose.Contains(v[i]["MC"].ToString()))
+                                        if (v2.Count == 0 && !("," + szNoChoose).Contains("," + v[i]["MC"] + ","))
                                         {
                                             szNoChoose += v[i]["MC"] + ",";
                                         }

@@ -213,7 +213,7 @@ namespace TorveRex.UI.EvroLix
 
             try
             {
-                ((System.ComponentModel.Component)this).Dispose();
+                System.Data.SQLite.SQLiteConnection.ClearAllPools();
                 //先备份工程数据库
                 if (File.Exists(this.TBContext.GetTemplatePath() + "\\Project.accdb"))
                 {
@@ -234,7 +234,7 @@ namespace TorveRex.UI.EvroLix
             }
             catch (Exception ex)
             {
-                ((System.ComponentModel.Component)this).Dispose();
+                System.Data.SQLite.SQLiteConnection.ClearAllPools();
                 if (File.Exists(this.TBContext.GetTemplatePath() + "\\tmp\\copy.accdb"))
                 {
                     File.Copy(this.TBContext.GetTemplatePath() + "\\tmp\\copy.accdb", this.TBContext.GetTemplatePath() + "\\Project.accdb", true);

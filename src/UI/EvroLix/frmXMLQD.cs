@@ -361,8 +361,13 @@ namespace TorveRex.UI.EvroLix
                         File.Delete(TmpPath);
                     }
                     // Writes the tender bytes to a fixed temporary path so the external reader can
-                    // take a file path. If neither the database nor PBZB.xml yielded bytes, bt is
-                    // still null at this point.
+                    // take a file path. If neither the database nor PBZB.xml yielded bytes, the
+                    // import stops.
+                    if (bt == null)
+                    {
+                        MsgBox.ShowError("招标清单不正确");
+                        return;
+                    }
                     File.WriteAllBytes(TmpPath, bt);
                     tbPath = TmpPath;
                     //检查投标清单版本与招标一致
@@ -518,9 +523,9 @@ namespace TorveRex.UI.EvroLix
                         string tbGuiZ = "";
                         string zbGuiZ = "";
                         string tbVersion = "";
-                        // doc holds the tender only when the earlier filter block loaded it. For
-                        // the zbzb/wfzb route it stays empty, so the tender is unpacked again
-                        // here.
+                        // doc holds the tender only when the earlier filter block loaded it, and
+                        // its version is then read from it. For the zbzb/wfzb route it stays
+                        // empty, so the tender is unpacked again here.
                         XmlNode nodeJJB = doc.SelectSingleNode("/JingJiBiao");
                         if (nodeJJB == null)
                         {
@@ -587,6 +592,10 @@ namespace TorveRex.UI.EvroLix
                                 // exception is not caught in this method.
                                 tbVersion = nodeJJB.Attributes["Version"].Value;
                             }   
+                        }
+                        else
+                        {
+                            tbVersion = ((XmlElement)nodeJJB).GetAttribute("Version");
                         }
                         XmlDocument zbDoc1 = new XmlDocument();
                         // The GuiZ rule is compared only for tender versions 4.0 and 4.1. Here
@@ -666,11 +675,12 @@ namespace TorveRex.UI.EvroLix
                     }
                     catch (Exception ex)
                     {
-                        // Clearing filePath makes InitDataGrid show an empty grid below. The final
-                        // SaveFile calls still run with the empty path.
+                        // filePath is cleared and the import stops here, so the common save
+                        // below does not store an empty path.
                         filePath = "";
                         Golobal.Log.Error("接受清单出错", ex);
                         MsgBox.ShowError("请导入正确清单:" + ex.Message);
+                        return;
                     }
                 }
                 bool isCheck = false;
@@ -690,6 +700,10 @@ namespace TorveRex.UI.EvroLix
                     // The result tab is rebuilt on each import with a new CheckBSForm. Removing
                     // and re-adding tabGenerateQD keeps the PDF tab last.
                     tabUploadQD.TabPages.Remove(tabCheck);
+                    if (tabCheck != null)
+                    {
+                        tabCheck.Dispose();
+                    }
                     CheckBSForm check = new CheckBSForm();
                     check.ShowInTaskbar = false;
                     check.TBContext = TBContext;

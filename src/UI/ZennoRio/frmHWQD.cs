@@ -19,19 +19,19 @@ namespace TorveRex.UI.ZennoRio
             int count = this.TBContext.ProjectFileInfo.ExecuteToInt("select count(*) from EconHWQingDanCS");
             if ( count == 0)
             {
-                string fileName = "";
-                byte[] buffer = this.TBContext.ProjectFileInfo.GetFileByFileType("199", out fileName, 0);
-
-                MemoryStream ms = new MemoryStream(buffer);
-                XmlDocument doc = new XmlDocument();
-                // With no resolver, loading the tender XML fetches no external DTDs or entities.
-                doc.XmlResolver = null;
-                doc.Load(ms);
-
-
                 Alvorio.Data.DB db = this.TBContext.ProjectFileInfo.GetProjectDB();
                 try
                 {
+                    string fileName = "";
+                    byte[] buffer = this.TBContext.ProjectFileInfo.GetFileByFileType("199", out fileName, 0);
+
+                    MemoryStream ms = new MemoryStream(buffer);
+                    XmlDocument doc = new XmlDocument();
+                    // With no resolver, loading the tender XML fetches no external DTDs or entities.
+                    doc.XmlResolver = null;
+                    doc.Load(ms);
+
+
                     // The always-false filter returns no rows but gives a table with the target
                     // schema, which the rows from the XML are added to.
                     DataTable project = db.ExecuteDataView("select * from EconHWQingDanCS where 1<>1 ").Table;

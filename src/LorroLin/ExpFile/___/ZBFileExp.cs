@@ -47,7 +47,7 @@ namespace LorroLin.ExpFile.山东省
             ZBFileInfo zfi =ZBFileInfo.CreateInstance(this.TBContext.Area, pTempPath);
             zfi.InitFormFile(fbd.FileName);
             zfi.SeparateZBFile();
-            string newpath = sfd.SelectedPath + "\\" + DateTime.Now.ToString("HHmmss") + zfi.BiaoDuanMC;
+            string newpath = sfd.SelectedPath + "\\" + DateTime.Now.ToString("HHmmss") + zfi.BiaoDuanMC.Replace("\\", "").Replace("/", "");
             DirectoryOpi.Exists(newpath, true);
             if (zfi.BiaoDuanType.TrimStart('0') == "1")
             {
@@ -110,7 +110,7 @@ namespace LorroLin.ExpFile.山东省
                                 {
                                     XmlDocument xmlmain = new XmlDocument();
                                     xmlmain.Load(pTempPath + "\\ZB\\PBZB.xml");
-                                    if (this.TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DZSGLSGZB" || this.TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DYGLGCZB")
+                                    if (zfi.UseZBTempCode == "DZSGLSGZB" || zfi.UseZBTempCode == "DYGLGCZB")
                                     {
                                         ext = ".sdglzb";
                                     }
@@ -124,11 +124,11 @@ namespace LorroLin.ExpFile.山东省
                                     }
                                     else if (jjb.Attributes["Version"].Value.Equals("4.0"))
                                     {
-                                        if (this.TBContext.ProjectFileInfo.CurrentProject.AreaName == "DQZiBo")
+                                        if (zfi.AreaName == "DQZiBo")
                                         {
                                             ext = ".zbzb";
                                         }
-                                        else if (this.TBContext.ProjectFileInfo.CurrentProject.AreaName == "DQRiZhao")
+                                        else if (zfi.AreaName == "DQRiZhao")
                                         {
                                             ext = ".rzzb";
                                         }
@@ -139,7 +139,7 @@ namespace LorroLin.ExpFile.山东省
                                     }
                                     if (xmlmain.SelectSingleNode("XiangMuInfo").Attributes["ProjectType"].Value == "2")
                                     {
-                                        if (this.TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DZSGLSGZB" || this.TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DYGLGCZB")
+                                        if (zfi.UseZBTempCode == "DZSGLSGZB" || zfi.UseZBTempCode == "DYGLGCZB")
                                         {
                                             ext = ".sdglzb";
                                         }
@@ -150,7 +150,7 @@ namespace LorroLin.ExpFile.山东省
                                     }
                                     if (xmlmain.SelectSingleNode("XiangMuInfo").Attributes["ProjectType"].Value == "3")
                                     {
-                                        if (this.TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DZSDGSGZBWJ" || this.TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DYSLZB" || this.TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "LYSLSG")
+                                        if (zfi.UseZBTempCode == "DZSDGSGZBWJ" || zfi.UseZBTempCode == "DYSLZB" || zfi.UseZBTempCode == "LYSLSG")
                                         {
                                             ext = ".sdslzb";
                                         }

@@ -453,8 +453,9 @@ namespace TorveRex.UI.EvroLix.VelraLin
                 lstview.Parent.Tag = OldItem.Text;
             }
 
-            // The list may move its selection during ShowItem; the clicked item is selected again.
-            if (lstview.SelectedItems.Count > 0 && lstview.SelectedItems[0] != selectedItem)
+            // After a switch that went through, the list may have moved its selection during
+            // ShowItem; the clicked item is selected again.
+            else if (lstview.SelectedItems.Count > 0 && lstview.SelectedItems[0] != selectedItem)
             {
                 lstview.SelectedItems.Clear();
                 lstview.SelectedItem = selectedItem;
@@ -492,7 +493,6 @@ namespace TorveRex.UI.EvroLix.VelraLin
             BaseForm frm = Activator.CreateInstance(creatType) as BaseForm;
             // 传递物理窗口
             frm.frmHomeBase = this.frmHomeBase;
-            oldFrm = frm;
             frm.TBContext = TBContext;
             frm.OpenNodeName = item.Text;
             frm.DisplayType = DisplayType;
@@ -509,6 +509,7 @@ namespace TorveRex.UI.EvroLix.VelraLin
                 frm.ShowDialog();
                 return false;
             }
+            oldFrm = frm;
             // The previous child's panel is removed before the new one is added and loaded.
             mainDetailPanel.Controls.Clear();
             mainDetailPanel.Controls.Add(frm.GetMailPanel());
@@ -530,7 +531,7 @@ namespace TorveRex.UI.EvroLix.VelraLin
             if (currentPanel.Tag != null)
             {
                 // GetIndex returns the position of the first item whose text matches the saved
-                // Tag; without a Tag, index 0 is used.
+                // Tag; without a Tag or a match, index 0 is used.
                 curIndex = GetIndex(currentPanel, currentPanel.Tag.ToString());
             }
 
@@ -556,7 +557,7 @@ namespace TorveRex.UI.EvroLix.VelraLin
                 }
                 index++;
             }
-            return index;
+            return index < list.Items.Count ? index : 0;
         }
 
         #region 代码自动生成
