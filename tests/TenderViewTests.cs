@@ -35,7 +35,9 @@ namespace TorveRex.Tests
                 tender.ZBFiles.Add(new XElement("ZBFile", new XAttribute("FileName", "附件.zip"), new XAttribute("RealName", "附件.zip"), new XAttribute("FileType", "3"), new XAttribute("FileLX", "1")));
                 tender.Files["附件.zip"] = new byte[] { 80, 75, 5, 6 };
                 OpenPage<frmViewZBFile>(home, tender.CreateProject(home.TBContext, Dir(home)), "-104");
-                ImportRound(home, Clarification());
+                // A changed bid file that the clarification no longer holds goes in empty; the next one still goes in.
+                ImportRound(home, Clarification(), new object[] { "旧资料", "3.2", 5 }, new object[] { "企业资料", "3.1", 6 });
+                Assert.Equal(2, home.TBContext.ProjectFileInfo.ExecuteToInt("select count(*) from TBFiles where FileType=0 and RealName in ('旧资料','企业资料')"));
                 frmViewZBFile page = ShowPage<frmViewZBFile>(home, "-104");
                 TreeView tree = Field<TreeView>(page, "tvZBFile");
                 Assert.Equal("答疑文件（第1次）|招标基本信息,评标办法,招标公告,招标文件正文,设计图纸(建筑施工图(首层平面图,立面图))", Text(tree.Nodes[0]));
@@ -339,8 +341,8 @@ namespace TorveRex.Tests
             return Encoding.UTF8.GetBytes(pbzb.ToString());
         }
 
-        /// <summary>Imports the clarification into the open project as the next round, listing no changed bid files.</summary>
-        private static void ImportRound(frmHomeBase home, TestTender dy)
+        /// <summary>Imports the clarification into the open project as the next round, listing the changed bid files (RealName, FileCatalog, DisplayType).</summary>
+        private static void ImportRound(frmHomeBase home, TestTender dy, params object[][] changed)
         {
             ZBFileInfo info = ZBFileInfo.CreateInstance(home.TBContext.Area, "");
             info.InitFormFile(dy.Save(Path.Combine(Dir(home), "答疑.SDCF")));
@@ -350,6 +352,10 @@ namespace TorveRex.Tests
             changes.Columns.Add("RealName");
             changes.Columns.Add("FileCatalog");
             changes.Columns.Add("DisplayType", typeof(int));
+            foreach (object[] file in changed)
+            {
+                changes.Rows.Add(true, "修改", file[0], file[1], file[2]);
+            }
             home.TBContext.ProjectFileInfo.ImportDYFile(info, home.TBContext.ProjectFileInfo.ExecuteToInt("select max(ZBDYTimes) from TBFiles") + 1, changes);
         }
 
