@@ -1553,7 +1553,9 @@ namespace TorveRex.UI.EvroLix
                     // Without a bill there is nothing to compare, and the check passes.
                     byte[] buffer = TBContext.ProjectFileInfo.GetFileByFileType("330", out xmlPath);
                     if (buffer == null)
+                    {
                         return true;
+                    }
                     string tmppath = TBContext.GetTemplatePath() + @"\tmp";
                     if (File.Exists(tmppath + @"\" + xmlPath))
                     {
