@@ -17,7 +17,7 @@ namespace TorveRex.Tests
 {
     /// <summary>
     /// Generating the bid file (page "-100"): the confirm dialog, the province BiaoShuManage, the
-    /// upload pages; the summary sheet page "9"; and the rules they rest on (issue 9).
+    /// upload pages; the summary sheet page "9"; and the rules they rest on.
     /// </summary>
     public class BidFileTests
     {

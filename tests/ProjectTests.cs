@@ -19,7 +19,7 @@ using Xunit;
 namespace TorveRex.Tests
 {
     /// <summary>
-    /// Open, the project window, close, backup and news (issue 4), and the branches OpenProject rests on.
+    /// Open, the project window, close, backup and news, and the branches OpenProject rests on.
     /// </summary>
     public class ProjectTests
     {

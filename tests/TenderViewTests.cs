@@ -368,7 +368,7 @@ namespace TorveRex.Tests
 
         /// <summary>
         /// The import ends by reopening the project in the project window; until that window can
-        /// load its navigation icons here (issue 4), its ShowLoad fails after the project is open.
+        /// load its navigation icons here, its ShowLoad fails after the project is open.
         /// </summary>
         private static void Reopened(Exception error)
         {
