@@ -996,7 +996,7 @@ namespace TorveRex.UI.EvroLix
                 XmlDocument myXmlDoc = null;
                 string tbzjTBBJ = "";
                 string checkResulte = "";
-                string b2b1sg = "";
+                string noCompareItems = "";
                 // dic maps item names to bill node paths. An item with an EP_ or Ept_ attribute
                 // that reaches the XML comparison is compared only when it appears in this map.
                 Dictionary<string, string[]> dic = GetQDHashTable();
@@ -1167,7 +1167,7 @@ namespace TorveRex.UI.EvroLix
                             // are not compared, and skipped.
                             if (string.IsNullOrEmpty(Attribute1))
                             {
-                                b2b1sg += keyName + "不做比较\n";
+                                noCompareItems += keyName + "不做比较\n";
                                 continue;
                             }
 
@@ -1200,9 +1200,9 @@ namespace TorveRex.UI.EvroLix
                     }
                 }
                 // RiZhao and LinZi do not show the list of uncompared items.
-                if (!string.IsNullOrEmpty(b2b1sg) && TBContext.ProjectFileInfo.CurrentProject.AreaName != "DQRiZhao" && TBContext.ProjectFileInfo.CurrentProject.AreaName != "DQLinZi")
+                if (!string.IsNullOrEmpty(noCompareItems) && TBContext.ProjectFileInfo.CurrentProject.AreaName != "DQRiZhao" && TBContext.ProjectFileInfo.CurrentProject.AreaName != "DQLinZi")
                 {
-                    MessageBox.Show(b2b1sg);
+                    MessageBox.Show(noCompareItems);
                 }
                 if (!string.IsNullOrEmpty(checkResulte))
                 {
