@@ -1154,28 +1154,28 @@ namespace TorveRex.UI.EvroLix
                             // and 投标函 otherwise.
                             if (findTBH.Count != 0)
                                 TBHTitle = findTBH[0]["FileName"].ToString();
-                            string Attribute1 = "";
+                            string htmlAttribute = "";
                             // BZTYB looks up the page element by the KeyType code (its map is
                             // keyed by "Tbzj"). Other templates look it up by the item name.
                             if (this.TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "BZTYB")
                             {
-                                Attribute1 = GetHtmlAttribute(AttributeBeiZhu);
+                                htmlAttribute = GetHtmlAttribute(AttributeBeiZhu);
                             }
                             else
-                                Attribute1 = GetHtmlAttribute(keyName);
+                                htmlAttribute = GetHtmlAttribute(keyName);
                             // Items with no page element are collected into a list of items that
                             // are not compared, and skipped.
-                            if (string.IsNullOrEmpty(Attribute1))
+                            if (string.IsNullOrEmpty(htmlAttribute))
                             {
                                 noCompareItems += keyName + "不做比较\n";
                                 continue;
                             }
 
-                            string htmlValue = ComFunction.GetHtmlValue(webBrowser1.Document, Attribute1);
+                            string htmlValue = ComFunction.GetHtmlValue(webBrowser1.Document, htmlAttribute);
                             // The price element is compared rounded to two decimals. For example,
                             // 1234.5 and "1234.50" match. If the page value cannot be parsed, the
                             // user is asked to check the item.
-                            if (Attribute1 == "Ept_tbzj")
+                            if (htmlAttribute == "Ept_tbzj")
                             {
                                 double result1 = 0;
                                 if (double.TryParse(htmlValue.ToString(), out result1))
