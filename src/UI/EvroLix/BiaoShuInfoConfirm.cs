@@ -1091,10 +1091,10 @@ namespace TorveRex.UI.EvroLix
                                 // map have no bill counterpart and are not compared.
                                 if (!Attribute.Contains("sys_") && dic.ContainsKey(keyName))
                                 {
-                                    string tmploopValue = GetQDAttributeValue(keyName, myXmlDoc, dic[keyName]);
-                                    if (tmploopValue != value)
+                                    string qdValue = GetQDAttributeValue(keyName, myXmlDoc, dic[keyName]);
+                                    if (qdValue != value)
                                     {
-                                        checkResulte += checkResult(keyName, "标书信息确认", "清单", value, tmploopValue);
+                                        checkResulte += checkResult(keyName, "标书信息确认", "清单", value, qdValue);
                                     }
                                 }
                             }
