@@ -1052,10 +1052,10 @@ namespace TorveRex.UI.EvroLix
                                 catch
                                 {
                                     Golobal.Log.Info("清单过大，内存溢出");
-                                    string junkd = TBContext.GetTemplatePath() + @"\saveDate\投标原始清单";
-                                    if (System.IO.File.Exists(junkd) && AttributeBeiZhu.Equals("Tbzj"))
+                                    string saveQDPath = TBContext.GetTemplatePath() + @"\saveDate\投标原始清单";
+                                    if (System.IO.File.Exists(saveQDPath) && AttributeBeiZhu.Equals("Tbzj"))
                                     {
-                                        tbzjTBBJ = GetTBZJ(junkd);
+                                        tbzjTBBJ = GetTBZJ(saveQDPath);
                                         if (tbzjTBBJ != value)
                                         {
                                             checkResulte += checkResult(keyName, "标书信息确认", "清单", value, tbzjTBBJ);
