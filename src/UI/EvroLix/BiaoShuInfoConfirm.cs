@@ -1215,7 +1215,7 @@ namespace TorveRex.UI.EvroLix
             // Gq values as exact strings, then also runs the base check.
             if (TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "WFCGGC")
             {
-                string DongFen = "";
+                string gqqd = "";
                 string tbzjqd = "";
 
                 string xmlPath1 = "";
@@ -1229,7 +1229,7 @@ namespace TorveRex.UI.EvroLix
                     }
                     File.WriteAllBytes(tmppath1 + @"\" + xmlPath1, bufferxml1);
 
-                    DongFen = GetTBXX(tmppath1 + @"\" + xmlPath1, "Gq");
+                    gqqd = GetTBXX(tmppath1 + @"\" + xmlPath1, "Gq");
                     tbzjqd = GetTBXX(tmppath1 + @"\" + xmlPath1, "Tbzj");
                     string checkResulte = "";
                     foreach (System.Data.DataRowView drv in KBYLB.DefaultView)
@@ -1243,9 +1243,9 @@ namespace TorveRex.UI.EvroLix
                                 checkResulte += checkResult("投标总价", "标书信息确认", "清单", value, tbzjqd);
                             }
                         }
-                        else if (keyName == "交货时间" && value != DongFen)
+                        else if (keyName == "交货时间" && value != gqqd)
                         {
-                            checkResulte += checkResult("交货时间", "标书信息确认", "清单", value, DongFen);
+                            checkResulte += checkResult("交货时间", "标书信息确认", "清单", value, gqqd);
                         }
                     }
                     if (!string.IsNullOrEmpty(checkResulte))
