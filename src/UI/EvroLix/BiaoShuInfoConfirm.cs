@@ -1282,17 +1282,17 @@ namespace TorveRex.UI.EvroLix
                         }
                         File.WriteAllBytes(tmppath1 + @"\" + xmlPath1, bufferxml1);
                         string checkResulte = "";
-                        string Name = "";
+                        string qdValue = "";
                         foreach (System.Data.DataRowView drv in KBYLB.DefaultView)
                         {
                             string AttributeBeiZhu = drv["Attribute"].ToString();
                             string keyType = drv["AttributeBeiZhu"].ToString();
                             string value = drv["value"].ToString();
                             string keyName = drv["Key"].ToString();
-                            Name = GetQDValue(keyName, tmppath1 + @"\" + xmlPath1);
-                            if (value != Name && Name != "不存在该属性")
+                            qdValue = GetQDValue(keyName, tmppath1 + @"\" + xmlPath1);
+                            if (value != qdValue && qdValue != "不存在该属性")
                             {
-                                checkResulte += checkResult(keyName, "标书信息确认", "清单", value, Name);
+                                checkResulte += checkResult(keyName, "标书信息确认", "清单", value, qdValue);
                             }
                         }
 
