@@ -927,16 +927,16 @@ namespace TorveRex.UI.EvroLix
                             string PMName = "";
                             DataView dvPMList = TBContext.ProjectFileInfo.ExecuteDataView(@"select Pmname from QyPMList where IsNode=0 and IsChoose=true");
 
-                            bool bCompare = true;
+                            bool bNotMatch = true;
                             // PMName joins all the chosen names together with no separator, and it
-                            // is used only for display. bCompare becomes false as soon as any
+                            // is used only for display. bNotMatch becomes false as soon as any
                             // chosen name matches the item after trimming.
                             for (int j = 0; j < dvPMList.Count; j++)
                             {
                                 PMName += dvPMList[j]["Pmname"].ToString();
                                 if (dvPMList[j]["Pmname"].ToString().Trim().Equals(KBYLB.Rows[i]["value"].ToString().Trim()))
                                 {
-                                    bCompare = false;
+                                    bNotMatch = false;
                                 }
                             }
 
@@ -947,7 +947,7 @@ namespace TorveRex.UI.EvroLix
                                 CompareResult += "\n您还未挑选项目经理(总监)!";
                                 break;
                             }
-                            if (bCompare)
+                            if (bNotMatch)
                             {
                                 // DZSGLSGZB reports the mismatch against the bill rather than
                                 // against the document title.
