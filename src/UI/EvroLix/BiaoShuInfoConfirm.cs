@@ -909,8 +909,8 @@ namespace TorveRex.UI.EvroLix
         {
             if (TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode != "WFGCGZ")
             {
-                int A1 = TBContext.ProjectFileInfo.ExecuteToInt(@"select count(*) from NetZiLiao where CLBM='A1' and NetType in (0,1,2)");
-                int BigB1 = TBContext.ProjectFileInfo.ExecuteToInt(@"select count(*) from TBFileForm where DisPlayType in (23,5,6,7,14)");
+                int pmZiLiaoCount = TBContext.ProjectFileInfo.ExecuteToInt(@"select count(*) from NetZiLiao where CLBM='A1' and NetType in (0,1,2)");
+                int ziLiaoFormCount = TBContext.ProjectFileInfo.ExecuteToInt(@"select count(*) from TBFileForm where DisPlayType in (23,5,6,7,14)");
                 string CompareResult = "";
                 DataView dvKBYLB = TBContext.ProjectFileInfo.ExecuteDataView(@"Select FileName,FileCatalog,DisPlayType From TBFileForm Where FileLX = 1");
                 string KBYLBFileName = "开标一览表";
@@ -922,7 +922,7 @@ namespace TorveRex.UI.EvroLix
                 {
                     if (KBYLB.Rows[i]["Key"].ToString() == "项目经理" || KBYLB.Rows[i]["Key"].ToString() == "项目负责人" || KBYLB.Rows[i]["Key"].ToString() == "项目总监")//项目经理
                     {
-                        if (A1 > 0 && BigB1 > 0)
+                        if (pmZiLiaoCount > 0 && ziLiaoFormCount > 0)
                         {
                             string PMName = "";
                             DataView dvPMList = TBContext.ProjectFileInfo.ExecuteDataView(@"select Pmname from QyPMList where IsNode=0 and IsChoose=true");
