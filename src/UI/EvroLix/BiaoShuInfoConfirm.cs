@@ -777,11 +777,11 @@ namespace TorveRex.UI.EvroLix
                 // Section types 2 and 3 have no bill values to compare, so they always pass.
                 return true;
             }
-            object tbbzj = 0;
-            object gq = 0;
-            object jld = 0;
-            object zlcn = 0;
-            object tbzj = 0;
+            object bzjQD = 0;
+            object gqQD = 0;
+            object xmjlQD = 0;
+            object zlcnQD = 0;
+            object tbzjQD = 0;
 
             string xmlPath1 = "";
             byte[] bufferxml1 = TBContext.ProjectFileInfo.GetFileByFileType("330", out xmlPath1);
@@ -799,62 +799,62 @@ namespace TorveRex.UI.EvroLix
             }
             File.WriteAllBytes(tmppath1 + @"\" + xmlPath1, bufferxml1);
 
-            tbbzj = GetTBXX(tmppath1 + @"\" + xmlPath1, "Bzj");
-            gq = GetTBXX(tmppath1 + @"\" + xmlPath1, "Gq");
-            jld = GetTBXX(tmppath1 + @"\" + xmlPath1, "Xmjl");
-            zlcn = GetTBXX(tmppath1 + @"\" + xmlPath1, "Zlcn");
-            tbzj = GetTBXX(tmppath1 + @"\" + xmlPath1, "Tbzj");
+            bzjQD = GetTBXX(tmppath1 + @"\" + xmlPath1, "Bzj");
+            gqQD = GetTBXX(tmppath1 + @"\" + xmlPath1, "Gq");
+            xmjlQD = GetTBXX(tmppath1 + @"\" + xmlPath1, "Xmjl");
+            zlcnQD = GetTBXX(tmppath1 + @"\" + xmlPath1, "Zlcn");
+            tbzjQD = GetTBXX(tmppath1 + @"\" + xmlPath1, "Tbzj");
             string checkResulte = "";
             DataRow[] drbzj = KBYLB.Select("key='投标保证金'");
             if (drbzj.Length == 0)
                 drbzj = KBYLB.Select("key='保证金'");
-            object bzj = 0;
+            object bzjTBXX = 0;
             if (drbzj.Length > 0)
             {
-                bzj = drbzj[0]["value"];
+                bzjTBXX = drbzj[0]["value"];
                 string strbzj = drbzj[0]["keyExt"].ToString();
                 // These items are compared as exact strings. For example, "365" and "365天" count
                 // as different.
-                if (bzj.ToString() != tbbzj.ToString())
+                if (bzjTBXX.ToString() != bzjQD.ToString())
                 {
-                     checkResulte += checkResult("投标保证金", "标书信息确认", "清单", bzj.ToString(), tbbzj.ToString());
+                     checkResulte += checkResult("投标保证金", "标书信息确认", "清单", bzjTBXX.ToString(), bzjQD.ToString());
                 }
             }
             DataRow[] drgq = KBYLB.Select("key='工期'");
             if (drgq.Length == 0)
                 drgq = KBYLB.Select("key='总日历天数'");
-            object Gq = 0;
+            object gqTBXX = 0;
             if (drgq.Length > 0)
             {
-                Gq = drgq[0]["value"];
+                gqTBXX = drgq[0]["value"];
                 string strgq = drgq[0]["keyExt"].ToString();
-                if (Gq.ToString() != gq.ToString())
+                if (gqTBXX.ToString() != gqQD.ToString())
                 {
                     
-                    checkResulte += checkResult("工期", "标书信息确认", "清单", Gq.ToString(), gq.ToString());
+                    checkResulte += checkResult("工期", "标书信息确认", "清单", gqTBXX.ToString(), gqQD.ToString());
                 }
             }
             DataRow[] drjld = KBYLB.Select("key='项目经理'");
             if (drjld.Length == 0)
                 drjld = KBYLB.Select("key='建造师'");
-            object Jld = 0;
+            object xmjlTBXX = 0;
             if (drjld.Length > 0)
             {
-                Jld = drjld[0]["value"];
+                xmjlTBXX = drjld[0]["value"];
                 string strjld = drjld[0]["keyExt"].ToString();
-                if (Jld.ToString() != jld.ToString())
+                if (xmjlTBXX.ToString() != xmjlQD.ToString())
                 {
                     
-                    checkResulte += checkResult("项目经理", "标书信息确认", "清单", Jld.ToString(), jld.ToString());
+                    checkResulte += checkResult("项目经理", "标书信息确认", "清单", xmjlTBXX.ToString(), xmjlQD.ToString());
                 }
             }
             DataRow[] drtbzj = KBYLB.Select("key='投标总价'");
-            object Tbzj = 0;
+            object tbzjTBXX = 0;
             if (drtbzj.Length == 0)
                 drtbzj = KBYLB.Select("key='投标报价'");
             if (drtbzj.Length > 0)
             {
-                Tbzj = drtbzj[0]["value"];
+                tbzjTBXX = drtbzj[0]["value"];
                 string strtbzj = drtbzj[0]["keyExt"].ToString();
 
                 
@@ -862,10 +862,10 @@ namespace TorveRex.UI.EvroLix
                 // example, 1000.004 and 1000 match. A value that cannot be parsed becomes 0, so
                 // two unparsable values also match.
                 double d1 = 0;
-                double.TryParse(Tbzj.ToString(), out d1);
+                double.TryParse(tbzjTBXX.ToString(), out d1);
 
                 double d2 = 0;
-                double.TryParse(tbzj.ToString(), out d2);
+                double.TryParse(tbzjQD.ToString(), out d2);
 
                 if (!(Math.Abs(d1 - d2) < 0.01))
                 {
@@ -877,15 +877,15 @@ namespace TorveRex.UI.EvroLix
                 drzlcn = KBYLB.Select("key='质量等级'");
             if (drzlcn.Length == 0)
                 drzlcn = KBYLB.Select("key='质量要求'");
-            object Zlcn = 0;
+            object zlcnTBXX = 0;
             if (drzlcn.Length > 0)
             {
-                Zlcn = drzlcn[0]["value"];
+                zlcnTBXX = drzlcn[0]["value"];
                 string strzlcn = drzlcn[0]["keyExt"].ToString();
-                if (Zlcn.ToString() != zlcn.ToString())
+                if (zlcnTBXX.ToString() != zlcnQD.ToString())
                 {
                     
-                    checkResulte += checkResult("质量承诺", "标书信息确认", "清单", Zlcn.ToString(), zlcn.ToString());
+                    checkResulte += checkResult("质量承诺", "标书信息确认", "清单", zlcnTBXX.ToString(), zlcnQD.ToString());
                 }
             }
 
