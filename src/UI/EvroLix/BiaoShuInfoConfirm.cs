@@ -893,8 +893,7 @@ namespace TorveRex.UI.EvroLix
             // fixed.
             if (!string.IsNullOrEmpty(checkResulte))
             {
-                string str = "填写有以下问题：";
-                AlvorioWinLib.Common.MsgBox.ShowWarning(str + checkResulte + "\n请修改后再生成!");
+                AlvorioWinLib.Common.MsgBox.ShowWarning("填写有以下问题：" + checkResulte + "\n请修改后再生成!");
                 return false;
             }
             return true;
