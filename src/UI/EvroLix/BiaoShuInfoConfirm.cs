@@ -304,7 +304,7 @@ namespace TorveRex.UI.EvroLix
             }
 
             XmlDocument xmldoc1 = null;
-            WebBrowser webbrowser1 = null;
+            WebBrowser webbrowserTBH = null;
             //有需要缺项的，记录行xulie
             if (KBYLB.Rows.Count == 1 && string.IsNullOrEmpty(KBYLB.Rows[0][0].ToString()))
                 KBYLB.Rows.Clear();
@@ -331,7 +331,7 @@ namespace TorveRex.UI.EvroLix
                         // For DYJTSXF, a Tbzj row always reopens the page, even when one is
                         // already loaded. The next check then chooses a different form for it than
                         // for the other rows.
-                        if (webbrowser1 == null || (TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DYJTSXF" && drv["KeyType"].ToString() == "Tbzj"))
+                        if (webbrowserTBH == null || (TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DYJTSXF" && drv["KeyType"].ToString() == "Tbzj"))
                         {
                             //找投标函
                             DataView findTBH = null;
@@ -361,7 +361,7 @@ namespace TorveRex.UI.EvroLix
                             if (!string.IsNullOrEmpty(path))
                             {
                                 TBContext.CopyTempCtyle();
-                                webbrowser1 = new WebBrowser();
+                                webbrowserTBH = new WebBrowser();
                                 webBrowser1.Url = new Uri(path);
                                 while (webBrowser1.ReadyState != WebBrowserReadyState.Complete)
                                 {
@@ -484,7 +484,7 @@ namespace TorveRex.UI.EvroLix
                     if (!string.IsNullOrEmpty(AttributeBeiZhuKB))
                     {
                         //找投标函
-                        if (webbrowser1 == null)
+                        if (webbrowserTBH == null)
                         {
                             findTBH1 = TBContext.ProjectFileInfo.ExecuteDataView("Select FileName,FileCatalog From TBFileForm Where FileLX = 1");
                             if (findTBH1.Count == 0)
@@ -498,7 +498,7 @@ namespace TorveRex.UI.EvroLix
                             if (!string.IsNullOrEmpty(path))
                             {
                                 TBContext.CopyTempCtyle();
-                                webbrowser1 = new WebBrowser();
+                                webbrowserTBH = new WebBrowser();
                                 webBrowser1.Url = new Uri(path);
                                 while (webBrowser1.ReadyState != WebBrowserReadyState.Complete)
                                 {
