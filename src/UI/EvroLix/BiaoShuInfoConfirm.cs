@@ -2228,19 +2228,19 @@ namespace TorveRex.UI.EvroLix
                 xmlsettings.ConformanceLevel = ConformanceLevel.Fragment;
                 xmlsettings.IgnoreWhitespace = true;
                 xmlsettings.IgnoreComments = true;
-                string str1 = "";
+                string qdValue = "";
                 try
                 {
                     string xxBJPathYS = "";
-                    string path12 = TBContext.ProjectFileInfo.GetFilePathByFileType("330", out xxBJPathYS);
-                    string tmp1 = TBContext.GetTemplatePath() + @"\tmp";
-                    if (File.Exists(tmp1 + @"\" + xxBJPathYS))
+                    string qdFilePath = TBContext.ProjectFileInfo.GetFilePathByFileType("330", out xxBJPathYS);
+                    string tmppath = TBContext.GetTemplatePath() + @"\tmp";
+                    if (File.Exists(tmppath + @"\" + xxBJPathYS))
                     {
-                        File.Delete(tmp1 + @"\" + xxBJPathYS);
+                        File.Delete(tmppath + @"\" + xxBJPathYS);
                     }
-                    System.IO.File.Copy(path12, tmp1 + @"\" + xxBJPathYS);
+                    System.IO.File.Copy(qdFilePath, tmppath + @"\" + xxBJPathYS);
 
-                    reader = XmlReader.Create(tmp1 + @"\" + xxBJPathYS, xmlsettings);
+                    reader = XmlReader.Create(tmppath + @"\" + xxBJPathYS, xmlsettings);
 
                     // 找到我们需要的根节点TouBiaoXx
                     reader.ReadToFollowing("TouBiaoXx");
@@ -2249,7 +2249,7 @@ namespace TorveRex.UI.EvroLix
                     {
                         if (reader.Name == key)
                         {
-                            str1 = reader.Value == null ? "" : reader.Value;
+                            qdValue = reader.Value == null ? "" : reader.Value;
                             break;
                         }
                     }
@@ -2263,7 +2263,7 @@ namespace TorveRex.UI.EvroLix
                     if (reader != null)
                         reader.Close();
                 }
-                return str1;
+                return qdValue;
             }
 
 
