@@ -1800,25 +1800,25 @@ namespace TorveRex.UI.EvroLix
                 // template is also in the root list below.
                 if ((TBContext.ProjectFileInfo.CurrentProject.XMType == "1" || TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DZSDGSGZBWJ" || TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DYSLZB"||TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "LYSLSG"))
                 {
-                    XmlNode nodeKBYLBOne = myXmlDoc.SelectSingleNode(@"/JingJiBiao/TouBiaoXx");
-                    if (nodeKBYLBOne == null)
+                    XmlNode nodeTouBiaoXx = myXmlDoc.SelectSingleNode(@"/JingJiBiao/TouBiaoXx");
+                    if (nodeTouBiaoXx == null)
                     {
                         return "";
                     }
-                    if (nodeKBYLBOne.Attributes[XX] == null)
+                    if (nodeTouBiaoXx.Attributes[XX] == null)
                         return "";
-                    return nodeKBYLBOne.Attributes[XX].Value;
+                    return nodeTouBiaoXx.Attributes[XX].Value;
                 }
                 if (TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DZSGLSGZB" || TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DYGLGCZB" || TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DYJTSXF" || TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "LYGLJYGCS")
                 {
-                    XmlNode nodeKBYLBTwo = myXmlDoc.SelectSingleNode(@"/JingJiBiao");
-                    if (nodeKBYLBTwo == null)
+                    XmlNode nodeJingJiBiao = myXmlDoc.SelectSingleNode(@"/JingJiBiao");
+                    if (nodeJingJiBiao == null)
                     {
                         return "";
                     }
-                    if (nodeKBYLBTwo.Attributes[XX] == null)
+                    if (nodeJingJiBiao.Attributes[XX] == null)
                         return "";
-                    return nodeKBYLBTwo.Attributes[XX].Value;
+                    return nodeJingJiBiao.Attributes[XX].Value;
                 }
                 return "";
             }
