@@ -1761,9 +1761,9 @@ namespace TorveRex.UI.EvroLix
                     {
                         // The keys are copied first, because setting entries while enumerating
                         // Keys would break the enumeration.
-                        string[] key = new string[dic.Keys.Count];
-                        dic.Keys.CopyTo(key, 0);
-                        foreach (string k in key)
+                        string[] keys = new string[dic.Keys.Count];
+                        dic.Keys.CopyTo(keys, 0);
+                        foreach (string k in keys)
                         {
                             dic[k] = reader.GetAttribute(k);
                         }
