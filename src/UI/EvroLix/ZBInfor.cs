@@ -32,105 +32,105 @@ namespace TorveRex.UI.EvroLix
             dt.Columns.Add("Content");
             System.Data.DataView dvInfo = this.TBContext.ProjectFileInfo.ExecuteDataView("select * from ProjectInfor");
             DataRow row = dt.NewRow();
-            string zbdy = "";
-            string gcmc = "";
-            string zbdl = "";
-            string jsdw = "";
+            string gcbhName = "";
+            string gcmcName = "";
+            string zbdlName = "";
+            string jsdwName = "";
             if (TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "WFGCGZ")
             {
-                zbdy = "分包编号";
-                gcmc = "分包名称";
-                jsdw = "采购单位";
-                zbdl = "执行机构";
+                gcbhName = "分包编号";
+                gcmcName = "分包名称";
+                jsdwName = "采购单位";
+                zbdlName = "执行机构";
             }
             else if (TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "SLGCSJFB")
             {
-                zbdy = "标段编号";
-                gcmc = "标段名称";
-                jsdw = "招标人";
-                zbdl = "招标代理";
+                gcbhName = "标段编号";
+                gcmcName = "标段名称";
+                jsdwName = "招标人";
+                zbdlName = "招标代理";
             }
             else if (TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "SLGCJCFB")
             {
-                zbdy = "标段编号";
-                gcmc = "标段名称";
-                jsdw = "招标人";
-                zbdl = "招标代理";
+                gcbhName = "标段编号";
+                gcmcName = "标段名称";
+                jsdwName = "招标人";
+                zbdlName = "招标代理";
             }
             else if (TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "TAZC(HW)" || TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "TAZC(FW)")
             {
-                zbdy = "分包编号";
-                gcmc = "分包名称";
-                jsdw = "采购单位";
-                zbdl = "采购代理";
+                gcbhName = "分包编号";
+                gcmcName = "分包名称";
+                jsdwName = "采购单位";
+                zbdlName = "采购代理";
             }
             else if (TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "JZXTPYQD" || TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "GKZBYQD" || TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "CSYQD")
             {
-                zbdy = "分包编号";
-                gcmc = "分包名称";
-                jsdw = "采购人";
-                zbdl = "代理机构";
+                gcbhName = "分包编号";
+                gcmcName = "分包名称";
+                jsdwName = "采购人";
+                zbdlName = "代理机构";
             }
             else
             {
                 switch (dvInfo[0]["XMType"].ToString())
                 {
                     case "1":
-                        zbdy = "标段编号";
-                        gcmc = "标段名称";
-                        jsdw = "建设单位";
-                        zbdl = "招标代理";
+                        gcbhName = "标段编号";
+                        gcmcName = "标段名称";
+                        jsdwName = "建设单位";
+                        zbdlName = "招标代理";
                         break;
                     case "2":
-                        zbdy = "合同段";
-                        gcmc = "合同名称";
-                        jsdw = "招标人";
-                        zbdl = "招标代理";
+                        gcbhName = "合同段";
+                        gcmcName = "合同名称";
+                        jsdwName = "招标人";
+                        zbdlName = "招标代理";
                         break;
                     case "3":
-                        zbdy = "合同编号";
-                        gcmc = "合同名称";
-                        jsdw = "建设单位";
-                        zbdl = "招标代理";
+                        gcbhName = "合同编号";
+                        gcmcName = "合同名称";
+                        jsdwName = "建设单位";
+                        zbdlName = "招标代理";
                         break;
                     case "4":
                         if (this.TBContext.ProjectFileInfo.CurrentProject.IsZGYS != 1)
                         {
-                            zbdy = "分包编号";
-                            gcmc = "分包名称";
-                            jsdw = "采购单位";
-                            zbdl = "执行机构";
+                            gcbhName = "分包编号";
+                            gcmcName = "分包名称";
+                            jsdwName = "采购单位";
+                            zbdlName = "执行机构";
                         }
                         else
                         {
-                            zbdy = "标段编号";
-                            gcmc = "标段名称";
-                            jsdw = "建设单位";
-                            zbdl = "招标代理";
+                            gcbhName = "标段编号";
+                            gcmcName = "标段名称";
+                            jsdwName = "建设单位";
+                            zbdlName = "招标代理";
                         }
                         break;
                     default:
-                        zbdy = "标段编号";
-                        gcmc = "标段名称";
-                        jsdw = "建设单位";
-                        zbdl = "招标代理";
+                        gcbhName = "标段编号";
+                        gcmcName = "标段名称";
+                        jsdwName = "建设单位";
+                        zbdlName = "招标代理";
                         break;
                 }
             }
 
-            row[0] = zbdy;
+            row[0] = gcbhName;
             row[1] = dvInfo[0]["GCBH"];
             dt.Rows.Add(row);
             row = dt.NewRow();
-            row[0] = gcmc;
+            row[0] = gcmcName;
             row[1] = dvInfo[0]["GCMC"];
             dt.Rows.Add(row);
             row = dt.NewRow();
-            row[0] = zbdl;
+            row[0] = zbdlName;
             row[1] = dvInfo[0]["ZBDL"];
             dt.Rows.Add(row);
             row = dt.NewRow();
-            row[0] = jsdw;
+            row[0] = jsdwName;
             row[1] = dvInfo[0]["JSDW"];
             dt.Rows.Add(row);
             row = dt.NewRow();
