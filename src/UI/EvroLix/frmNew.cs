@@ -26,12 +26,12 @@ namespace TorveRex.UI.EvroLix
             // events no longer reach this form.
             this.TBContext.InitProcessBar -= new TorveRex.Bizlogic.global.TBContext.ProcessHandler(this.TBContext_InitProcessBar);
             this.TBContext.DoProcess -= new TorveRex.Bizlogic.global.TBContext.ProcessHandler(this.TBContext_DoProcess);
-            TorveRex.UI.EvroLix.VelraLin.MainForm frmBB = new TorveRex.UI.EvroLix.VelraLin.MainForm(FileName);
-            frmBB.TBContext = this.TBContext;
-            frmBB.frmHomeBase = this.frmHomeBase;
+            TorveRex.UI.EvroLix.VelraLin.MainForm frmMain = new TorveRex.UI.EvroLix.VelraLin.MainForm(FileName);
+            frmMain.TBContext = this.TBContext;
+            frmMain.frmHomeBase = this.frmHomeBase;
             // If the main window refuses to prepare, it is never shown.
-            if (!frmBB.OnPrepareOpen()) return;
-            this.OpenNewFrm(frmBB, "");
+            if (!frmMain.OnPrepareOpen()) return;
+            this.OpenNewFrm(frmMain, "");
 
             bool bCanExpGQ = this.TBContext.CanExpQD;
         }
