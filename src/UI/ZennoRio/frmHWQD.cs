@@ -34,11 +34,11 @@ namespace TorveRex.UI.ZennoRio
 
                     // The always-false filter returns no rows but gives a table with the target
                     // schema, which the rows from the XML are added to.
-                    DataTable project = db.ExecuteDataView("select * from EconHWQingDanCS where 1<>1 ").Table;
+                    DataTable dtHWQD = db.ExecuteDataView("select * from EconHWQingDanCS where 1<>1 ").Table;
 
                     foreach (XmlNode node in doc.SelectNodes("/XiangMuInfo/JingJiBiao/QdCS/QdCSData"))
                     {
-                        DataRow row = project.NewRow();
+                        DataRow row = dtHWQD.NewRow();
                         // A missing attribute on any QdCSData node throws here, and that skips the
                         // whole batch insert below.
                         row["BookMarkName"] = node.Attributes["BookMarkName"].Value;
@@ -52,10 +52,10 @@ namespace TorveRex.UI.ZennoRio
                         row["realxh"] = node.Attributes["ID"].Value;
                         row["ChanDi"] = node.Attributes["ChanDi"].Value;
 
-                        project.Rows.Add(row);
+                        dtHWQD.Rows.Add(row);
 
                     }
-                    db.InsertBatch("EconHWQingDanCS", project);
+                    db.InsertBatch("EconHWQingDanCS", dtHWQD);
                 }
                 catch(Exception ex)
                 {
