@@ -46,7 +46,7 @@ namespace TorveRex.UI.EvroLix
 
 
             }
-            return (Delegate)Marshal.GetDelegateForFunctionPointer(api, t);
+            return Marshal.GetDelegateForFunctionPointer(api, t);
 
 
         }
