@@ -40,11 +40,11 @@ namespace TorveRex.UI.EvroLix
                 String fileRealName = "";
                 String filename = "";
 
-                String jhlfiletype12name = "工程量清单.zip";
+                String fileType12Name = "工程量清单.zip";
                 // A type-911 file on disk takes priority: it is copied as it is, with no renaming
                 // by template or compression.
-                string sqlServrFile = TBContext.ProjectFileInfo.GetFilePathByFileType("911", out filename, zbdytimes);
-                if (FileOpi.Exists(sqlServrFile))
+                string qdzbFilePath = TBContext.ProjectFileInfo.GetFilePathByFileType("911", out filename, zbdytimes);
+                if (FileOpi.Exists(qdzbFilePath))
                 {
                     // When zbdytimes is non-zero, the stored name is limited to that round, so it
                     // matches the file GetFilePathByFileType resolved for that round.
@@ -64,13 +64,13 @@ namespace TorveRex.UI.EvroLix
                         // "<guid>x.zip".
                         fileRealName = dialog.SelectedPath + "\\" + Guid.NewGuid() + filename;
                     }
-                    File.Copy(sqlServrFile, fileRealName, true);
+                    File.Copy(qdzbFilePath, fileRealName, true);
                 }
                 else
                 {
                     // A stored type-12 zip with a fixed name comes next. The newest round (highest
                     // ZBDYTimes) is used first.
-                    DataView dv12 = TBContext.ProjectFileInfo.ExecuteDataView("select BinFile,FileName from TBFiles where FileType=12 and FileName ='" + jhlfiletype12name + "' order by ZBDYTimes desc");
+                    DataView dv12 = TBContext.ProjectFileInfo.ExecuteDataView("select BinFile,FileName from TBFiles where FileType=12 and FileName ='" + fileType12Name + "' order by ZBDYTimes desc");
                     // Both a null value and DBNull count as missing, because either can come back
                     // for an empty BinFile.
                     if(dv12.Count==0 ||dv12[0]["BinFile"]==null || dv12[0]["BinFile"] is DBNull)
@@ -293,27 +293,27 @@ namespace TorveRex.UI.EvroLix
                     }else{
                         // Neither overwrite prompts nor this branch check the template or version.
                         // The type-12 bytes are always written and then compressed.
-                        byte[]  filenamemem= dv12[0]["BinFile"] as byte[];
+                        byte[]  filebin12= dv12[0]["BinFile"] as byte[];
                         fileRealName = dialog.SelectedPath + "\\" + dv12[0]["FileName"];
                         if ((File.Exists(fileRealName)))
                         {
                             if (AlvorioWinLib.Common.MsgBox.ShowQuestionOKCancel("目录下存在同名文件，是否覆盖？"))
                             {
                                 
-                                File.WriteAllBytes(fileRealName, filenamemem);
+                                File.WriteAllBytes(fileRealName, filebin12);
                                 DelSole.DotZLibCompressor.DotZLib.Compress(fileRealName, fileRealName);
                             }
                             else
                             {
                                 fileRealName = dialog.SelectedPath + "\\" + Guid.NewGuid() + dv12[0]["FileName"];
-                                    File.WriteAllBytes(fileRealName, filenamemem);
+                                    File.WriteAllBytes(fileRealName, filebin12);
                                     DelSole.DotZLibCompressor.DotZLib.Compress(fileRealName, fileRealName);
                                
                             }
                         }
                         else
                         {
-                            File.WriteAllBytes(fileRealName, filenamemem);
+                            File.WriteAllBytes(fileRealName, filebin12);
                             DelSole.DotZLibCompressor.DotZLib.Compress(fileRealName, fileRealName);
                         }
                     }
