@@ -237,8 +237,7 @@ namespace TorveRex.UI.EvroLix
                             {
                                 if (jingjibiao.Attributes["DataType"] != null && jingjibiao.Attributes["DataType"].Value.ToString().ToLower() == "qdz")
                                 {
-                                    byte[] bfiles = Convert.FromBase64String(jingjibiao.InnerText);
-                                    filebin = bfiles;
+                                    filebin = Convert.FromBase64String(jingjibiao.InnerText);
                                     File.WriteAllBytes(fileRealName, filebin);
                                 }
                                 else {
@@ -258,8 +257,7 @@ namespace TorveRex.UI.EvroLix
                                 fileRealName = dialog.SelectedPath + "\\" + Guid.NewGuid() + filename;
                                 if (jingjibiao.Attributes["DataType"] != null && jingjibiao.Attributes["DataType"].Value.ToString().ToLower() == "qdz")
                                 {
-                                    byte[] bfiles = Convert.FromBase64String(jingjibiao.InnerText);
-                                    filebin = bfiles;
+                                    filebin = Convert.FromBase64String(jingjibiao.InnerText);
                                     File.WriteAllBytes(fileRealName, filebin);
                                 }
                                 else
@@ -276,8 +274,7 @@ namespace TorveRex.UI.EvroLix
                         {
                             if (jingjibiao.Attributes["DataType"] != null && jingjibiao.Attributes["DataType"].Value.ToString().ToLower() == "qdz")
                             {
-                                byte[] bfiles = Convert.FromBase64String(jingjibiao.InnerText);
-                                filebin = bfiles;
+                                filebin = Convert.FromBase64String(jingjibiao.InnerText);
                                 File.WriteAllBytes(dialog.SelectedPath + "\\" + filename, filebin);
                             }
                             else
