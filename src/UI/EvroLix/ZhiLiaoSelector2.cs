@@ -451,8 +451,7 @@ namespace TorveRex.UI.EvroLix
                         // QyYeJiList also needs Pguid and myType so main-project records can be
                         // traced to their project manager.
                         ItemResult = TBContext.ProjectFileInfo.ExecuteDataView("select Type,IsNode,[Guid],MC," + field + ",IsChoose,Pguid,myType from " + tableName + " where 1=1 " + where);
-                        string sql1 = "select guid from QyPMList where 1=1 and IsChoose='True' and IsNode=0 ";
-                        xmfzrView = TBContext.ProjectFileInfo.ExecuteDataView(sql1);
+                        xmfzrView = TBContext.ProjectFileInfo.ExecuteDataView("select guid from QyPMList where 1=1 and IsChoose='True' and IsNode=0 ");
                     }
                     else
                     {
