@@ -411,19 +411,19 @@ namespace TorveRex.UI.EvroLix
 
         /// <summary>
         /// Builds the Tai'an warning text, one "record's missing items" line per chosen top-level
-        /// record whose children lack member-library entries. CLMC is a material code; where is
+        /// record whose children lack member-library entries. CLBM is a material code; where is
         /// appended after "where 1=1", with an "and" put before it when it has none.
         /// </summary>
-        public string GetZhiliaoUpInfo_DQTaiAan(TorveRex.Bizlogic.@global.TBContext TBContext, string CLMC = "", string where = "")
+        public string GetZhiliaoUpInfo_DQTaiAan(TorveRex.Bizlogic.@global.TBContext TBContext, string CLBM = "", string where = "")
         {
             if (!string.IsNullOrEmpty(where) && !where.TrimStart().StartsWith("and"))
             {
                 where = " and " + where;
             }
             string sql = @"select distinct CLBM  from NetZiLiao where depth=1";
-            if (!string.IsNullOrEmpty(CLMC))
+            if (!string.IsNullOrEmpty(CLBM))
             {
-                sql += " and CLBM='" + CLMC + "'";
+                sql += " and CLBM='" + CLBM + "'";
             }
             DataView dv = TBContext.ProjectFileInfo.ExecuteDataView(sql);
             string msg = "";
@@ -491,7 +491,7 @@ namespace TorveRex.UI.EvroLix
                                     // A202 rows are checked a second time only when the caller
                                     // asked for A1; for other codes the general check above
                                     // already covers them.
-                                    if (CLMC == "A1")//需要验证
+                                    if (CLBM == "A1")//需要验证
                                     {
                                         if (v2.Count == 0 && !("," + szNoChoose).Contains("," + v[i]["MC"] + ","))
                                         {
@@ -509,7 +509,7 @@ namespace TorveRex.UI.EvroLix
                                 {
                                     // A702, A703 and A799 sit under A7 but are checked as part of
                                     // A10, matching how the load query moves them from A7 to A10.
-                                    if (CLMC == "A10")//需要验证
+                                    if (CLBM == "A10")//需要验证
                                     {
                                         if (v2.Count == 0 && !("," + szNoChoose).Contains("," + v[i]["MC"] + ","))
                                         {
