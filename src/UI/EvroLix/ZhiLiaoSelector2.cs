@@ -431,13 +431,13 @@ namespace TorveRex.UI.EvroLix
             {
                 // Child rows of a top-level code are matched by prefix, so "A1" also pulls "A10"
                 // through "A19x" rows; the Type filter applied later narrows this per child row.
-                DataView paixv = TBContext.ProjectFileInfo.ExecuteDataView(@"select * from NetZiLiao where CLBM like '" + drv["CLBM"] + @"%' and Depth=2");//查询关联数据
+                DataView dvNetZiLiao = TBContext.ProjectFileInfo.ExecuteDataView(@"select * from NetZiLiao where CLBM like '" + drv["CLBM"] + @"%' and Depth=2");//查询关联数据
                 if (drv["CLBM"].ToString() == "A1")
                 {
                     // AND binds tighter than OR, so this reads as (A1 children at depth 2) or
                     // (A202 at depth 2), letting project managers also be checked against
                     // registration level.
-                    paixv = TBContext.ProjectFileInfo.ExecuteDataView(@"select * from NetZiLiao where CLBM like '" + drv["CLBM"] + @"%' and Depth=2 or CLBM='A202' and Depth=2");//查询项目经理和注册建造师级别关联数据
+                    dvNetZiLiao = TBContext.ProjectFileInfo.ExecuteDataView(@"select * from NetZiLiao where CLBM like '" + drv["CLBM"] + @"%' and Depth=2 or CLBM='A202' and Depth=2");//查询项目经理和注册建造师级别关联数据
                 }
                 // Codes with no table mapping return "", so no check is run for them.
                 string tableName = GetTableNameByCLBM(drv["CLBM"].ToString());
@@ -460,42 +460,42 @@ namespace TorveRex.UI.EvroLix
                     // Only chosen top-level rows (IsNode=0) are reported; their child rows are
                     // read from the full table below.
                     ItemResult.RowFilter = @"IsChoose='True' and IsNode=0";
-                    foreach (DataRowView vt in ItemResult)
+                    foreach (DataRowView drvItem in ItemResult)
                     {
-                        string zldemc = vt[field].ToString();
+                        string zldemc = drvItem[field].ToString();
                         string szNoChoose = "";
 
-                        DataView v = new DataView(ItemResult.Table);
-                        v.RowFilter = @"IsChoose='True' and IsNode=1 and [Guid]='" + vt["Guid"] + "'";
-                        for (int i = 0; i < v.Count; i++)
+                        DataView dvChildren = new DataView(ItemResult.Table);
+                        dvChildren.RowFilter = @"IsChoose='True' and IsNode=1 and [Guid]='" + drvItem["Guid"] + "'";
+                        for (int i = 0; i < dvChildren.Count; i++)
                         {
-                            paixv.RowFilter = "CLBM='" + v[i]["Type"] + "'";
+                            dvNetZiLiao.RowFilter = "CLBM='" + dvChildren[i]["Type"] + "'";
                             // A selected IsNode=1 row with no IsNode=2 row sharing its Guid and
                             // Type counts as not submitted; if the member library holds no track
                             // records, every child falls into this check.
-                            DataView v2 = new DataView(ItemResult.Table);//验证业绩时，会走if (paixv.Count > 0 && v2.Count == 0 && !("," + szNoChoose).Contains("," + v[i]["MC"] + ","))，即如果资料库业绩为空，那么一定会走这个，所以就不必再次验证了，提高一定的速度
-                            v2.RowFilter = @" IsNode=2 and [Guid]='" + v[i]["Guid"] + @"' and Type='" + v[i]["Type"] + "'";
+                            DataView dvSubmitted = new DataView(ItemResult.Table);//验证业绩时，会走if (dvNetZiLiao.Count > 0 && dvSubmitted.Count == 0 && !("," + szNoChoose).Contains("," + dvChildren[i]["MC"] + ","))，即如果资料库业绩为空，那么一定会走这个，所以就不必再次验证了，提高一定的速度
+                            dvSubmitted.RowFilter = @" IsNode=2 and [Guid]='" + dvChildren[i]["Guid"] + @"' and Type='" + dvChildren[i]["Type"] + "'";
 
                             // The Contains test on whole comma-separated names stops the same
                             // child name being listed twice.
-                            if (paixv.Count > 0 && v2.Count == 0 && !("," + szNoChoose).Contains("," + v[i]["MC"] + ","))
+                            if (dvNetZiLiao.Count > 0 && dvSubmitted.Count == 0 && !("," + szNoChoose).Contains("," + dvChildren[i]["MC"] + ","))
                             {
-                                szNoChoose += v[i]["MC"] + ",";
+                                szNoChoose += dvChildren[i]["MC"] + ",";
                             }
 
-                            if (paixv.Count > 0)
+                            if (dvNetZiLiao.Count > 0)
                             {
                                 //注建专用业绩需要验证
-                                if (v[i]["Type"].ToString() == "A202")
+                                if (dvChildren[i]["Type"].ToString() == "A202")
                                 {
                                     // A202 rows are checked a second time only when the caller
                                     // asked for A1; for other codes the general check above
                                     // already covers them.
                                     if (CLBM == "A1")//需要验证
                                     {
-                                        if (v2.Count == 0 && !("," + szNoChoose).Contains("," + v[i]["MC"] + ","))
+                                        if (dvSubmitted.Count == 0 && !("," + szNoChoose).Contains("," + dvChildren[i]["MC"] + ","))
                                         {
-                                            szNoChoose += v[i]["MC"] + ",";
+                                            szNoChoose += dvChildren[i]["MC"] + ",";
                                         }
                                     }
 
@@ -503,17 +503,17 @@ namespace TorveRex.UI.EvroLix
                             }
                             //安全生产考核书的核实，本身A2、A7这两个模块是没有子级的，直接往下进行的 
                             //现为A2的子级添加了安生管理文件、信用中国（个人）两个模块，A7的子级添加了信用中国（个人）模块
-                            if (paixv.Count > 0)
+                            if (dvNetZiLiao.Count > 0)
                             {
-                                if (v[i]["Type"].ToString() == "A702" || v[i]["Type"].ToString() == "A703" || v[i]["Type"].ToString() == "A799")
+                                if (dvChildren[i]["Type"].ToString() == "A702" || dvChildren[i]["Type"].ToString() == "A703" || dvChildren[i]["Type"].ToString() == "A799")
                                 {
                                     // A702, A703 and A799 sit under A7 but are checked as part of
                                     // A10, matching how the load query moves them from A7 to A10.
                                     if (CLBM == "A10")//需要验证
                                     {
-                                        if (v2.Count == 0 && !("," + szNoChoose).Contains("," + v[i]["MC"] + ","))
+                                        if (dvSubmitted.Count == 0 && !("," + szNoChoose).Contains("," + dvChildren[i]["MC"] + ","))
                                         {
-                                            szNoChoose += v[i]["MC"] + ",";
+                                            szNoChoose += dvChildren[i]["MC"] + ",";
                                         }
                                     }
                                 }
@@ -523,9 +523,9 @@ namespace TorveRex.UI.EvroLix
                         {
                             // For main-project records (myType 1), missing items are reported only
                             // when the parent Pguid is a chosen project manager in QyPMList.
-                            if (vt["myType"].ToString() == "1")//主项目业绩
+                            if (drvItem["myType"].ToString() == "1")//主项目业绩
                             {
-                                string pguid = vt["Pguid"].ToString();
+                                string pguid = drvItem["Pguid"].ToString();
                                 xmfzrView.RowFilter = "guid='" + pguid + "'";
                                 if (xmfzrView.Count > 0)//不是自身的业绩，是从项目负责人处拿的
                                 {
