@@ -206,7 +206,7 @@ namespace TorveRex.UI.EvroLix
 
             // The length test keeps only direct children: for "A1" it matches four-character codes
             // such as "A101".
-            string querySQL = @"select CLMC from NetZiLiao where (CLBM like '" + CLBM + @"%' and Depth=2 and (length(CLBM)-2)=" + Convert.ToString(CLBM).Length + @")";
+            string querySQL = @"select CLMC from NetZiLiao where (CLBM like '" + CLBM + @"%' and Depth=2 and (length(CLBM)-2)=" + CLBM.Length + @")";
 
             //添加， 由于业绩根据项目经理确定，所以在添加业绩时，将项目经理选择条件也加入搜索条件
             if (CLBM == "A1")//项目经理
