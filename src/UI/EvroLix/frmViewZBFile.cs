@@ -51,16 +51,16 @@ namespace TorveRex.UI.EvroLix
             // clears the panel.
             string TableName = tag.Split('★')[0];
             string RealName = tag.Split('★')[1];
-            string IsRecount = tag.Split('★')[2];
+            string zbdyTimes = tag.Split('★')[2];
             double dbmaxzbdy = TBContext.ProjectFileInfo.ExecuteToInt("select max(ZBDYTimes) from TBFiles");
             string filePath;
             if (TableName.Equals("PBBF"))
             {
-                filePath = this.TBContext.ProjectFileInfo.GetPBZBFile(int.Parse(IsRecount));
+                filePath = this.TBContext.ProjectFileInfo.GetPBZBFile(int.Parse(zbdyTimes));
             }
             else
             {
-                 filePath = this.TBContext.ProjectFileInfo.GetFile(RealName, "-1", true, int.Parse(IsRecount));
+                 filePath = this.TBContext.ProjectFileInfo.GetFile(RealName, "-1", true, int.Parse(zbdyTimes));
             }
 
             if (TableName == "ProjectInfor")
@@ -78,7 +78,7 @@ namespace TorveRex.UI.EvroLix
                 // entry of that type is shown instead of the zip.
                 if (filePath.EndsWith("工程量清单.zip"))
                 {
-                    filePath = this.TBContext.ProjectFileInfo.GetFile(RealName, "-1", "102", true, int.Parse(IsRecount));
+                    filePath = this.TBContext.ProjectFileInfo.GetFile(RealName, "-1", "102", true, int.Parse(zbdyTimes));
                 }
                 string filetype = ComFunction.GetFileTypeByFileName(filePath);
                 // File types "4" and "7" are offered for download instead of being shown inline.
@@ -107,8 +107,8 @@ namespace TorveRex.UI.EvroLix
             }
             else if (TableName == "CADFile")
             {
-                DataView dv = this.TBContext.ProjectFileInfo.ExecuteDataView(" select BinFile from CADFile where RealName='" + RealName.Replace("'", "''") + "' and ZBDYTimes=" + int.Parse(IsRecount));
-                string filepath = "";
+                DataView dv = this.TBContext.ProjectFileInfo.ExecuteDataView(" select BinFile from CADFile where RealName='" + RealName.Replace("'", "''") + "' and ZBDYTimes=" + int.Parse(zbdyTimes));
+                string cadFilePath = "";
 
                 if (dv.Count == 0)
                 {
@@ -118,18 +118,18 @@ namespace TorveRex.UI.EvroLix
 
                 // The drawing blob is written into TemplatePath under its RealName and reused on
                 // later selections. An existing file is never overwritten.
-                filepath = this.TBContext.TemplatePath + "\\" + RealName;
-                if (!IsInsideFolder(this.TBContext.TemplatePath, filepath))
+                cadFilePath = this.TBContext.TemplatePath + "\\" + RealName;
+                if (!IsInsideFolder(this.TBContext.TemplatePath, cadFilePath))
                 {
                     return;
                 }
-                if (!File.Exists(filepath))
+                if (!File.Exists(cadFilePath))
                 {
-                    File.WriteAllBytes(filepath, bindata);
+                    File.WriteAllBytes(cadFilePath, bindata);
                 }
                 string filetype = ComFunction.GetFileTypeByFileName(RealName);
                 this.InitFileShowCtl(filetype, "");
-                fileShowCtl.ShowFile(filepath, true);
+                fileShowCtl.ShowFile(cadFilePath, true);
             }
         }
 
