@@ -258,11 +258,11 @@ namespace TorveRex.UI.EvroLix
             this.TBContext.AlvorioAllOneContext.PushDYFilePath(this.TBContext.ProjectFileInfo.CurrentProject.CreateGuid, dlgDYFile.FileName);
             this.TBContext.FireProcessEnd();
 
-            var fillname = this.TBContext.ProjectFilePathName;
+            var projectFilePath = this.TBContext.ProjectFilePathName;
             // Closing and reopening the project reloads every form from the updated database,
             // which also rebuilds this tree.
-            base.frmHomeBase.OpenFormByModuleCode("M_CloseProj", fillname);
-            base.frmHomeBase.OpenFormByModuleCode("M_OpenFile", fillname);
+            base.frmHomeBase.OpenFormByModuleCode("M_CloseProj", projectFilePath);
+            base.frmHomeBase.OpenFormByModuleCode("M_OpenFile", projectFilePath);
             this.mainPanel.Enabled = true;
         }
 
