@@ -285,13 +285,13 @@ namespace TorveRex.UI.EvroLix
                 this.linkImportDY.Location = new System.Drawing.Point(this.linkImportDY.Location.X - 96, this.linkImportDY.Location.Y);
             }
             this.tvZBFile.Nodes.Clear();
-            int maxzbdytiems = this.TBContext.ProjectFileInfo.ExecuteToInt("select max(ZBDYTimes) from TBFiles");
+            int maxzbdytimes = this.TBContext.ProjectFileInfo.ExecuteToInt("select max(ZBDYTimes) from TBFiles");
             // A fill-in file (type 107) in round 0 means the base round itself is a clarification,
             // so it is labelled that way below.
             bool IsTianbiao = this.TBContext.ProjectFileInfo.ExecuteToInt("SELECT count(*) from tbfiles where filetype=107 and zbdytimes=0") > 0;
             // Rounds are listed newest first; round 0 is the original tender or prequalification
             // file.
-            for (int i = maxzbdytiems; i >= 0; i--)
+            for (int i = maxzbdytimes; i >= 0; i--)
             {
                 string name = "";
                 if (i == 0)
@@ -375,13 +375,13 @@ namespace TorveRex.UI.EvroLix
                 dVCAD.RowFilter = "NodeDepth=2 and ZBDYTimes='" + i + "'";
                 if (dVCAD.Count > 0)
                 {
-                    TreeNode tn2 = tnMain.Nodes.Add("设计图纸");
-                    tn2.ImageIndex = 1;
-                    tn2.SelectedImageIndex = 1;
+                    TreeNode tnTuZhi = tnMain.Nodes.Add("设计图纸");
+                    tnTuZhi.ImageIndex = 1;
+                    tnTuZhi.SelectedImageIndex = 1;
                     // The filter is cleared so BindTuZhiTree receives every CAD row and can select
                     // the rows it needs.
                     dVCAD.RowFilter = "";
-                    this.BindTuZhiTree(dVCAD, tn2, i);
+                    this.BindTuZhiTree(dVCAD, tnTuZhi, i);
                 }
             }
             this.tvZBFile.ExpandAll();
