@@ -60,8 +60,8 @@ namespace TorveRex.UI.EvroLix
             ComFunction.SetHtmlValueMult(webBrowser1.Document, "sys_TBDW", this.TBContext.TBDW, false);
             ComFunction.SetHtmlValueMult(webBrowser1.Document, "sys_BiaoDuanNo", this.TBContext.ProjectFileInfo.CurrentProject.GCBH, false);
 
-            DataView dv20 = this.TBContext.ProjectFileInfo.GetProjectInforEx();
-            foreach (DataRowView row in dv20)
+            DataView dvInforEx = this.TBContext.ProjectFileInfo.GetProjectInforEx();
+            foreach (DataRowView row in dvInforEx)
             {
                 ComFunction.SetHtmlValueMult(
                     webBrowser1.Document,
