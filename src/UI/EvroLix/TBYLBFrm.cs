@@ -93,9 +93,9 @@ namespace TorveRex.UI.EvroLix
             foreach (DataRowView m in dv)
             {
                 string value = ComFunction.GetHtmlValue(webBrowser1.Document, "text" + m["ID"].ToString());
-                string v = m["value"].ToString();
+                string savedValue = m["value"].ToString();
 
-                if (value != v)
+                if (value != savedValue)
                 {
                     isChange = true;
                     this.TBContext.ProjectFileInfo.UpdateTBYiLanBiao(Convert.ToInt32(m["ID"]), value);
