@@ -16,8 +16,7 @@ namespace TorveRex.UI.EvroLix
             // before any control is touched.
             if (this.InvokeRequired)
             {
-                LorroLin.frmNew.dlgCreateFinish ddl = new dlgCreateFinish(this.CreateFinish);
-                this.Invoke(ddl, new object[] { FileName });
+                this.Invoke(new dlgCreateFinish(this.CreateFinish), new object[] { FileName });
                 return;
             }
             this.DialogResult = DialogResult.OK;
