@@ -38,16 +38,16 @@ namespace TorveRex.UI.EvroLix
                 string strMD5Volidata = TorveRex.Bizlogic.ComFunction.GetMD5(strVolidata);
                 try
                 {
-                    object doc = TorveRex.Bizlogic.ComFunction.InvokeWebService(TBContext.BasicDB.WebServiceIP, "WebService", "GetUserTypeList", strMD5Volidata, "ALVORIO", "", CertSN, LoginID, PassWord, BiaoShuDogNum);
+                    object webResult = TorveRex.Bizlogic.ComFunction.InvokeWebService(TBContext.BasicDB.WebServiceIP, "WebService", "GetUserTypeList", strMD5Volidata, "ALVORIO", "", CertSN, LoginID, PassWord, BiaoShuDogNum);
                     // The server reports bad credentials as this exact text rather than a fault,
                     // so the form is closed before the reply is parsed.
-                    if (doc.Equals("账号或密码不正确！"))
+                    if (webResult.Equals("账号或密码不正确！"))
                     {
                         MsgBox.ShowError("获取失败!出错信息:账号或密码不正确！");
                         this.Close();
                         return;
                     }
-                    string strFullDanWeiType = doc.ToString();
+                    string strFullDanWeiType = webResult.ToString();
                     strDanWeitypes = strFullDanWeiType.Trim().Split(';');
                     if (String.IsNullOrEmpty(strFullDanWeiType))
                     {
@@ -114,14 +114,14 @@ namespace TorveRex.UI.EvroLix
                 try
                 {
                     #region 获取可用身份
-                    object doc = "";
+                    object webResult = "";
                     //山东微方的User_TYpeLis是添加了password的 区分开
                     if (TBContext.ProjectFileInfo.CurrentProject.AreaName == "DQWeiFang" && CertSN == "")
                     {
-                        doc = TorveRex.Bizlogic.ComFunction.InvokeWebService(TBContext.BasicDB.WebServiceIP, "WebService", "GetUserTypeList_New", strMD5Volidata, "ALVORIO", "", CertSN, LoginID,BiaoShuDogNum, PassWord);
+                        webResult = TorveRex.Bizlogic.ComFunction.InvokeWebService(TBContext.BasicDB.WebServiceIP, "WebService", "GetUserTypeList_New", strMD5Volidata, "ALVORIO", "", CertSN, LoginID,BiaoShuDogNum, PassWord);
                     }
-                    else { doc = TorveRex.Bizlogic.ComFunction.InvokeWebService(TBContext.BasicDB.WebServiceIP, "WebService", "GetUserTypeList", strMD5Volidata, "ALVORIO", "", CertSN, LoginID, BiaoShuDogNum); }
-                    string strFullDanWeiType = doc.ToString();
+                    else { webResult = TorveRex.Bizlogic.ComFunction.InvokeWebService(TBContext.BasicDB.WebServiceIP, "WebService", "GetUserTypeList", strMD5Volidata, "ALVORIO", "", CertSN, LoginID, BiaoShuDogNum); }
+                    string strFullDanWeiType = webResult.ToString();
                     strDanWeitypes = strFullDanWeiType.Trim().Split(';');
                     if (String.IsNullOrEmpty(strFullDanWeiType))
                     {
