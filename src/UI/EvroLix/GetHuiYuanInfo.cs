@@ -139,15 +139,15 @@ namespace TorveRex.UI.EvroLix
                     return;
                 }
                 //获得的type经常多出一些空项或者是#，所以删除空项和含#的项
-                List<string> tmpStr = new List<string>(strDanWeitypes);
-                for (int i = 0; i < tmpStr.Count; i++)
+                List<string> lstDanWeitypes = new List<string>(strDanWeitypes);
+                for (int i = 0; i < lstDanWeitypes.Count; i++)
                 {
                     // RemoveAt shifts the later items down, so i is decremented to check the item
                     // that moved into this slot; for example ["13","","#","14"] becomes
                     // ["13","14"].
-                    if (string.IsNullOrEmpty(tmpStr[i]) || tmpStr[i].Contains("#")) { tmpStr.RemoveAt(i--); }
+                    if (string.IsNullOrEmpty(lstDanWeitypes[i]) || lstDanWeitypes[i].Contains("#")) { lstDanWeitypes.RemoveAt(i--); }
                 }
-                strDanWeitypes = tmpStr.ToArray();
+                strDanWeitypes = lstDanWeitypes.ToArray();
 
                 for (int i = 0; i < strDanWeitypes.Length; i++)
                 {
