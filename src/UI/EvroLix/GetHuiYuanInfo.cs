@@ -319,8 +319,7 @@ namespace TorveRex.UI.EvroLix
                         // The server may already send the GUID with a "★" suffix; only the part
                         // before the first "★" is kept, so the suffix added below is never
                         // doubled.
-                        string[] aStr = strCurrDWGuid.Split('★');
-                        strCurrDWGuid = aStr[0];
+                        strCurrDWGuid = strCurrDWGuid.Split('★')[0];
                         string strCurrDWName = GetNodeValue(doc.SelectSingleNode("/ZhengType/Main[@Type='A0']").ChildNodes[0], "DanWeiName");
                         // An empty GUID means no registered company data; the tip is shown and
                         // nothing is replaced.
