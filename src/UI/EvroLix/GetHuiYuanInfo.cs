@@ -292,10 +292,10 @@ namespace TorveRex.UI.EvroLix
                             {
 
                                 object sDate = ComFunction.InvokeWebService(TBContext.BasicDB.WebServiceIP, "WebService", "GetSysDate");
-                                DateTime dtStr = DateTime.Parse(sDate.ToString());
+                                DateTime dtServer = DateTime.Parse(sDate.ToString());
                                 // Stored in invariant format, so the saved text does not depend on
                                 // the machine's culture.
-                                TBContext.ProjectFileInfo.CurrentProject.FetchHuiYuanInfoDate = dtStr.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.DateTimeFormatInfo.InvariantInfo);
+                                TBContext.ProjectFileInfo.CurrentProject.FetchHuiYuanInfoDate = dtServer.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.DateTimeFormatInfo.InvariantInfo);
                                 TBContext.ProjectFileInfo.ExecuteNonQuery("update  ProjectInfor set FetchHuiYuanInfoDate='" + TBContext.ProjectFileInfo.CurrentProject.FetchHuiYuanInfoDate + "'");
                             }
                             catch (Exception ex)
