@@ -649,8 +649,8 @@ namespace TorveRex.UI.EvroLix
 
             // When exactly one company row exists, it is selected automatically so the user does
             // not have to tick the only option.
-            int ixzy = TBContext.ProjectFileInfo.ExecuteToInt("select count(*) from QyXinYongList where IsNode=0");
-            if (ixzy == 1)
+            int iQyCount = TBContext.ProjectFileInfo.ExecuteToInt("select count(*) from QyXinYongList where IsNode=0");
+            if (iQyCount == 1)
             {
                 TBContext.ProjectFileInfo.ExecuteNonQuery("update QyXinYongList set IsChoose=true ");
             }
