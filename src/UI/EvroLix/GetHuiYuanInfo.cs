@@ -1068,30 +1068,30 @@ namespace TorveRex.UI.EvroLix
                 {
                     if (grandson.Name == "DetailZheng")
                     {
-                        DataRow ggr = dt.NewRow();
-                        ggr["danweiguid"] = strCurrDWGuid;
-                        ggr["danweiname"] = strCurrDWName;
-                        ggr["Guid"] = GetNodeValue(child, "YJGuid");
-                        ggr["mc"] = grandson.Attributes["mc"].Value;
-                        ggr["Type"] = grandson.Attributes["Type"].Value;
-                        ggr["MyType"] = MyType;
-                        ggr["IsNode"] = 1;
-                        ggr["IsChoose"] = true;
-                        dt.Rows.Add(ggr);
+                        DataRow gr = dt.NewRow();
+                        gr["danweiguid"] = strCurrDWGuid;
+                        gr["danweiname"] = strCurrDWName;
+                        gr["Guid"] = GetNodeValue(child, "YJGuid");
+                        gr["mc"] = grandson.Attributes["mc"].Value;
+                        gr["Type"] = grandson.Attributes["Type"].Value;
+                        gr["MyType"] = MyType;
+                        gr["IsNode"] = 1;
+                        gr["IsChoose"] = true;
+                        dt.Rows.Add(gr);
                         foreach (XmlNode greatGrandson in grandson.ChildNodes)
                         {
-                            DataRow gtr = dt.NewRow();
-                            gtr["danweiguid"] = strCurrDWGuid;
-                            gtr["danweiname"] = strCurrDWName;
-                            gtr["Guid"] = GetNodeValue(child, "YJGuid");
-                            gtr["Type"] = grandson.Attributes["Type"].Value;
-                            gtr["mc"] = grandson.Attributes["mc"].Value;
-                            gtr["FileId"] = greatGrandson.Attributes["FileID"].Value;
-                            gtr["FileGuid"] = greatGrandson.Attributes["FileGuid"].Value;
-                            gtr["MyType"] = MyType;
-                            gtr["IsNode"] = 2;
-                            gtr["IsChoose"] = true;
-                            dt.Rows.Add(gtr);
+                            DataRow ggr = dt.NewRow();
+                            ggr["danweiguid"] = strCurrDWGuid;
+                            ggr["danweiname"] = strCurrDWName;
+                            ggr["Guid"] = GetNodeValue(child, "YJGuid");
+                            ggr["Type"] = grandson.Attributes["Type"].Value;
+                            ggr["mc"] = grandson.Attributes["mc"].Value;
+                            ggr["FileId"] = greatGrandson.Attributes["FileID"].Value;
+                            ggr["FileGuid"] = greatGrandson.Attributes["FileGuid"].Value;
+                            ggr["MyType"] = MyType;
+                            ggr["IsNode"] = 2;
+                            ggr["IsChoose"] = true;
+                            dt.Rows.Add(ggr);
                         }
                     }
                 }
