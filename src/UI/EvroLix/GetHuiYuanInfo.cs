@@ -466,7 +466,7 @@ namespace TorveRex.UI.EvroLix
                 //保存进来的 需要区分项目经理磁判断中标类型
                 ArrayList saveGuidList = GetIsChooseGuidlst("QyPMList", "Guid,MC", "danweiguid = '" + SqlText(strCurrDWGuid) + "'", db);
                 //获取新获取的数据集 保存需要的字段
-                DataView dvXMName = db.ExecuteDataView("select * from QyPMList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");
+                DataView dvChosen = db.ExecuteDataView("select * from QyPMList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");
                 // "1<>1" returns no rows and gives an empty table with QyPMList's columns, which
                 // is used to build the batch.
                 DataTable dt = db.ExecuteDataView("select * from QyPMList where 1<>1 ").Table;
@@ -506,7 +506,7 @@ namespace TorveRex.UI.EvroLix
                     //设置选择值 如果保存的数据集里面有key = guid,name 那么设置为原来的值
                     if (saveGuidList.Contains(dr["Guid"] + "," + dr["MC"]))
                     {
-                        GetDBValue(dvXMName, "Guid", dr);
+                        GetDBValue(dvChosen, "Guid", dr);
                     }
 
                     dt.Rows.Add(dr);
@@ -571,7 +571,7 @@ namespace TorveRex.UI.EvroLix
             ArrayList saveGuidList = GetIsChooseGuidlst("QyXinYongList", "DWName,MC", "guid = '" + SqlText(strCurrDWGuid) + "' and IsNode=0", db);
             // Both the composite key and the bare GUID (text before "★") are matched, so rows
             // stored under either form are read here and removed by the next delete.
-            DataView dvXMName = db.ExecuteDataView("select * from QyXinYongList where (guid = '" + SqlText(strCurrDWGuid) + "' or guid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");
+            DataView dvChosen = db.ExecuteDataView("select * from QyXinYongList where (guid = '" + SqlText(strCurrDWGuid) + "' or guid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");
             db.ExecuteNonQuery("delete from QyXinYongList where guid = '" + SqlText(strCurrDWGuid) + "' or guid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "'");
             DataTable dt = db.ExecuteDataView("select * from QyXinYongList where 1<>1 ").Table;
             foreach (XmlNode child in node.ChildNodes)
@@ -611,7 +611,7 @@ namespace TorveRex.UI.EvroLix
                 dr["IsChoose"] = saveGuidList.Contains(dr["DWName"] + "," + dr["MC"]);
                 if (saveGuidList.Contains(dr["DWName"] + "," + dr["MC"]))
                 {
-                    GetDBValue(dvXMName, "Guid", dr);
+                    GetDBValue(dvChosen, "Guid", dr);
                 }
 
                 dt.Rows.Add(dr);
@@ -665,7 +665,7 @@ namespace TorveRex.UI.EvroLix
             }
             ArrayList saveGuidList = GetIsChooseGuidlst("QyXMManageList", "Guid,MC", "danweiguid = '" + SqlText(strCurrDWGuid) + "'", db);
             DataTable dt = db.ExecuteDataView("select * from QyXMManageList where 1<>1 ").Table;
-            DataView dvXMName = db.ExecuteDataView("select * from QyXMManageList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");
+            DataView dvChosen = db.ExecuteDataView("select * from QyXMManageList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");
             if (string.IsNullOrEmpty(myType))
             {
                 // With no type, every row for this company is removed, whatever its MyType.
@@ -694,7 +694,7 @@ namespace TorveRex.UI.EvroLix
                 if (!string.IsNullOrEmpty(myType)) { dr["myType"] = myType; }
                 if (saveGuidList.Contains(dr["Guid"] + "," + dr["MC"]))
                 {
-                    GetDBValue(dvXMName, "Guid", dr);
+                    GetDBValue(dvChosen, "Guid", dr);
                 }
 
                 dt.Rows.Add(dr);
@@ -749,7 +749,7 @@ namespace TorveRex.UI.EvroLix
                 return;
             }
             ArrayList saveGuidList = GetIsChooseGuidlst("QyXinYuList", "danweiname,MC", "danweiguid = '" + SqlText(strCurrDWGuid) + "' and IsNode=0 and myType=1", db);
-            DataView dvXMName = db.ExecuteDataView("select * from QyXinYuList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0 and myType=1");
+            DataView dvChosen = db.ExecuteDataView("select * from QyXinYuList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0 and myType=1");
             db.ExecuteNonQuery("delete from QyXinYuList where myType=1 and danweiguid = '" + SqlText(strCurrDWGuid) + "'or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "'");
             DataTable dt = db.ExecuteDataView("select * from QyXinYuList where 1<>1 ").Table;
             foreach (XmlNode child in node.ChildNodes)
@@ -777,7 +777,7 @@ namespace TorveRex.UI.EvroLix
                 dr["IsChoose"] = saveGuidList.Contains(dr["danweiname"] + "," + dr["MC"]);
                 if (saveGuidList.Contains(dr["danweiname"] + "," + dr["MC"]))
                 {
-                    GetDBValue(dvXMName, "Guid", dr);
+                    GetDBValue(dvChosen, "Guid", dr);
                 }
 
                 dt.Rows.Add(dr);
@@ -829,7 +829,7 @@ namespace TorveRex.UI.EvroLix
                     return;
                 }
                 ArrayList saveGuidList = GetIsChooseGuidlst("QyXinYuList", "danweiname,MC", "danweiguid = '" + SqlText(strCurrDWGuid) + "' and IsNode=0 and myType=0", db);
-                DataView dvXMName = db.ExecuteDataView("select * from QyXinYuList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0 and myType=0");
+                DataView dvChosen = db.ExecuteDataView("select * from QyXinYuList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0 and myType=0");
                 db.ExecuteNonQuery("delete from QyXinYuList where myType=0 and danweiguid = '" + SqlText(strCurrDWGuid) + "'or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "'");
                 DataTable dt = db.ExecuteDataView("select * from QyXinYuList where 1<>1 ").Table;
                 foreach (XmlNode child in node.ChildNodes)
@@ -857,7 +857,7 @@ namespace TorveRex.UI.EvroLix
                     dr["IsChoose"] = saveGuidList.Contains(dr["danweiname"] + "," + dr["MC"]);
                     if (saveGuidList.Contains(dr["danweiname"] + "," + dr["MC"]))
                     {
-                        GetDBValue(dvXMName, "Guid", dr);
+                        GetDBValue(dvChosen, "Guid", dr);
                     }
 
                     dt.Rows.Add(dr);
@@ -909,7 +909,7 @@ namespace TorveRex.UI.EvroLix
                             return;
                         }
                         ArrayList saveGuidList = GetIsChooseGuidlst("QyXinYuList", "danweiname,MC", "danweiguid = '" + SqlText(strCurrDWGuid) + "' and IsNode=0", db);
-                        DataView dvXMName = db.ExecuteDataView("select * from QyXinYuList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");
+                        DataView dvChosen = db.ExecuteDataView("select * from QyXinYuList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");
                         db.ExecuteNonQuery("delete from QyXinYuList where danweiguid = '" + SqlText(strCurrDWGuid) + "'or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "'");
                         DataTable dt = db.ExecuteDataView("select * from QyXinYuList where 1<>1 ").Table;
                         foreach (XmlNode child in node.ChildNodes)
@@ -938,7 +938,7 @@ namespace TorveRex.UI.EvroLix
                             dr["IsChoose"] = saveGuidList.Contains(dr["danweiname"] + "," + dr["MC"]);
                             if (saveGuidList.Contains(dr["danweiname"] + "," + dr["MC"]))
                             {
-                                GetDBValue(dvXMName, "Guid", dr);
+                                GetDBValue(dvChosen, "Guid", dr);
                             }
 
                             dt.Rows.Add(dr);
@@ -997,7 +997,7 @@ namespace TorveRex.UI.EvroLix
             DataView dvXMName = db.ExecuteDataView("select XMname,Guid from QyYeJiList where  IsChoose=true and IsNode=0 and MyType=0 and danweiguid = '" + SqlText(strCurrDWGuid) + "'"); //建安不要清
             // Earlier stored values are looked up across all MyTypes by GUID, not only the MyType
             // being reloaded.
-            DataView dvTemp = db.ExecuteDataView("select * from QyYeJiList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");//通过来源不判断，判断是不是选择了保存的设置２３之外的 不同来源是ｊ
+            DataView dvChosen = db.ExecuteDataView("select * from QyYeJiList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");//通过来源不判断，判断是不是选择了保存的设置２３之外的 不同来源是ｊ
             TBContext.ProjectFileInfo.ExecuteNonQuery("delete from QyYeJiList where (danweiguid = '" + SqlText(strCurrDWGuid) + "'or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and MyType=" + MyType);
 
             foreach (XmlNode child in node.ChildNodes)
@@ -1039,7 +1039,7 @@ namespace TorveRex.UI.EvroLix
                 dr["IsChoose"] = saveGuidList.Contains(dr["Guid"] + "," + dr["MC"]);
                 if (saveGuidList.Contains(dr["Guid"] + "," + dr["MC"]))
                 {
-                    GetDBValue(dvTemp, "Guid", dr);
+                    GetDBValue(dvChosen, "Guid", dr);
                 }
 
                 #region 不同地区读取不是固定值的内容
@@ -1111,7 +1111,7 @@ namespace TorveRex.UI.EvroLix
                 return;
             }
             ArrayList saveGuidList = GetIsChooseGuidlst("QyZaiJianXMList", "danweiname,Guid,isnode,Type", "danweiguid = '" + SqlText(strCurrDWGuid) + "'", db);
-            DataView dvXMName = db.ExecuteDataView("select * from QyZaiJianXMList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");
+            DataView dvChosen = db.ExecuteDataView("select * from QyZaiJianXMList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");
             DataTable dt = db.ExecuteDataView("select * from QyZaiJianXMList where 1<>1 ").Table;
             db.ExecuteNonQuery("delete from QyZaiJianXMList where danweiguid = '" + SqlText(strCurrDWGuid) + "'or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "'");
             foreach (XmlNode child in node.ChildNodes)
@@ -1145,7 +1145,7 @@ namespace TorveRex.UI.EvroLix
                 dr["IsChoose"] = saveGuidList.Contains(dr["danweiname"] + "," + dr["Guid"] + "," + dr["isnode"] + "," + dr["Type"]);
                 if (saveGuidList.Contains(dr["danweiname"] + "," + dr["Guid"] + "," + dr["isnode"] + "," + dr["Type"]))
                 {
-                    GetDBValue(dvXMName, "Guid", dr);
+                    GetDBValue(dvChosen, "Guid", dr);
                 }
 
                 dt.Rows.Add(dr);
@@ -1388,7 +1388,7 @@ namespace TorveRex.UI.EvroLix
             }
             DataTable dt = db.ExecuteDataView("select * from QyQtTBCLZMList where 1<>1 ").Table;
             ArrayList saveGuidList = GetIsChooseGuidlst("QyQtTBCLZMList", "danweiname,MC", "danweiguid = '" + SqlText(strCurrDWGuid) + "'", db);
-            DataView dvXMName = db.ExecuteDataView("select * from QyQtTBCLZMList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");
+            DataView dvChosen = db.ExecuteDataView("select * from QyQtTBCLZMList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");
 
             // Only rows of this MyType are replaced, so the five calls from Do do not overwrite
             // each other.
@@ -1443,7 +1443,7 @@ namespace TorveRex.UI.EvroLix
                 dr["myType"] = MyType;
                 if (saveGuidList.Contains(dr["danweiname"] + "," + dr["MC"]))
                 {
-                    GetDBValue(dvXMName, "Guid", dr);
+                    GetDBValue(dvChosen, "Guid", dr);
                 }
 
                 dt.Rows.Add(dr);
@@ -1537,7 +1537,7 @@ namespace TorveRex.UI.EvroLix
                 }
                 DataTable dt = db.ExecuteDataView("select * from QyQiTaList where 1<>1 ").Table;
                 ArrayList saveGuidList = GetIsChooseGuidlst("QyQiTaList", "danweiname,Guid", "danweiguid = '" + SqlText(strCurrDWGuid) + "' and IsNode=0", db);
-                DataView dvXMName = db.ExecuteDataView("select * from QyQiTaList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");
+                DataView dvChosen = db.ExecuteDataView("select * from QyQiTaList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");
 
                 db.ExecuteNonQuery("delete from QyQiTaList where danweiguid = '" + SqlText(strCurrDWGuid) + "'or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "'" + "and MyType='" + SqlText(myType) + "'");
                 foreach (XmlNode child in node.ChildNodes)
@@ -1560,7 +1560,7 @@ namespace TorveRex.UI.EvroLix
                     dr["IsChoose"] = saveGuidList.Contains(dr["danweiname"] + "," + dr["Guid"]);
                     if (saveGuidList.Contains(dr["danweiname"] + "," + dr["Guid"]))
                     {
-                        GetDBValue(dvXMName, "Guid", dr);
+                        GetDBValue(dvChosen, "Guid", dr);
                     }
 
                     dt.Rows.Add(dr);
@@ -1612,7 +1612,7 @@ namespace TorveRex.UI.EvroLix
                 return;
             }
             ArrayList saveGuidList = GetIsChooseGuidlst("QyPMList", "Guid,MC", "danweiguid = '" + SqlText(strCurrDWGuid) + "'", db);
-            DataView dvXMName = db.ExecuteDataView("select * from QyPMList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");
+            DataView dvChosen = db.ExecuteDataView("select * from QyPMList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");
             db.ExecuteNonQuery("delete from QyPMList where (danweiguid = '" + SqlText(strCurrDWGuid) + "'or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and MyType=" + myType);
             DataTable dt = db.ExecuteDataView("select * from QyPMList where 1<>1 ").Table;
             foreach (XmlNode child in node.ChildNodes)
@@ -1656,7 +1656,7 @@ namespace TorveRex.UI.EvroLix
                 dr["IsChoose"] = saveGuidList.Contains(dr["Guid"] + "," + dr["MC"]);
                 if (saveGuidList.Contains(dr["Guid"] + "," + dr["MC"]))
                 {
-                    GetDBValue(dvXMName, "Guid", dr);
+                    GetDBValue(dvChosen, "Guid", dr);
                 }
 
                 dt.Rows.Add(dr);
@@ -1707,7 +1707,7 @@ namespace TorveRex.UI.EvroLix
             }
             DataTable dt = db.ExecuteDataView("select * from QySuSongList where 1<>1 ").Table;
             ArrayList saveGuidList = GetIsChooseGuidlst("QySuSongList", "danweiname,Guid", "danweiguid = '" + SqlText(strCurrDWGuid) + "' and IsNode=0", db);
-            DataView dvXMName = db.ExecuteDataView("select * from QySuSongList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");
+            DataView dvChosen = db.ExecuteDataView("select * from QySuSongList where (danweiguid = '" + SqlText(strCurrDWGuid) + "' or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "') and IsChoose=true and IsNode=0");
 
             db.ExecuteNonQuery("delete from QySuSongList where danweiguid = '" + SqlText(strCurrDWGuid) + "'or danweiguid ='" + SqlText(strCurrDWGuid.Split('★')[0]) + "'");
             foreach (XmlNode child in node.ChildNodes)
@@ -1730,7 +1730,7 @@ namespace TorveRex.UI.EvroLix
                 dr["IsChoose"] = saveGuidList.Contains(dr["danweiname"] + "," + dr["Guid"]);
                 if (saveGuidList.Contains(dr["danweiname"] + "," + dr["Guid"]))
                 {
-                    GetDBValue(dvXMName, "Guid", dr);
+                    GetDBValue(dvChosen, "Guid", dr);
                 }
 
                 dt.Rows.Add(dr);
