@@ -1028,7 +1028,7 @@ namespace TorveRex.UI.EvroLix
                     // A price with no unit is read as a number in units of ten thousand and stored
                     // in base units; for example "12.5" becomes "125000". A non-numeric value
                     // throws here and ends the whole download in Do's catch.
-                    dr["ZhongBiaoJia"] = Convert.ToString(Convert.ToDouble(GetNodeValue(child, "ZhongBiaoPrice").ToString()) * 10000);
+                    dr["ZhongBiaoJia"] = Convert.ToString(Convert.ToDouble(GetNodeValue(child, "ZhongBiaoPrice")) * 10000);
                 }
                 dr["ZhongBiaoFL"] = GetNodeValue(child, "ZhongBiaoFeiLv");
                 dr["ZhongBiaoDate"] = GetNodeValue(child, "ZhongBiaoDate");
@@ -1137,7 +1137,7 @@ namespace TorveRex.UI.EvroLix
                 else
                 {
                     // Same scaling as in QyYeJiInfo: "3" becomes "30000".
-                    dr["hetongjia"] = Convert.ToString(Convert.ToDouble(GetNodeValue(child, "ZhongBiaoPrice").ToString()) * 10000);
+                    dr["hetongjia"] = Convert.ToString(Convert.ToDouble(GetNodeValue(child, "ZhongBiaoPrice")) * 10000);
                 }
                 dr["IsNode"] = 0;
                 // The key has four parts, and isnode is always 0 for these rows, so it only
