@@ -188,15 +188,15 @@ namespace TorveRex.UI.EvroLix
 
         protected override void Do()
         {
-            string strTempDanWeiType = "";
+            string strChosenDanWeiType = "";
             // Every control in the panel is cast to RadioButton, so the panel must hold only the
             // identity buttons added in Load.
             foreach (Control ctrl in panUserList.Controls)
             {
-                RadioButton rbtTemp = (RadioButton)ctrl;
-                if (rbtTemp.Checked == true)
+                RadioButton rbtUserType = (RadioButton)ctrl;
+                if (rbtUserType.Checked == true)
                 {
-                    strTempDanWeiType = rbtTemp.Tag.ToString();
+                    strChosenDanWeiType = rbtUserType.Tag.ToString();
                     break;
                 }
             }
@@ -204,7 +204,7 @@ namespace TorveRex.UI.EvroLix
             // signing reset and the success message below.
             if (TBContext.ProjectFileInfo.CurrentProject.AreaName != "DQBinZhou")
             {
-                if (string.IsNullOrEmpty(strTempDanWeiType))
+                if (string.IsNullOrEmpty(strChosenDanWeiType))
                 {
                     MsgBox.ShowWarning("选择身份类型后开始同步诚信库信息！");
                     return;
@@ -235,8 +235,8 @@ namespace TorveRex.UI.EvroLix
                         // The chosen type is saved to the project before the download, and the
                         // in-memory copy is updated, because it forms part of the row keys built
                         // later.
-                        db.ExecuteNonQuery("update ProjectInfor set danwetype = '" + SqlText(strTempDanWeiType) + "'");
-                        TBContext.ProjectFileInfo.CurrentProject.DanWeType = strTempDanWeiType;
+                        db.ExecuteNonQuery("update ProjectInfor set danwetype = '" + SqlText(strChosenDanWeiType) + "'");
+                        TBContext.ProjectFileInfo.CurrentProject.DanWeType = strChosenDanWeiType;
 
                         object webResult = "";
                         // The log holds the hashed check string, not the plain one.
@@ -245,19 +245,19 @@ namespace TorveRex.UI.EvroLix
                         // only the dongle number and identity type.
                         if (TBContext.BasicDB.IsNeedCADogNum == "3")
                         {
-                            webResult = ComFunction.InvokeWebService(TBContext.BasicDB.WebServiceIP, "WebService", "GetAllQyInfoByBiaoShuDogNum", strMD5Volidata, "ALVORIO", "", BiaoShuDogNum, strTempDanWeiType);
+                            webResult = ComFunction.InvokeWebService(TBContext.BasicDB.WebServiceIP, "WebService", "GetAllQyInfoByBiaoShuDogNum", strMD5Volidata, "ALVORIO", "", BiaoShuDogNum, strChosenDanWeiType);
                         }
                         else if (TBContext.ProjectFileInfo.CurrentProject.AreaName == "DQWeiFang" && CertSN == "")
                         {
-                            webResult = ComFunction.InvokeWebService(TBContext.BasicDB.WebServiceIP, "WebService", "GetAllQyInfo_New", strMD5Volidata, "ALVORIO", "", CertSN, LoginID, strTempDanWeiType, PassWord);
+                            webResult = ComFunction.InvokeWebService(TBContext.BasicDB.WebServiceIP, "WebService", "GetAllQyInfo_New", strMD5Volidata, "ALVORIO", "", CertSN, LoginID, strChosenDanWeiType, PassWord);
                         }
                         else if (TBContext.ProjectFileInfo.CurrentProject.AreaName == "DQLinYi")
                         {
-                            webResult = ComFunction.InvokeWebService(TBContext.BasicDB.WebServiceIP, "WebService", "GetAllQyInfo", strMD5Volidata, "ALVORIO", "", CertSN, LoginID, PassWord, strTempDanWeiType);
+                            webResult = ComFunction.InvokeWebService(TBContext.BasicDB.WebServiceIP, "WebService", "GetAllQyInfo", strMD5Volidata, "ALVORIO", "", CertSN, LoginID, PassWord, strChosenDanWeiType);
                         }
                         else
                         {
-                            webResult = ComFunction.InvokeWebService(TBContext.BasicDB.WebServiceIP, "WebService", "GetAllQyInfo", strMD5Volidata, "ALVORIO", "", CertSN, LoginID, strTempDanWeiType);
+                            webResult = ComFunction.InvokeWebService(TBContext.BasicDB.WebServiceIP, "WebService", "GetAllQyInfo", strMD5Volidata, "ALVORIO", "", CertSN, LoginID, strChosenDanWeiType);
                         }
                         string webstr = "";
                         // A null reply becomes an empty string, which makes LoadXml throw and
@@ -342,7 +342,7 @@ namespace TorveRex.UI.EvroLix
                         if (TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DZSJSGZCBFB" && TBContext.ProjectFileInfo.ExecuteToInt("select count(*) from NetZiLiao where ClBM='A16'") > 0)
                         {
                             //项目经理证书 获取也是一致的 经理证书不放在同一个模板里
-                            if (strTempDanWeiType != "13")
+                            if (strChosenDanWeiType != "13")
                             {
                                 QyPMListInfo(doc, strCurrDWGuid, strCurrDWName, db, "1");
                             }
