@@ -36,11 +36,11 @@ namespace TorveRex.Bizlogic.山东省
 			// grid. It is the only column not set ReadOnly, which is what lets the user tick rows.
 			// Its DataPropertyName ties the tick state to an IsChoose field of whatever data is
 			// bound later.
-			DataGridViewCheckBoxColumn column2 = new DataGridViewCheckBoxColumn();
-			column2.DataPropertyName = "IsChoose";
-			column2.HeaderText = "选择";
-			column2.Width = 50;
-			dgBasicInfo.Columns.Add(column2);
+			DataGridViewCheckBoxColumn chooseColumn = new DataGridViewCheckBoxColumn();
+			chooseColumn.DataPropertyName = "IsChoose";
+			chooseColumn.HeaderText = "选择";
+			chooseColumn.Width = 50;
+			dgBasicInfo.Columns.Add(chooseColumn);
 			// Needs three things at once: code A5, DQInfo equal to DQTaiAn or DQTaiAnNew, and one
 			// of four values of CurrentProject.UseZBTempCode. Because && stops at the first false
 			// operand, the long ProjectFileInfo chain is read only after CLBM and DQInfo have
@@ -860,11 +860,11 @@ namespace TorveRex.Bizlogic.山东省
 		{
 			// Added unconditionally, exactly as in the forward methods, so an unmatched table name
 			// still leaves this one column in the grid.
-			DataGridViewCheckBoxColumn column2 = new DataGridViewCheckBoxColumn();
-			column2.DataPropertyName = "IsChoose";
-			column2.HeaderText = "选择";
-			column2.Width = 50;
-			dgBasicInfo.Columns.Add(column2);
+			DataGridViewCheckBoxColumn chooseColumn = new DataGridViewCheckBoxColumn();
+			chooseColumn.DataPropertyName = "IsChoose";
+			chooseColumn.HeaderText = "选择";
+			chooseColumn.Width = 50;
+			dgBasicInfo.Columns.Add(chooseColumn);
 			if (TableName.ToLower() == "QyXinYongList".ToLower())
 			{
 				// CLBM is an out parameter here, so the method decides the code instead of
@@ -1283,11 +1283,11 @@ namespace TorveRex.Bizlogic.山东省
 		{
 			// As in every other method, this column goes in before the table name is examined, so
 			// it is present whatever the outcome.
-			DataGridViewCheckBoxColumn column2 = new DataGridViewCheckBoxColumn();
-			column2.DataPropertyName = "IsChoose";
-			column2.HeaderText = "选择";
-			column2.Width = 50;
-			dgBasicInfo.Columns.Add(column2);
+			DataGridViewCheckBoxColumn chooseColumn = new DataGridViewCheckBoxColumn();
+			chooseColumn.DataPropertyName = "IsChoose";
+			chooseColumn.HeaderText = "选择";
+			chooseColumn.Width = 50;
+			dgBasicInfo.Columns.Add(chooseColumn);
 			// The only case-insensitive test in the chain. Lowering both sides means a stored name
 			// like QYXINYONGLIST still resolves to A0.
 			if (TableName.ToLower() == "QyXinYongList".ToLower())
@@ -1701,11 +1701,11 @@ namespace TorveRex.Bizlogic.山东省
 		{
 			// Added before the code is examined, so an unsupported CLBM still leaves this column
 			// in the grid.
-			DataGridViewCheckBoxColumn column2 = new DataGridViewCheckBoxColumn();
-			column2.DataPropertyName = "IsChoose";
-			column2.HeaderText = "选择";
-			column2.Width = 50;
-			dgBasicInfo.Columns.Add(column2);
+			DataGridViewCheckBoxColumn chooseColumn = new DataGridViewCheckBoxColumn();
+			chooseColumn.DataPropertyName = "IsChoose";
+			chooseColumn.HeaderText = "选择";
+			chooseColumn.Width = 50;
+			dgBasicInfo.Columns.Add(chooseColumn);
 			if (CLBM == "A0")
 			{
 				// Basic bidder information from QyXinYongList, with DWName filling the spare
@@ -2201,11 +2201,11 @@ namespace TorveRex.Bizlogic.山东省
 		{
 			// As in every other method, the check box column is placed before any branch and stays
 			// even if the table name matches nothing.
-			DataGridViewCheckBoxColumn column2 = new DataGridViewCheckBoxColumn();
-			column2.DataPropertyName = "IsChoose";
-			column2.HeaderText = "选择";
-			column2.Width = 50;
-			dgBasicInfo.Columns.Add(column2);
+			DataGridViewCheckBoxColumn chooseColumn = new DataGridViewCheckBoxColumn();
+			chooseColumn.DataPropertyName = "IsChoose";
+			chooseColumn.HeaderText = "选择";
+			chooseColumn.Width = 50;
+			dgBasicInfo.Columns.Add(chooseColumn);
 			if (TableName.ToLower() == "QyXinYongList".ToLower())
 			{
 				// Case-insensitive match for QyXinYongList only; every later table name must match
