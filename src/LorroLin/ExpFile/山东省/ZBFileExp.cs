@@ -20,23 +20,23 @@ namespace LorroLin.ExpFile.山东省
     {
         public override void ExpZBORDYFile(string FileType)
         {
-            OpenFileDialog fbd = new OpenFileDialog();
-            fbd.Title = "选择文件";
+            OpenFileDialog ofd = new OpenFileDialog();
+            ofd.Title = "选择文件";
             if (FileType.Equals("ZB"))
             {
-                fbd.Filter = "招标文件、资格审查文件|*" + TBContext.BasicDB.FileFilter + "ZF;*" + TBContext.BasicDB.FileFilter + "ZS";
+                ofd.Filter = "招标文件、资格审查文件|*" + TBContext.BasicDB.FileFilter + "ZF;*" + TBContext.BasicDB.FileFilter + "ZS";
             }
             else if (FileType.Equals("DY"))
             {
-                fbd.Filter = "答疑文件、资审澄清文件|*" + TBContext.BasicDB.FileFilter + "CF;*" + TBContext.BasicDB.FileFilter + "CS";
+                ofd.Filter = "答疑文件、资审澄清文件|*" + TBContext.BasicDB.FileFilter + "CF;*" + TBContext.BasicDB.FileFilter + "CS";
             }
-            if (fbd.ShowDialog() != DialogResult.OK)
+            if (ofd.ShowDialog() != DialogResult.OK)
             {
                 return;
             }
-            FolderBrowserDialog sfd = new FolderBrowserDialog();
-            sfd.Description = "请选择解开后文件存放目录";
-            if (sfd.ShowDialog() != DialogResult.OK)
+            FolderBrowserDialog fbd = new FolderBrowserDialog();
+            fbd.Description = "请选择解开后文件存放目录";
+            if (fbd.ShowDialog() != DialogResult.OK)
             {
                 return;
             }
@@ -45,9 +45,9 @@ namespace LorroLin.ExpFile.山东省
             DirectoryOpi.Exists(pTempPath, true);
 
             ZBFileInfo zfi =ZBFileInfo.CreateInstance(this.TBContext.Area, pTempPath);
-            zfi.InitFormFile(fbd.FileName);
+            zfi.InitFormFile(ofd.FileName);
             zfi.SeparateZBFile();
-            string newpath = sfd.SelectedPath + "\\" + DateTime.Now.ToString("HHmmss") + zfi.BiaoDuanMC.Replace("\\", "").Replace("/", "");
+            string newpath = fbd.SelectedPath + "\\" + DateTime.Now.ToString("HHmmss") + zfi.BiaoDuanMC.Replace("\\", "").Replace("/", "");
             DirectoryOpi.Exists(newpath, true);
             if (zfi.BiaoDuanType.TrimStart('0') == "1")
             {
