@@ -92,13 +92,13 @@ namespace TorveRex.Bizlogic.山东省
             dt.Columns.Add("NodeDept");
             DataView dv = dt.DefaultView;           
             XmlNodeList lst = xmlDoc.SelectNodes("/XiangMuInfo/BiaoShu/PFMethod/CBPS");
-            var RadioButton = xmlDoc.SelectSingleNode("/XiangMuInfo/BiaoShu/PFMethod/PBBFSet");
+            var pbbfSetNode = xmlDoc.SelectSingleNode("/XiangMuInfo/BiaoShu/PFMethod/PBBFSet");
             foreach(XmlNode node in lst)
             {
                 var dr = dv.Table.NewRow();
                 var PSType = node.Attributes["PSType"].Value;
                 dr["PFDType"] = PSType;
-                dr["PFDName"] = GetRadioButton(node.Attributes["PSType"].Value, GetNodeAttribValue(RadioButton, "Remark", "")); ;
+                dr["PFDName"] = GetRadioButton(node.Attributes["PSType"].Value, GetNodeAttribValue(pbbfSetNode, "Remark", "")); ;
                 dr["NodeDept"] = 0;
                 dv.Table.Rows.Add(dr);
                 foreach(XmlNode item in node.SelectNodes("CBPSMX"))
@@ -124,7 +124,7 @@ namespace TorveRex.Bizlogic.山东省
             {
                 var dr1 = dv.Table.NewRow();
                 dr1["PFDType"] = 1;
-                dr1["PFDName"] = GetRadioButton("1", GetNodeAttribValue(RadioButton, "Remark", ""));
+                dr1["PFDName"] = GetRadioButton("1", GetNodeAttribValue(pbbfSetNode, "Remark", ""));
                 dr1["NodeDept"] = 0;
                 dv.Table.Rows.Add(dr1);
                 foreach (XmlNode item in lst)
@@ -150,7 +150,7 @@ namespace TorveRex.Bizlogic.山东省
             {
                 var dr1 = dv.Table.NewRow();
                 dr1["PFDType"] = 2;
-                dr1["PFDName"] = GetRadioButton("2", GetNodeAttribValue(RadioButton, "Remark", ""));
+                dr1["PFDName"] = GetRadioButton("2", GetNodeAttribValue(pbbfSetNode, "Remark", ""));
                 dr1["NodeDept"] = 0;
                 dv.Table.Rows.Add(dr1);
                 foreach (XmlNode item in lst)
@@ -176,7 +176,7 @@ namespace TorveRex.Bizlogic.山东省
             {
                 var dr1 = dv.Table.NewRow();
                 dr1["PFDType"] =3;
-                dr1["PFDName"] = GetRadioButton("3", GetNodeAttribValue(RadioButton, "Remark", ""));
+                dr1["PFDName"] = GetRadioButton("3", GetNodeAttribValue(pbbfSetNode, "Remark", ""));
                 dr1["NodeDept"] = 0;
                 dv.Table.Rows.Add(dr1);
                 foreach (XmlNode item in lst)
