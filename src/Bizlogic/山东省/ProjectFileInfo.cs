@@ -406,18 +406,17 @@ namespace TorveRex.Bizlogic.山东省
                         doc.AppendChild(jjbbiao);
                     if (jjbbiao.Attributes["DataType"] != null && jjbbiao.Attributes["DataType"].Value.ToString().ToLower() == "qdz")
                     {
-                        byte[] brr = Convert.FromBase64String(jjbbiao.InnerText);
-                        dqFile = brr;
+                        dqFile = Convert.FromBase64String(jjbbiao.InnerText);
 
                     }
                     else
                     {
                         dqFile = File.ReadAllBytes(zbInfo.TmpPath + @"/ZB/EcoMain.xml");
                     }
-                    var a1 = doc.SelectSingleNode("JingJiBiao/QdCS");
-                    if (a1 != null)
+                    var qdcsNode = doc.SelectSingleNode("JingJiBiao/QdCS");
+                    if (qdcsNode != null)
                     {
-                        if (a1.ChildNodes.Count == 0)
+                        if (qdcsNode.ChildNodes.Count == 0)
                         {
                             dqFile = null;
                         }
@@ -929,18 +928,17 @@ namespace TorveRex.Bizlogic.山东省
                     doc.AppendChild(jjbbiao);
                 if (jjbbiao.Attributes["DataType"] != null && jjbbiao.Attributes["DataType"].Value.ToString().ToLower() == "qdz")
                 {
-                    byte[] brr = Convert.FromBase64String(jjbbiao.InnerText);
-                    dqFile = brr;
+                    dqFile = Convert.FromBase64String(jjbbiao.InnerText);
 
                 }
                 else
                 {
                     dqFile = File.ReadAllBytes(dyFileInfo.TmpPath + @"/ZB/EcoMain.xml");
                 }
-                var a1 = doc.SelectSingleNode("JingJiBiao/QdCS");
-                if (a1 != null)
+                var qdcsNode = doc.SelectSingleNode("JingJiBiao/QdCS");
+                if (qdcsNode != null)
                 {
-                    if (a1.ChildNodes.Count == 0)
+                    if (qdcsNode.ChildNodes.Count == 0)
                     {
                         dqFile = null;
                     }
