@@ -633,13 +633,13 @@ namespace TorveRex.Bizlogic.山东省
                 r["NodePage"] = "0";
                 r["IsZBHave"] = "1";
                 r.Insert();
-                DataView aa2 = zbInfo.GetTechPS();
+                DataView dvTechPS = zbInfo.GetTechPS();
                 if (zbInfo.UseZBTempCode == "RZBZEPC")
                 {
-                    aa2 = GetTechPSWFJD(zbInfo);
+                    dvTechPS = GetTechPSWFJD(zbInfo);
                 }
 
-                foreach (DataRowView row in aa2)
+                foreach (DataRowView row in dvTechPS)
                 {
                     r = GetCommonDataRow("TechTreeList", "BookMark", DBObj, con);
 
