@@ -712,13 +712,10 @@ namespace TorveRex.Bizlogic.山东省
                 {
                     this.SaveProjectExInfor(row["KeyName"].ToString(), row["Value"].ToString());
                 }
-                TorveRex.Bizlogic.Common.FileOpi pfo = context.FileOpi;
-                pfo.Copy(context.TemplatePath + "\\Project.db3", context.TemplatePath + "\\ZTBProjectDB.db3", false);
+                context.FileOpi.Copy(context.TemplatePath + "\\Project.db3", context.TemplatePath + "\\ZTBProjectDB.db3", false);
 
 
-                TorveRex.Bizlogic.Common.ZipFile zipfile = context.ZipFile;
-
-               zipfile.MakeZipFile(context.GetTemplatePath() + "\\",
+               context.ZipFile.MakeZipFile(context.GetTemplatePath() + "\\",
                      new string[] { context.GetTemplatePath() + "\\ZTBProjectDB.db3" },
                      context.GetTemplatePath() + "\\tmp.zip", 6,
                     "AlvorioTB");
@@ -729,7 +726,7 @@ namespace TorveRex.Bizlogic.山东省
                 FileOpi.Delete(context.TemplatePath + "\\ZTBProjectDB.db3");
 
                 CommonDataRow2<ProjectInfor> r2 = new ProjectDB2<ProjectInfor>(ProjectFile).GetCommonDataRow("ProjectInfor", new DataField("ID", typeof(string), 1));
-                ((CommonDataRow)r2).Init();
+                r2.Init();
                 this.m_currentProject = r2.POCO_Entity;
                 context.BasicDB.RecordOpenProjectInfo(this.m_currentProject.GCBH, ProjectName);
                 zbInfo.Close();
