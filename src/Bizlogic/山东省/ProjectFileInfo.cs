@@ -763,7 +763,7 @@ namespace TorveRex.Bizlogic.山东省
             {
                 doc.Load(zbInfo.PBZBPath);
             }
-            DataRow dt;
+            DataRow dr;
             DataTable dtResult = new DataTable();
             dtResult.Columns.Add("PFDMapDesp");
             dtResult.Columns.Add("PSYS");
@@ -790,31 +790,31 @@ namespace TorveRex.Bizlogic.山东省
             {
                 foreach (XmlNode item in node.ChildNodes)
                 {
-                    dt = dtResult.NewRow();
+                    dr = dtResult.NewRow();
                     if (node.Name == "TechPS")
                     {
-                        dt["PSYS"] = item.Attributes["Psys"].Value;
+                        dr["PSYS"] = item.Attributes["Psys"].Value;
                     }
                     else
                     {
-                        dt["PSYS"] = item.Attributes["PSYS"].Value;
+                        dr["PSYS"] = item.Attributes["PSYS"].Value;
                     }
-                    dt["XH"] = item.Attributes["Xh"].Value;
-                    dt["MaxDF"] = item.Attributes["MaxDF"].Value;
-                    dt["MinDF"] = item.Attributes["MinDF"].Value;
-                    dt["MapUrl"] = item.Attributes["PFDMapUrl"].Value;
-                    dt["PFDMapDesp"] = item.Attributes["PFDMapDesp"].Value;
-                    if (dt["XH"].ToString().Contains("."))
+                    dr["XH"] = item.Attributes["Xh"].Value;
+                    dr["MaxDF"] = item.Attributes["MaxDF"].Value;
+                    dr["MinDF"] = item.Attributes["MinDF"].Value;
+                    dr["MapUrl"] = item.Attributes["PFDMapUrl"].Value;
+                    dr["PFDMapDesp"] = item.Attributes["PFDMapDesp"].Value;
+                    if (dr["XH"].ToString().Contains("."))
                     {
-                        dt["OrdXH"] = item.Attributes["Xh"].Value.Split('.')[0];
-                        dt["OrdXH2"] = item.Attributes["Xh"].Value.Split('.')[1];
+                        dr["OrdXH"] = item.Attributes["Xh"].Value.Split('.')[0];
+                        dr["OrdXH2"] = item.Attributes["Xh"].Value.Split('.')[1];
                     }
                     else
                     {
-                        dt["OrdXH"] = item.Attributes["Xh"].Value;
-                        dt["OrdXH2"] = 0;
+                        dr["OrdXH"] = item.Attributes["Xh"].Value;
+                        dr["OrdXH2"] = 0;
                     }
-                    dtResult.Rows.Add(dt);
+                    dtResult.Rows.Add(dr);
                 }
             }
             DataView dvResult = dtResult.DefaultView;
