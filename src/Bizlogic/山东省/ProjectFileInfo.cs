@@ -830,8 +830,7 @@ namespace TorveRex.Bizlogic.山东省
                 }
                 if (!string.IsNullOrEmpty(filterStr))
                 {
-                    string FilterStr = filterStr.Remove(filterStr.LastIndexOf(","), 1);
-                    dvResult.RowFilter = "XH not in (" + FilterStr + ")";
+                    dvResult.RowFilter = "XH not in (" + filterStr.Remove(filterStr.LastIndexOf(","), 1) + ")";
                 }
             }
             return dvResult;
