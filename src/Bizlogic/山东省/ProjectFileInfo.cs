@@ -1185,7 +1185,7 @@ namespace TorveRex.Bizlogic.山东省
 
             lst = dyFileInfo.GetKBInfo();
 
-            var dt1 = ExecuteDataView("SELECT MC,Value from TBYiLanBiao");
+            var dvOldTBYiLan = ExecuteDataView("SELECT MC,Value from TBYiLanBiao");
             this.ExecuteNonQuery("delete from TBYiLanBiao");
             if (lst != null)
             {
@@ -1199,14 +1199,14 @@ namespace TorveRex.Bizlogic.山东省
                     r.Insert();
 
      
-                    dt1.RowFilter = "MC ='" + r["MC"] + "'";
-                    if (dt1.Count > 0)
+                    dvOldTBYiLan.RowFilter = "MC ='" + r["MC"] + "'";
+                    if (dvOldTBYiLan.Count > 0)
                     {
                         CommonDataRow r2;
                         r2 = GetCommonDataRow("TBYiLanBiao","MC");
                         r2.R_KeyField.FieldValue = r["MC"];
                         r2.Init();
-                        r2["Value"] = dt1[0]["Value"].ToString();
+                        r2["Value"] = dvOldTBYiLan[0]["Value"].ToString();
                         r2.Update();
                     }
                 }
