@@ -1309,15 +1309,15 @@ namespace TorveRex.Bizlogic.山东省
                 tempProjectPath = context.TemplatePath;
                 DirectoryOpi.Exists(context.TemplateSavaPath, true);
                 DirectoryOpi.Exists(context.TemplateTmpPath, true);
-                string fileExtension = "Project" + Path.GetExtension(ProjectFile);
+                string projectFileName = "Project" + Path.GetExtension(ProjectFile);
                 context.FireDoProcess("打开工程", 40);
 
-                if (!File.Exists(tempProjectPath + "\\" + fileExtension) ||
-                    (File.Exists(tempProjectPath + "\\" + fileExtension) && !MsgBox.ShowQuestionYesNo("系统非法关闭，是否打开上次的文件")))
+                if (!File.Exists(tempProjectPath + "\\" + projectFileName) ||
+                    (File.Exists(tempProjectPath + "\\" + projectFileName) && !MsgBox.ShowQuestionYesNo("系统非法关闭，是否打开上次的文件")))
                 {
                     DirectoryOpi.TruncateDirPath(tempProjectPath, true);
 
-                    File.Move(ProjectFile, tempProjectPath + "\\" + fileExtension);
+                    File.Move(ProjectFile, tempProjectPath + "\\" + projectFileName);
                     if (!string.IsNullOrEmpty(szZipDateFile) && szZipDateFile.ToLower().IndexOf(".zip") > 0)
                     {
                         if (FileOpi.Exists(szZipDateFile))
@@ -1347,7 +1347,7 @@ namespace TorveRex.Bizlogic.山东省
                 }
                 FileOpi.Delete(ProjectFile);
                 context.FireDoProcess("检查工程文件版本", 60);
-                ProjectFile = context.TemplatePath + "\\" + fileExtension;
+                ProjectFile = context.TemplatePath + "\\" + projectFileName;
                 CheckDBVersion(ProjectFile, m_currentProject.DBVersion);
                 DBObj = new ProjectDB(ProjectFile).GetProjectDB();
                 DirectoryOpi.Exists(tempProjectPath + "\\tmp", true);
