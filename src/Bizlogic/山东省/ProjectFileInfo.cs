@@ -1359,31 +1359,31 @@ namespace TorveRex.Bizlogic.山东省
                 DataView dvBinFile = DBObj.ExecuteDataView("select ID,FileName,RealName,FileGuid,BinFile,PDFFile from TBFiles order by ZBDYTimes desc");
                 foreach (DataRowView row in dvBinFile)
                 {
-                    string projectFile = String.IsNullOrEmpty(row["FileGuid"].ToString()) ? fileSavaFolder : fileSavaFolder + "\\" + row["FileGuid"].ToString();
-                    if (!IsInFolder(fileSavaFolder, projectFile)
-                        || !IsInFolder(fileSavaFolder, projectFile + @"\" + row["RealName"])
+                    string fileFolder = String.IsNullOrEmpty(row["FileGuid"].ToString()) ? fileSavaFolder : fileSavaFolder + "\\" + row["FileGuid"].ToString();
+                    if (!IsInFolder(fileSavaFolder, fileFolder)
+                        || !IsInFolder(fileSavaFolder, fileFolder + @"\" + row["RealName"])
                         || !IsInFolder(fileSavaFolder, fileSavaFolder + @"\" + row["RealName"]))
                     {
                         continue;
                     }
 
-                    DirectoryOpi.Exists(projectFile, true);
+                    DirectoryOpi.Exists(fileFolder, true);
                     byte[] bytes = row["BinFile"] as byte[];
                     if (bytes != null && bytes.Length > 0)
                     {
-                        string saveFile = projectFile + @"\" + row["RealName"];
+                        string saveFile = fileFolder + @"\" + row["RealName"];
                         File.WriteAllBytes(saveFile, bytes);
                         ExecuteNonQuery("update TBFiles set BinFile=null where ID=" + row["ID"]);
                     }
-                    else if (!String.IsNullOrEmpty(row["FileGuid"].ToString()) && !File.Exists(projectFile + @"\" + row["RealName"]) && File.Exists(fileSavaFolder + @"\" + row["RealName"]))
+                    else if (!String.IsNullOrEmpty(row["FileGuid"].ToString()) && !File.Exists(fileFolder + @"\" + row["RealName"]) && File.Exists(fileSavaFolder + @"\" + row["RealName"]))
                     {
-                        FileOpi.Move(fileSavaFolder + @"\" + row["RealName"], projectFile + @"\" + row["RealName"]);
+                        FileOpi.Move(fileSavaFolder + @"\" + row["RealName"], fileFolder + @"\" + row["RealName"]);
                     }
 
                     bytes = row["PDFFile"] as byte[];
                     if (bytes != null && bytes.Length > 0)
                     {
-                        string saveFile = projectFile + @"\" + row["RealName"] + ".pdf";
+                        string saveFile = fileFolder + @"\" + row["RealName"] + ".pdf";
                         File.WriteAllBytes(saveFile, bytes);
                         ExecuteNonQuery("update TBFiles set PDFFile=null where ID=" + row["ID"]);
                     }
