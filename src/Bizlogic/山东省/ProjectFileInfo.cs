@@ -1421,9 +1421,9 @@ namespace TorveRex.Bizlogic.山东省
                                     MemoryStream myStream = new MemoryStream();
                                     dtLHTTable.WriteXml(myStream, XmlWriteMode.WriteSchema);
                                     myStream.Position = 0;
-                                    byte[] dt = new byte[myStream.Length];
-                                    myStream.Read(dt, 0, dt.Length);
-                                    this.SaveFileBinary(parentFileName, fileCatalog, dt);
+                                    byte[] lhtBytes = new byte[myStream.Length];
+                                    myStream.Read(lhtBytes, 0, lhtBytes.Length);
+                                    this.SaveFileBinary(parentFileName, fileCatalog, lhtBytes);
                                 }
                             }
                             catch
