@@ -1442,19 +1442,19 @@ namespace TorveRex.Bizlogic.山东省
                 if (m_currentProject.AreaName == "DQBinZhou")
                 {
                     DataView dvBinFileDY = DBObj.ExecuteDataView("select ID,FileName,RealName,FileGuid,BinFile,PDFFile from TBFiles order by ZBDYTimes desc");
-                    string dy = "";
+                    string latestPbzbPath = "";
                     foreach (DataRowView row in dvBinFileDY)
                     {
                         if (row["RealName"].ToString() == "PBZB.xml")
                         {
-                            dy = context.GetTemplatePath() + "\\saveData\\" + row["FileGuid"].ToString() + "\\PBZB.xml";
+                            latestPbzbPath = context.GetTemplatePath() + "\\saveData\\" + row["FileGuid"].ToString() + "\\PBZB.xml";
                             break;
                         }
                     }
-                    if (File.Exists(dy))
+                    if (File.Exists(latestPbzbPath))
                     {
                         XmlDocument doc = new XmlDocument();
-                        doc.Load(dy);
+                        doc.Load(latestPbzbPath);
                         var jjbbiao = doc.SelectSingleNode("/XiangMuInfo/JingJiBiao");
                         if (jjbbiao == null)
                         {
