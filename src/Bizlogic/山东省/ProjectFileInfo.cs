@@ -1588,7 +1588,7 @@ namespace TorveRex.Bizlogic.山东省
             string sql = "";
             string tableName = "";
           
-            bool flag = false;
+            bool columnsExist = false;
             sql = "alter table " + tableName + " add column " + sql + "  varchar(255)";
             string[] tableList = new string[] { "QyPMList", "QyQiTaList", "QyQtTBCLZMList" };
             string[] column = { "sex", "ZhengShuName", "FaZhengDate", "FaZhengOrg",
@@ -1605,12 +1605,12 @@ namespace TorveRex.Bizlogic.山东省
                     {
                         if (a.ToString() == b)
                         {
-                            flag = true;
+                            columnsExist = true;
                             break;
                         }
                     }
                 }
-                if (!flag)
+                if (!columnsExist)
                 {
                     foreach (var s in tableList)
                     {
