@@ -847,12 +847,12 @@ namespace TorveRex.Bizlogic.山东省
                 // For qdz the file is an Access database; the price is Sum_ZJ of the first org row
                 // whose bStatus is 0, or empty when no row matches.
                 DB DBObj = new DB(Connection.GetConnectionString_Access2007(strFilePath), ProviderType.Access);
-                DataTable tmp2dt = DBObj.ExecuteDataView("select * from h_ProjectOrg").Table;
+                DataTable dtProjectOrg = DBObj.ExecuteDataView("select * from h_ProjectOrg").Table;
                 DBObj.CloseConn();
-                DataRow[] drs_tmp2 = tmp2dt.Select("bStatus='0'");
-                if (drs_tmp2.Length > 0)
+                DataRow[] drsProjectOrg = dtProjectOrg.Select("bStatus='0'");
+                if (drsProjectOrg.Length > 0)
                 {
-                    TBZJ = drs_tmp2[0]["Sum_ZJ"].ToString();
+                    TBZJ = drsProjectOrg[0]["Sum_ZJ"].ToString();
                 }
                 return TBZJ;
             }
