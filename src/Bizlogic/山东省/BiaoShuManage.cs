@@ -785,8 +785,7 @@ namespace TorveRex.Bizlogic.山东省
                 {
                     string FilePath = "";
                     FilePath = TBContext.ProjectFileInfo.GetFilePathByFileType("330", out FilePath, 0);
-                    string zbdwcode = GetTBZJ(FilePath);
-                    return zbdwcode;
+                    return GetTBZJ(FilePath);
                 }
                 else
                 {
