@@ -559,10 +559,10 @@ namespace TorveRex.Bizlogic.山东省
                     File.WriteAllBytes(fileName, btsZipPDF);
                     bin = "";                    
                     hashFile = AlvoRioCA.HashFile(fileName);
-                    string sques = dvwPDF[0]["Ehash"].ToString();
+                    string storedEhash = dvwPDF[0]["Ehash"].ToString();
                     // A hash mismatch only warns; the entry is still written with the freshly
                     // computed hash.
-                    if (!string.IsNullOrEmpty(sques) && sques != hashFile)
+                    if (!string.IsNullOrEmpty(storedEhash) && storedEhash != hashFile)
                     {
                         MsgBox.ShowError("请重新导入技术标文件，检查出文件有问题！");
                     }
@@ -673,8 +673,8 @@ namespace TorveRex.Bizlogic.山东省
                     File.WriteAllBytes(fileName, btsZipPDF);
                     bin = "";
                     hashFile = AlvoRioCA.HashFile(fileName);
-                    string sques = dvwPDF[0]["Ehash"].ToString();
-                    if (!string.IsNullOrEmpty(sques) && sques != hashFile)
+                    string storedEhash = dvwPDF[0]["Ehash"].ToString();
+                    if (!string.IsNullOrEmpty(storedEhash) && storedEhash != hashFile)
                     {
                         MsgBox.ShowError("请重新导入技术标文件，检查出文件有问题！");
                     }
