@@ -814,7 +814,6 @@ namespace TorveRex.Bizlogic.山东省
                         throw new Exception("您的清单可能有误，请您尝试重新导入！");
                         
                     }
-                    string ZBZJ = "";
                    
                     string outPath = TempPath + "\\JingJibiao";
                     if (!Directory.Exists(outPath))
@@ -827,8 +826,7 @@ namespace TorveRex.Bizlogic.山东省
                         File.Delete(fileEchoD);
                     }
                     File.WriteAllBytes(fileEchoD, bts);
-                    ZBZJ = GetTBZJ(fileEchoD);
-                    return ZBZJ;
+                    return GetTBZJ(fileEchoD);
                 }
                 return base.ComBineJingJiBiao30(MainXML, rootXML, bts, KBYLB);
             }
