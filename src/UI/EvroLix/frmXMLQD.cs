@@ -520,9 +520,9 @@ namespace TorveRex.UI.EvroLix
                     }
                     if (TBContext.ProjectFileInfo.CurrentProject.AreaName == "DQWeiFang")
                     {
-                        string tbGuiZ = "";
                         string zbGuiZ = "";
-                        string tbVersion = "";
+                        string tbGuiZ = "";
+                        string zbVersion = "";
                         // doc holds the tender only when the earlier filter block loaded it, and
                         // its version is then read from it. For the zbzb/wfzb route it stays
                         // empty, so the tender is unpacked again here.
@@ -567,8 +567,8 @@ namespace TorveRex.UI.EvroLix
                                         {
                                             if (reader.Name == "JingJiBiao")
                                             {
-                                                tbGuiZ = reader.GetAttribute("GuiZ");
-                                                tbVersion = reader.GetAttribute("Version");
+                                                zbGuiZ = reader.GetAttribute("GuiZ");
+                                                zbVersion = reader.GetAttribute("Version");
                                                 break;
                                             }
                                         }
@@ -590,22 +590,21 @@ namespace TorveRex.UI.EvroLix
                                 nodeJJB = doc.SelectSingleNode("/JingJiBiao");
                                 // Throws if the unpacked tender has no JingJiBiao root. The
                                 // exception is not caught in this method.
-                                tbVersion = nodeJJB.Attributes["Version"].Value;
+                                zbVersion = nodeJJB.Attributes["Version"].Value;
                             }   
                         }
                         else
                         {
-                            tbVersion = ((XmlElement)nodeJJB).GetAttribute("Version");
+                            zbVersion = ((XmlElement)nodeJJB).GetAttribute("Version");
                         }
-                        XmlDocument zbDoc1 = new XmlDocument();
+                        XmlDocument tbDoc = new XmlDocument();
                         // The GuiZ rule is compared only for tender versions 4.0 and 4.1. Here
-                        // tbGuiZ is read from the tender and zbGuiZ from the bid file, which is
-                        // the reverse of what the names suggest.
-                        if ((nodeJJB != null || !String.IsNullOrEmpty(tbGuiZ)) && (tbVersion == "4.0" || tbVersion == "4.1"))
+                        // zbGuiZ is read from the tender and tbGuiZ from the bid file.
+                        if ((nodeJJB != null || !String.IsNullOrEmpty(zbGuiZ)) && (zbVersion == "4.0" || zbVersion == "4.1"))
                         {
                             // A GuiZ value already read by XmlReader wins. Otherwise it comes from
                             // the tender DOM node.
-                            tbGuiZ = !String.IsNullOrEmpty(tbGuiZ)? tbGuiZ : nodeJJB.Attributes["GuiZ"].Value;
+                            zbGuiZ = !String.IsNullOrEmpty(zbGuiZ)? zbGuiZ : nodeJJB.Attributes["GuiZ"].Value;
                             if (TBContext.ProjectFileInfo.CurrentProject.GCBH == "JSGC-2019-LQ241-1")
                             {
                                 XmlReader reader = XmlReader.Create(filePath);
@@ -617,7 +616,7 @@ namespace TorveRex.UI.EvroLix
                                         {
                                             if (reader.Name == "JingJiBiao")
                                             {
-                                                zbGuiZ = reader.GetAttribute("GuiZ");
+                                                tbGuiZ = reader.GetAttribute("GuiZ");
                                                 break;
                                             }
                                         }
@@ -635,21 +634,21 @@ namespace TorveRex.UI.EvroLix
                             }
                             else
                             {
-                                zbDoc1.Load(filePath);
+                                tbDoc.Load(filePath);
 
-                                XmlNode zbNode = zbDoc1.SelectSingleNode("/JingJiBiao");
-                                if(zbNode!=null)
+                                XmlNode tbNode = tbDoc.SelectSingleNode("/JingJiBiao");
+                                if(tbNode!=null)
                                 {
-                                    zbGuiZ = zbNode.Attributes["GuiZ"].Value;
+                                    tbGuiZ = tbNode.Attributes["GuiZ"].Value;
                                 }
                             }
                             
                             // Two empty values compare equal, so a missing GuiZ on both sides
                             // passes.
-                            if (tbGuiZ!=zbGuiZ)
+                            if (zbGuiZ!=tbGuiZ)
                             {
                                 MsgBox.ShowError("您导入的清单规范与招标（答疑）不一致，请核对后上传");
-                                Golobal.Log.Info("招标计价规则值："+ tbGuiZ + "投标计价规则值：" + zbGuiZ);
+                                Golobal.Log.Info("招标计价规则值："+ zbGuiZ + "投标计价规则值：" + tbGuiZ);
                                 return;
                             }
                         }
