@@ -53,8 +53,8 @@ namespace TorveRex.UI.EvroLix
         /// <param name="e">参数2</param>
         protected override void toolAdd_Click(object sender, EventArgs e)
         {
-            String excelPath = "";
-            String tbPath = "";
+            String tbQDFile = "";
+            String zbQDZFile = "";
             OpenFileDialog dlg = new OpenFileDialog();
             dlg.Title = "打开";
             String fil = TBContext.BasicDB.EconTBFileFilter;
@@ -281,7 +281,7 @@ namespace TorveRex.UI.EvroLix
                     
                     
                 }
-                excelPath = dlg.FileName;
+                tbQDFile = dlg.FileName;
                 // tbQDZpath keeps the file the user picked, because filePath is later replaced by
                 // the unpacked or decompressed copy. The PDF step for DQBinZhou relies on this.
                 tbQDZpath = dlg.FileName;
@@ -369,9 +369,9 @@ namespace TorveRex.UI.EvroLix
                         return;
                     }
                     File.WriteAllBytes(TmpPath, bt);
-                    tbPath = TmpPath;
+                    zbQDZFile = TmpPath;
                     //检查投标清单版本与招标一致
-                    string zbVer = GetQDVersion(TBContext, tbPath, "Version");
+                    string zbVer = GetQDVersion(TBContext, zbQDZFile, "Version");
                     // The bid file and the tender file must report the same version string through
                     // the same reader, or the import stops before anything is unpacked or saved.
                     if (zbVer != ver1)
@@ -694,7 +694,7 @@ namespace TorveRex.UI.EvroLix
                     }
                     else
                     {
-                        b = CheckBS(excelPath, true, isCheck, tbPath);
+                        b = CheckBS(tbQDFile, true, isCheck, zbQDZFile);
                     }
                     // The result tab is rebuilt on each import with a new CheckBSForm. Removing
                     // and re-adding tabGenerateQD keeps the PDF tab last.
@@ -779,7 +779,7 @@ namespace TorveRex.UI.EvroLix
                 InitDataGrid(filePath);
                 TBContext.ProjectFileInfo.SaveFile(OpenNodeName, FileCatalog, filePath, "0", "");
                 TBContext.ProjectFileInfo.SaveFile("投标原始清单", FileCatalog, filePath, "330", "");
-                TBContext.ProjectFileInfo.SaveFile("投标原始加密清单", FileCatalog, excelPath, "990", "");
+                TBContext.ProjectFileInfo.SaveFile("投标原始加密清单", FileCatalog, tbQDFile, "990", "");
                 ClearGenPDF();
             }
         }
