@@ -73,7 +73,7 @@ namespace TorveRex.UI.EvroLix
             }
             dlg.Filter = "清单文件(*."+fil+")|*." + fil;
             dlg.Multiselect = false;
-            String TmpPath = TBContext.GetTemplatePath() + "\\tmp\\招标工程量清单";
+            String zbTmpPath = TBContext.GetTemplatePath() + "\\tmp\\招标工程量清单";
             XmlDocument doc = new XmlDocument();
             if (TBContext.DQInfo == "DQGuangRao" || TBContext.DQInfo == "DQSDGGZY" || TBContext.DQInfo == "DQLiaoCheng" || TBContext.DQInfo == "DQZiBo" || TBContext.DQInfo == "DQLinZi" || TBContext.DQInfo == "DQWeiFang"
                 || TBContext.DQInfo == "EvroLixDZ" || TBContext.DQInfo == "DQTaiAn"
@@ -290,7 +290,7 @@ namespace TorveRex.UI.EvroLix
                 // this area fall through to the XML branches.
                 if (TBContext.DQInfo == "DQBinZhou" && filePath.ToUpper().EndsWith("QDZ"))
                 {
-                    TmpPath += ".qdz";
+                    zbTmpPath += ".qdz";
 
                     string ver1 = GetQDVersion(TBContext, filePath, "Version");
                     // This test is always true here, because it repeats the outer condition. The
@@ -356,9 +356,9 @@ namespace TorveRex.UI.EvroLix
                     }
 
 
-                    if (File.Exists(TmpPath))
+                    if (File.Exists(zbTmpPath))
                     {
-                        File.Delete(TmpPath);
+                        File.Delete(zbTmpPath);
                     }
                     // Writes the tender bytes to a fixed temporary path so the external reader can
                     // take a file path. If neither the database nor PBZB.xml yielded bytes, the
@@ -368,8 +368,8 @@ namespace TorveRex.UI.EvroLix
                         MsgBox.ShowError("招标清单不正确");
                         return;
                     }
-                    File.WriteAllBytes(TmpPath, bt);
-                    zbQDZFile = TmpPath;
+                    File.WriteAllBytes(zbTmpPath, bt);
+                    zbQDZFile = zbTmpPath;
                     //检查投标清单版本与招标一致
                     string zbVer = GetQDVersion(TBContext, zbQDZFile, "Version");
                     // The bid file and the tender file must report the same version string through
@@ -423,14 +423,14 @@ namespace TorveRex.UI.EvroLix
                                 System.IO.File.Delete(File.FullName);
                             }
                         }
-                        // The tender is unpacked the same way into a separate folder. TmpPath then
+                        // The tender is unpacked the same way into a separate folder. zbTmpPath then
                         // points at its .mdb, which CheckBS receives for XMType 2.
-                        QDqdz.OutZip(TmpPath, qdzPath);
+                        QDqdz.OutZip(zbTmpPath, qdzPath);
                         TBContext.ZipFile.UnZipFile(qdzPath, MdbPath, "");
                         DirectoryInfo dir = new DirectoryInfo(MdbPath);
                         foreach (FileInfo File in dir.GetFiles("*.mdb"))
                         {
-                            TmpPath = File.FullName;
+                            zbTmpPath = File.FullName;
                         }
                     }
                     catch (Exception ex)
@@ -690,7 +690,7 @@ namespace TorveRex.UI.EvroLix
                     {
                         // XMType 2 checks the unpacked bid .mdb against the tender .mdb. The other
                         // types check the original .qdz against the tender .qdz.
-                        b = CheckBS(filePath, true, isCheck, TmpPath);
+                        b = CheckBS(filePath, true, isCheck, zbTmpPath);
                     }
                     else
                     {
