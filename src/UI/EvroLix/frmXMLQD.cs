@@ -292,12 +292,12 @@ namespace TorveRex.UI.EvroLix
                 {
                     zbTmpPath += ".qdz";
 
-                    string ver1 = GetQDVersion(TBContext, filePath, "Version");
+                    string tbVer = GetQDVersion(TBContext, filePath, "Version");
                     // This test is always true here, because it repeats the outer condition. The
                     // version must be one of the three listed codes.
                     if (TBContext.DQInfo == "DQBinZhou")
                     {
-                        if (ver1 != "0020" && ver1 != "0026" && ver1 != "0028")
+                        if (tbVer != "0020" && tbVer != "0026" && tbVer != "0028")
                         {
                             MsgBox.ShowWarning("清单版本号不符合，请联系您使用的造价软件公司！");
                             return;
@@ -374,7 +374,7 @@ namespace TorveRex.UI.EvroLix
                     string zbVer = GetQDVersion(TBContext, zbQDZFile, "Version");
                     // The bid file and the tender file must report the same version string through
                     // the same reader, or the import stops before anything is unpacked or saved.
-                    if (zbVer != ver1)
+                    if (zbVer != tbVer)
                     {
                         MsgBox.ShowError("清单不正确！\n原因：清单版本号与招标清单不一致");
                         return;
