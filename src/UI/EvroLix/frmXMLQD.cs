@@ -331,18 +331,18 @@ namespace TorveRex.UI.EvroLix
                     }
                     
                     
-                    byte[] bt = null;
+                    byte[] zbBytes = null;
                     // Takes the newest stored tender binary (FileType 99), ordered by ZBDYTimes
                     // descending, so a later Q&A round wins over the original tender.
                     System.Data.DataView dv = TBContext.ProjectFileInfo.ExecuteDataView("select BinFile,RealName from TBFiles  where FileType=99 order by ZBDYTimes desc");
                     if (dv.Count != 0 && dv[0]["BinFile"] != null)
                     {
-                        bt = dv[0]["BinFile"] as byte[];
+                        zbBytes = dv[0]["BinFile"] as byte[];
                     }
                     // Falls back to the Base64 text of the JingJiBiao node in the saved PBZB.xml.
                     // Both the wrapped (/XiangMuInfo/JingJiBiao) and the bare (/JingJiBiao)
                     // layouts are tried.
-                    if (bt == null)
+                    if (zbBytes == null)
                     {//另取投标数据
                         XmlDocument zbDoc = new XmlDocument();
                         zbDoc.Load(TBContext.TemplateSavaPath + TBContext.ProjectFileInfo.CurrentProject.UseZBFileGuid + "\\PBZB.xml");
@@ -352,7 +352,7 @@ namespace TorveRex.UI.EvroLix
                             zbNode = zbDoc.SelectSingleNode("/JingJiBiao");
                         }
                         if (zbNode != null)
-                            bt = System.Convert.FromBase64String(zbNode.InnerText);
+                            zbBytes = System.Convert.FromBase64String(zbNode.InnerText);
                     }
 
 
@@ -363,12 +363,12 @@ namespace TorveRex.UI.EvroLix
                     // Writes the tender bytes to a fixed temporary path so the external reader can
                     // take a file path. If neither the database nor PBZB.xml yielded bytes, the
                     // import stops.
-                    if (bt == null)
+                    if (zbBytes == null)
                     {
                         MsgBox.ShowError("招标清单不正确");
                         return;
                     }
-                    File.WriteAllBytes(zbTmpPath, bt);
+                    File.WriteAllBytes(zbTmpPath, zbBytes);
                     zbQDZFile = zbTmpPath;
                     //检查投标清单版本与招标一致
                     string zbVer = GetQDVersion(TBContext, zbQDZFile, "Version");
