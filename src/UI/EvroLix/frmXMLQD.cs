@@ -57,21 +57,21 @@ namespace TorveRex.UI.EvroLix
             String zbQDZFile = "";
             OpenFileDialog dlg = new OpenFileDialog();
             dlg.Title = "打开";
-            String fil = TBContext.BasicDB.EconTBFileFilter;
+            String fileExt = TBContext.BasicDB.EconTBFileFilter;
 
             if (TBContext.ProjectFileInfo.CurrentProject.XMType == "3")
             {
-                fil = "xml";
+                fileExt = "xml";
             }
             if (TBContext.ProjectFileInfo.CurrentProject.XMType == "2")
             {
-                fil = "gltb";
+                fileExt = "gltb";
             }
             if (TBContext.ProjectFileInfo.CurrentProject.XMType == "5")
             {
-                fil = "bztdzltb";
+                fileExt = "bztdzltb";
             }
-            dlg.Filter = "清单文件(*."+fil+")|*." + fil;
+            dlg.Filter = "清单文件(*."+fileExt+")|*." + fileExt;
             dlg.Multiselect = false;
             String zbTmpPath = TBContext.GetTemplatePath() + "\\tmp\\招标工程量清单";
             XmlDocument doc = new XmlDocument();
