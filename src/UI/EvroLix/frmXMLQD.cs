@@ -393,16 +393,16 @@ namespace TorveRex.UI.EvroLix
                         if (Directory.Exists(MdbPath))
                         {
                             DirectoryInfo MdbDir = new DirectoryInfo(MdbPath);
-                            foreach (FileInfo File in MdbDir.GetFiles())
+                            foreach (FileInfo oldFile in MdbDir.GetFiles())
                             {
-                                System.IO.File.Delete(File.FullName);
+                                System.IO.File.Delete(oldFile.FullName);
                             }
                         }
                         TBContext.ZipFile.UnZipFile(qdzPath, MdbPath, "");
                         DirectoryInfo dir = new DirectoryInfo(MdbPath);
-                        foreach (FileInfo File in dir.GetFiles("*.mdb"))
+                        foreach (FileInfo mdbFile in dir.GetFiles("*.mdb"))
                         {
-                            filePath = File.FullName;
+                            filePath = mdbFile.FullName;
                         }
 
                     }
@@ -418,9 +418,9 @@ namespace TorveRex.UI.EvroLix
                         if (Directory.Exists(MdbPath))
                         {
                             DirectoryInfo MdbDir = new DirectoryInfo(MdbPath);
-                            foreach (FileInfo File in MdbDir.GetFiles())
+                            foreach (FileInfo oldFile in MdbDir.GetFiles())
                             {
-                                System.IO.File.Delete(File.FullName);
+                                System.IO.File.Delete(oldFile.FullName);
                             }
                         }
                         // The tender is unpacked the same way into a separate folder. zbTmpPath then
@@ -428,9 +428,9 @@ namespace TorveRex.UI.EvroLix
                         QDqdz.OutZip(zbTmpPath, qdzPath);
                         TBContext.ZipFile.UnZipFile(qdzPath, MdbPath, "");
                         DirectoryInfo dir = new DirectoryInfo(MdbPath);
-                        foreach (FileInfo File in dir.GetFiles("*.mdb"))
+                        foreach (FileInfo mdbFile in dir.GetFiles("*.mdb"))
                         {
-                            zbTmpPath = File.FullName;
+                            zbTmpPath = mdbFile.FullName;
                         }
                     }
                     catch (Exception ex)
@@ -477,9 +477,9 @@ namespace TorveRex.UI.EvroLix
                     DirectoryInfo dir = new DirectoryInfo(TmpPath1);
                     // If the archive holds no XML, filePath keeps the archive path, and later XML
                     // loads fail on it.
-                    foreach (FileInfo File in dir.GetFiles("*.xml"))
+                    foreach (FileInfo xmlFile in dir.GetFiles("*.xml"))
                     {
-                        filePath = File.FullName;
+                        filePath = xmlFile.FullName;
                     }
                     if (TBContext.ProjectFileInfo.CurrentProject.AreaName == "DQZiBo")
                     {
@@ -549,9 +549,9 @@ namespace TorveRex.UI.EvroLix
                             }
                             TBContext.ZipFile.UnZipFile(zbPath, tmpPath, "");
                             DirectoryInfo zbDir = new DirectoryInfo(tmpPath);
-                            foreach (FileInfo File in zbDir.GetFiles("*.xml"))
+                            foreach (FileInfo xmlFile in zbDir.GetFiles("*.xml"))
                             {
-                                zbPath = File.FullName;
+                                zbPath = xmlFile.FullName;
                             }
                             // For this one project code the tender is read with a forward-only
                             // XmlReader that stops at the first JingJiBiao element, instead of
@@ -842,9 +842,9 @@ namespace TorveRex.UI.EvroLix
                         }
                         TBContext.ZipFile.UnZipFile(zbPath, tmpPath, "");
                         DirectoryInfo dir = new DirectoryInfo(tmpPath);
-                        foreach (FileInfo File in dir.GetFiles("*.xml"))
+                        foreach (FileInfo xmlFile in dir.GetFiles("*.xml"))
                         {
-                            zbPath = File.FullName;
+                            zbPath = xmlFile.FullName;
                         }
                         doc.Load(zbPath);
                         if (doc.SelectSingleNode("/JingJiBiao").Attributes["Version"].Value.Equals("4.1"))
