@@ -444,10 +444,10 @@ namespace TorveRex.UI.EvroLix
                 {
                     try
                     {
-                        string zipPath = TBContext.GetTemplatePath() + "\\tmp\\清单.xml";
+                        string tmpXmlPath = TBContext.GetTemplatePath() + "\\tmp\\清单.xml";
                         // The fixed temporary name 清单.xml is overwritten on each import.
-                        DelSole.DotZLibCompressor.DotZLib.Decompress(filePath, zipPath);
-                        filePath = zipPath;
+                        DelSole.DotZLibCompressor.DotZLib.Decompress(filePath, tmpXmlPath);
+                        filePath = tmpXmlPath;
                     }
                     catch (Exception ex)
                     {
