@@ -458,10 +458,10 @@ namespace TorveRex.UI.EvroLix
                 }
                 else if (filePath.ToLower().EndsWith("zbtb") || filePath.ToLower().EndsWith("wftb"))
                 {
-                    string TmpPath1 = TBContext.GetTemplatePath() + "\\tmp\\tmpTBXml";
+                    string tbXmlDir = TBContext.GetTemplatePath() + "\\tmp\\tmpTBXml";
                     // The extraction folder is emptied first. The *.xml scan takes the last match,
                     // so stray files would change which one is used.
-                    DirectoryOpi.TruncateDirPath(TmpPath1, false);
+                    DirectoryOpi.TruncateDirPath(tbXmlDir, false);
                     FileStream fs = File.OpenRead(filePath);
                     Byte[] bytes = new byte[2];
                     fs.Read(bytes, 0, 2);
@@ -473,8 +473,8 @@ namespace TorveRex.UI.EvroLix
                         MsgBox.ShowError("清单不正确，请重新确认！");
                         return;
                     }
-                    TBContext.ZipFile.UnZipFile(filePath, TmpPath1, "");
-                    DirectoryInfo dir = new DirectoryInfo(TmpPath1);
+                    TBContext.ZipFile.UnZipFile(filePath, tbXmlDir, "");
+                    DirectoryInfo dir = new DirectoryInfo(tbXmlDir);
                     // If the archive holds no XML, filePath keeps the archive path, and later XML
                     // loads fail on it.
                     foreach (FileInfo xmlFile in dir.GetFiles("*.xml"))
