@@ -661,14 +661,14 @@ namespace TorveRex.UI.EvroLix
                         // .rztb files are copied under the node name and saved here directly.
                         // Execution then continues into the common save at the end, which stores
                         // filePath under the same names again.
-                        string tmpf = TBContext.GetTemplatePath() + "\\tmp\\" + OpenNodeName + ".xml";
+                        string tmpQDPath = TBContext.GetTemplatePath() + "\\tmp\\" + OpenNodeName + ".xml";
                         if (File.Exists(filePath))
                         {
-                            File.Copy(filePath, tmpf, true);
+                            File.Copy(filePath, tmpQDPath, true);
                         }
 
-                        InitDataGrid(tmpf);
-                        TBContext.ProjectFileInfo.SaveFile(OpenNodeName, FileCatalog, tmpf, "0", "");
+                        InitDataGrid(tmpQDPath);
+                        TBContext.ProjectFileInfo.SaveFile(OpenNodeName, FileCatalog, tmpQDPath, "0", "");
                         TBContext.ProjectFileInfo.SaveFile("投标原始清单", FileCatalog, filePath, "330", "");
                         ClearGenPDF();
                     }
