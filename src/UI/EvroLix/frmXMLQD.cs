@@ -685,16 +685,16 @@ namespace TorveRex.UI.EvroLix
                 bool isCheck = false;
                 if (TBContext.DQInfo == "DQBinZhou")
                 {
-                    bool b = true;
+                    bool bCheckOK = true;
                     if (TBContext.ProjectFileInfo.CurrentProject.XMType == "2")
                     {
                         // XMType 2 checks the unpacked bid .mdb against the tender .mdb. The other
                         // types check the original .qdz against the tender .qdz.
-                        b = CheckBS(filePath, true, isCheck, zbTmpPath);
+                        bCheckOK = CheckBS(filePath, true, isCheck, zbTmpPath);
                     }
                     else
                     {
-                        b = CheckBS(tbQDFile, true, isCheck, zbQDZFile);
+                        bCheckOK = CheckBS(tbQDFile, true, isCheck, zbQDZFile);
                     }
                     // The result tab is rebuilt on each import with a new CheckBSForm. Removing
                     // and re-adding tabGenerateQD keeps the PDF tab last.
@@ -720,7 +720,7 @@ namespace TorveRex.UI.EvroLix
                     tabUploadQD.TabPages.Add(tabGenerateQD);
                     // On a failed check, stored files, the PDF and the grid are cleared before the
                     // message is shown, so no partial import stays saved.
-                    if (!b)
+                    if (!bCheckOK)
                     {
                         TBContext.ProjectFileInfo.DeleteFiles(OpenNodeName, FileCatalog, "");
                         basePdf2.CloseFile();
