@@ -796,7 +796,7 @@ namespace TorveRex.UI.EvroLix
             // When XSDCheckArea is empty no check runs and the method returns true.
             if (!String.IsNullOrEmpty(TBContext.BasicDB.XSDCheckArea))
             {
-                string XSDPath = TBContext.BasicDB.XSDCheckArea;
+                string xsdCode = TBContext.BasicDB.XSDCheckArea;
                 if (TBContext.DQInfo == "DQGuangRao" || TBContext.DQInfo == "DQSDGGZY"
                     || TBContext.DQInfo == "DQLiaoCheng" || TBContext.DQInfo == "DQWeiFang"
                     || TBContext.DQInfo == "DQLinZi"
@@ -849,11 +849,11 @@ namespace TorveRex.UI.EvroLix
                         doc.Load(zbPath);
                         if (doc.SelectSingleNode("/JingJiBiao").Attributes["Version"].Value.Equals("4.1"))
                         {
-                            XSDPath = "197";
+                            xsdCode = "197";
                         }
                         else if (doc.SelectSingleNode("/JingJiBiao").Attributes["Version"].Value.Equals("4.0"))
                         {
-                            XSDPath = "122";
+                            xsdCode = "122";
                         }
                     }
                     else
@@ -886,56 +886,56 @@ namespace TorveRex.UI.EvroLix
                         if (TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DZSGLSGZB" || TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DYGLGCZB"
                         || TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DYJTSXF")
                         {
-                            XSDPath = "15";
+                            xsdCode = "15";
                         }
                         else if (TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DZSDGSGZBWJ"
                             || TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DYSLZB" || TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "LYSLSG")
                         {
                             if (TBContext.ProjectFileInfo.GetProjectInforEx("水利清单接口版本").Equals("2.0"))
                             {
-                                XSDPath = "193";
+                                xsdCode = "193";
                             }
                             else
                             {
-                                XSDPath = "134";
+                                xsdCode = "134";
                             }
                         }
                         else if (TBContext.ProjectFileInfo.CurrentProject.XMType == "2" && TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "LYGLJYGCS")
                         {
-                            XSDPath = "134";
+                            xsdCode = "134";
                         }
                         else if (doc.SelectSingleNode("/JingJiBiao").Attributes["Version"].Value.Equals("1.0"))
                         {
-                            XSDPath = "15";
+                            xsdCode = "15";
 
                         }
                         else if (doc.SelectSingleNode("/JingJiBiao").Attributes["Version"].Value.Equals("2.0"))
                         {
-                            XSDPath = "69";
+                            xsdCode = "69";
                         }
                         else if (doc.SelectSingleNode("/JingJiBiao").Attributes["Version"].Value.Equals("3.0"))
                         {
-                            XSDPath = "109";
+                            xsdCode = "109";
                         }
                         else if (doc.SelectSingleNode("/JingJiBiao").Attributes["Version"].Value.Equals("3.1"))
                         {
-                            XSDPath = "134";
+                            xsdCode = "134";
                         }
                         else if (doc.SelectSingleNode("/JingJiBiao").Attributes["Version"].Value.Equals("3.2"))
                         {
-                            XSDPath = "223";
+                            xsdCode = "223";
                         }
                         else if (doc.SelectSingleNode("/JingJiBiao").Attributes["Version"].Value.Equals("4.0"))
                         {
-                            XSDPath = "122";
+                            xsdCode = "122";
                         }
                         else if (doc.SelectSingleNode("/JingJiBiao").Attributes["Version"].Value.Equals("4.1"))
                         {
-                            XSDPath = "197";
+                            xsdCode = "197";
                         }
                     }
                 }
-                string error = new ComFunction().CheckQDXML(TBContext, XMLPath, XSDPath, TBContext.ProjectFileInfo.CurrentProject.XMType, TBContext.ProjectFileInfo.CurrentProject.BiaoDuanType, TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode);
+                string error = new ComFunction().CheckQDXML(TBContext, XMLPath, xsdCode, TBContext.ProjectFileInfo.CurrentProject.XMType, TBContext.ProjectFileInfo.CurrentProject.BiaoDuanType, TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode);
                 if (!String.IsNullOrEmpty(error))
                 {
                     Golobal.Log.Error("工程量清单转换失败，清单校验不通过" + error);
