@@ -1421,8 +1421,7 @@ namespace TorveRex.UI.EvroLix
                 return "";
             }
 
-            string xmlpath = path;
-            var o = method3.Invoke(o3, new object[] { xmlpath });
+            var o = method3.Invoke(o3, new object[] { path });
             if (o == null)
             {
                 return "0";
