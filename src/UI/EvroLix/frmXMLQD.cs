@@ -1386,9 +1386,9 @@ namespace TorveRex.UI.EvroLix
 
         /// </summary>
         /// <param name="path">参数1</param>
-        /// <param name="method">参数2</param>
+        /// <param name="methodName">参数2</param>
         /// <returns>返回值</returns>
-        private string GetQDVersion(TorveRex.Bizlogic.@global.TBContext TBContext, string path, string method)
+        private string GetQDVersion(TorveRex.Bizlogic.@global.TBContext TBContext, string path, string methodName)
         {
 
             // The reader DLL is looked for under the area's 清单 folder first, then in the area
@@ -1413,9 +1413,9 @@ namespace TorveRex.UI.EvroLix
             Type type3 = asm3.GetType("QDPDFWriterDlg.QDVersion");
 
             object o3 = Activator.CreateInstance(type3);
-            // method is the name of a single-string method on QDVersion, such as "Version" or
+            // methodName is the name of a single-string method on QDVersion, such as "Version" or
             // "GCLX" as used above.
-            MethodInfo method3 = type3.GetMethod(method, new[] { typeof(string) });
+            MethodInfo method3 = type3.GetMethod(methodName, new[] { typeof(string) });
             if (method3 == null)
             {
                 return "";
