@@ -1744,7 +1744,7 @@ namespace TorveRex.UI.EvroLix
                 String ZBDYTimes;
                 String zbPath = "";
                 zbPath = TBContext.ProjectFileInfo.GetFilePathByFileType("911", out ZBDYTimes, num);
-                string tmpWordPath = TBContext.TemplateTmpPath + "招标工程量清单.xml";
+                string zbQDXmlPath = TBContext.TemplateTmpPath + "招标工程量清单.xml";
                 XmlDocument doc = new XmlDocument();
                 if (File.Exists(zbPath))
                 {
@@ -1759,7 +1759,7 @@ namespace TorveRex.UI.EvroLix
                     {
 
                     }
-                    TBContext.FileOpi.Copy(zbPath, tmpWordPath, true);
+                    TBContext.FileOpi.Copy(zbPath, zbQDXmlPath, true);
                 }
                 else
                 {
@@ -1775,12 +1775,12 @@ namespace TorveRex.UI.EvroLix
                     stm1.Position = 0;
                     byte[] ss1 = new byte[stm1.Length];
                     stm1.Read(ss1, 0, ss1.Length);
-                    if (File.Exists(tmpWordPath))
+                    if (File.Exists(zbQDXmlPath))
                     {
-                        File.Delete(tmpWordPath);
+                        File.Delete(zbQDXmlPath);
                     }
 
-                    File.WriteAllBytes(tmpWordPath, ss1);
+                    File.WriteAllBytes(zbQDXmlPath, ss1);
                 }
             }
             string pdfFile = TBContext.ProjectFileInfo.GetPDFFile(OpenNodeName, FileCatalog);
