@@ -1773,14 +1773,14 @@ namespace TorveRex.UI.EvroLix
                     MemoryStream stm1 = new MemoryStream();
                     doc.Save(stm1);
                     stm1.Position = 0;
-                    byte[] ss1 = new byte[stm1.Length];
-                    stm1.Read(ss1, 0, ss1.Length);
+                    byte[] xmlBytes = new byte[stm1.Length];
+                    stm1.Read(xmlBytes, 0, xmlBytes.Length);
                     if (File.Exists(zbQDXmlPath))
                     {
                         File.Delete(zbQDXmlPath);
                     }
 
-                    File.WriteAllBytes(zbQDXmlPath, ss1);
+                    File.WriteAllBytes(zbQDXmlPath, xmlBytes);
                 }
             }
             string pdfFile = TBContext.ProjectFileInfo.GetPDFFile(OpenNodeName, FileCatalog);
