@@ -1960,7 +1960,7 @@ namespace TorveRex.UI.EvroLix
         }
 
 
-        protected void ConvertXML2PDF_DZ(String XMLPath, String OutPDF, Stream sPath)
+        protected void ConvertXML2PDF_DZ(String XMLPath, String OutPDF, Stream xmlStream)
         {
             if (TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DZSDGSGZBWJ" 
                 || TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "DYSLZB" ||
@@ -1988,7 +1988,7 @@ namespace TorveRex.UI.EvroLix
                     // The XML path is passed as null, so the converter reads only from the stream.
                     // This overload ends with a Stream parameter, and without it no PDF is
                     // produced.
-                    method3.Invoke(o3, new object[] { "TB", null, SMPDFFile, CoverPDFFile, OutPDF, TBContext.ProjectFileInfo.CurrentProject.XMType, TBContext.ProjectFileInfo.CurrentProject.BiaoDuanType, TBContext.ProjectFileInfo.CurrentProject.AreaName, sPath });
+                    method3.Invoke(o3, new object[] { "TB", null, SMPDFFile, CoverPDFFile, OutPDF, TBContext.ProjectFileInfo.CurrentProject.XMType, TBContext.ProjectFileInfo.CurrentProject.BiaoDuanType, TBContext.ProjectFileInfo.CurrentProject.AreaName, xmlStream });
                 }
             }
         }
