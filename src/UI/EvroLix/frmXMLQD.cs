@@ -1942,17 +1942,17 @@ namespace TorveRex.UI.EvroLix
             // also clears IsUsed so the next PDF run does not reconvert from it.
             if (show)
             {
-                foreach (Control o in tabSelectQD.Controls)
+                foreach (Control ctrl in tabSelectQD.Controls)
                 {
-                    o.Visible = false;
+                    ctrl.Visible = false;
                 }
                 DZexcelQDImportPanel.Visible = true;
             }
             else
             {
-                foreach (Control o in tabSelectQD.Controls)
+                foreach (Control ctrl in tabSelectQD.Controls)
                 {
-                    o.Visible = true;
+                    ctrl.Visible = true;
                 }
                 DZexcelQDImportPanel.Visible = false;
                 DZexcelQDImportPanel.IsUsed = false;
