@@ -1421,12 +1421,12 @@ namespace TorveRex.UI.EvroLix
                 return "";
             }
 
-            var o = method3.Invoke(o3, new object[] { path });
-            if (o == null)
+            var result = method3.Invoke(o3, new object[] { path });
+            if (result == null)
             {
                 return "0";
             }
-            return o.ToString();
+            return result.ToString();
         }
 
         /// <summary>
