@@ -551,12 +551,12 @@ namespace TorveRex.UI.EvroLix
                 // needs the grid rows to exist, so it runs after binding.
                 foreach (DataGridViewRow dr in this.dgDataShow.Rows)
                 {
-                    string str = ((DataRowView)dr.DataBoundItem)["TiaoZhengPrice"].ToString();
-                    double s = 0;
-                    bool IsDigit = double.TryParse(str, out s);
+                    string strTiaoZhengPrice = ((DataRowView)dr.DataBoundItem)["TiaoZhengPrice"].ToString();
+                    double tiaoZhengPrice = 0;
+                    bool IsDigit = double.TryParse(strTiaoZhengPrice, out tiaoZhengPrice);
                     if (IsDigit)
                     {
-                        if (s > 0 || s < 0)
+                        if (tiaoZhengPrice > 0 || tiaoZhengPrice < 0)
                         {
                             dr.DefaultCellStyle.ForeColor = Color.Red;
                             dr.DefaultCellStyle.SelectionForeColor = Color.Red;
