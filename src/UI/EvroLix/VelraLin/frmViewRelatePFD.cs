@@ -148,31 +148,31 @@ namespace TorveRex.UI.EvroLix.VelraLin
         public virtual DataView GetListData()
         {
             DataView dv = base.TBContext.ProjectFileInfo.ExecuteDataView("select 0 as xh,FileName,FileName as RealName,FileCatalog,DisplayType, 0 as IsGen,0 as isPDFMarked,0 as IsQianZhang,IsNeedQianZhang,FileLX from TBFileForm where DisplayType not in (-1,24) order by FileCatalog");
-            DataView dvt = base.TBContext.ProjectFileInfo.ExecuteDataView("select FileName,RealName,isPDFMarked,IsQianZhang,FileCatalog from TBFiles where FileType=0");
+            DataView dvTBFiles = base.TBContext.ProjectFileInfo.ExecuteDataView("select FileName,RealName,isPDFMarked,IsQianZhang,FileCatalog from TBFiles where FileType=0");
             DataTable dtt = dv.Table;
             dtt.Columns.Add(new DataColumn("IsGenImage", typeof(Image)));
             dtt.Columns.Add(new DataColumn("isPDFMarkedImage", typeof(Image)));
             for (int i = 0; i < dv.Count; i++)
             {
                 dv[i]["xh"] = i + 1;
-                dvt.RowFilter = "FileCatalog='" + dv[i]["FileCatalog"] + "' and RealName='" + dv[i]["FileName"] + "'";
+                dvTBFiles.RowFilter = "FileCatalog='" + dv[i]["FileCatalog"] + "' and RealName='" + dv[i]["FileName"] + "'";
                 // For DisplayType 10, the file counts as generated only when no other file in the
                 // same catalog is still unmarked.
                 if (dv[i]["DisplayType"].ToString() == "10")
                 {
-                    dvt.RowFilter = "FileCatalog='" + dv[i]["FileCatalog"] + "' and isPDFMarked=false and RealName<>'" + dv[i]["FileName"] + "'";
+                    dvTBFiles.RowFilter = "FileCatalog='" + dv[i]["FileCatalog"] + "' and isPDFMarked=false and RealName<>'" + dv[i]["FileName"] + "'";
                     
-                    if (dvt.Count > 0)//技术标节点需挨个检查设置isgen都为flase
+                    if (dvTBFiles.Count > 0)//技术标节点需挨个检查设置isgen都为flase
                     {
                         dv[i]["IsGen"] = 0;
                     }
                     else
                     {
                         dv[i]["IsGen"] = 1;
-                        dvt.RowFilter = "FileCatalog='" + dv[i]["FileCatalog"] + "' and RealName='" + dv[i]["FileName"] + "'";
-                        if (dvt.Count > 0)
+                        dvTBFiles.RowFilter = "FileCatalog='" + dv[i]["FileCatalog"] + "' and RealName='" + dv[i]["FileName"] + "'";
+                        if (dvTBFiles.Count > 0)
                         {
-                            dv[i]["isPDFMarked"] = dvt[0]["isPDFMarked"];
+                            dv[i]["isPDFMarked"] = dvTBFiles[0]["isPDFMarked"];
                         }
                     }
                 }
@@ -180,17 +180,17 @@ namespace TorveRex.UI.EvroLix.VelraLin
                 {
                     // For these tree-style types, generation is judged by whether techTreeList1
                     // has any rows at all, not by this file.
-                    int c = base.TBContext.ProjectFileInfo.ExecuteToInt("select count(*) from techTreeList1");
-                    if (c == 0)
+                    int techTreeCount = base.TBContext.ProjectFileInfo.ExecuteToInt("select count(*) from techTreeList1");
+                    if (techTreeCount == 0)
                     {
                         dv[i]["IsGen"] = 0;
                     }
                     else
                     {
                         dv[i]["IsGen"] = 1;
-                        if (dvt.Count > 0)
+                        if (dvTBFiles.Count > 0)
                         {
-                            dv[i]["isPDFMarked"] = dvt[0]["isPDFMarked"];
+                            dv[i]["isPDFMarked"] = dvTBFiles[0]["isPDFMarked"];
                         }
                     }
                 }
@@ -223,18 +223,18 @@ namespace TorveRex.UI.EvroLix.VelraLin
                     else
                     {
                         dv[i]["IsGen"] = 1;
-                        if (dvt.Count > 0)
+                        if (dvTBFiles.Count > 0)
                         {
-                            dv[i]["isPDFMarked"] = dvt[0]["isPDFMarked"];
+                            dv[i]["isPDFMarked"] = dvTBFiles[0]["isPDFMarked"];
                         }
                     }
                 }
                 else
                 {
-                    if (dvt.Count > 0)//必须是在生成列表中
+                    if (dvTBFiles.Count > 0)//必须是在生成列表中
                     {
                         dv[i]["IsGen"] = 1;
-                        dv[i]["isPDFMarked"] = dvt[0]["isPDFMarked"];
+                        dv[i]["isPDFMarked"] = dvTBFiles[0]["isPDFMarked"];
                     }
                     else
                     {
