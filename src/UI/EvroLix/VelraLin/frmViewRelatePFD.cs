@@ -96,13 +96,13 @@ namespace TorveRex.UI.EvroLix.VelraLin
             {
                 return;
             }
-            string fileName = tvZBFile.SelectedNode.Tag.ToString();
-            if (fileName.Contains("★"))
+            string nodeTag = tvZBFile.SelectedNode.Tag.ToString();
+            if (nodeTag.Contains("★"))
             {
                 //编号★评分类型
                 string xh, pfdtype;
-                xh = fileName.Split('★')[0];
-                pfdtype = fileName.Split('★')[1];
+                xh = nodeTag.Split('★')[0];
+                pfdtype = nodeTag.Split('★')[1];
                 dgvGLXXRset(tvZBFile.SelectedNode.Tag.ToString());
                 DataView dvtemp = dgvGLXX.DataSource as DataView;
                 if (dvtemp == null)
@@ -302,14 +302,14 @@ namespace TorveRex.UI.EvroLix.VelraLin
             {
                 return;
             }
-            string fileName = tvZBFile.SelectedNode.Tag.ToString();
-            if (fileName.Contains("★"))
+            string nodeTag = tvZBFile.SelectedNode.Tag.ToString();
+            if (nodeTag.Contains("★"))
             {
                 //编号★评分类型
                 string xh, pfdtype;
                 string sKSql;
-                xh = fileName.Split('★')[0];
-                pfdtype = fileName.Split('★')[1];
+                xh = nodeTag.Split('★')[0];
+                pfdtype = nodeTag.Split('★')[1];
                 sKSql = "select count(*) from RelateTerm where PFDType='" + SqlText(pfdtype) + "' and PFDXh='" + SqlText(xh) + "' and (PFDMapUrl = '' or PFDMapUrl is null)";
                 int count = base.TBContext.ProjectFileInfo.ExecuteToInt(sKSql);
                 // A nonzero count means the item has no link yet, so there is nothing to remove.
@@ -336,13 +336,13 @@ namespace TorveRex.UI.EvroLix.VelraLin
             {
                 return;
             }
-            string fileName = tvZBFile.SelectedNode.Tag.ToString();
-            if (fileName.Contains("★"))
+            string nodeTag = tvZBFile.SelectedNode.Tag.ToString();
+            if (nodeTag.Contains("★"))
             {
                 //编号★评分类型
                 string xh, pfdtype;
-                xh = fileName.Split('★')[0];
-                pfdtype = fileName.Split('★')[1];
+                xh = nodeTag.Split('★')[0];
+                pfdtype = nodeTag.Split('★')[1];
                 int pageNum = 0;
                 try
                 {
@@ -410,14 +410,14 @@ namespace TorveRex.UI.EvroLix.VelraLin
             // InitializeComponent.
             if (e.ColumnIndex == 2)
             {
-                string fileName = tvZBFile.SelectedNode.Tag.ToString();
-                if (!fileName.Contains("★"))
+                string nodeTag = tvZBFile.SelectedNode.Tag.ToString();
+                if (!nodeTag.Contains("★"))
                 {
                     return;
                 }
                 string xh, pfdtype;
-                xh = fileName.Split('★')[0];
-                pfdtype = fileName.Split('★')[1];
+                xh = nodeTag.Split('★')[0];
+                pfdtype = nodeTag.Split('★')[1];
                 DataView dvtemp = dgvGLXX.DataSource as DataView;
                 // The grid shows only the display name, so the file's FileCatalog is found again
                 // by matching RealName in dvpdf. This leaves dvpdf's RowFilter changed for later
@@ -459,14 +459,14 @@ namespace TorveRex.UI.EvroLix.VelraLin
         {
             dgvGLXX.DataSource = null;
             dv = base.TBContext.ProjectFileInfo.ExecuteDataView("select * from RelateTerm");
-            string fileName = tvZBFile.SelectedNode.Tag.ToString();
-            if (!fileName.Contains("★"))
+            string nodeTag = tvZBFile.SelectedNode.Tag.ToString();
+            if (!nodeTag.Contains("★"))
             {
                 return;
             }
             string xh, pfdtype;
-            xh = fileName.Split('★')[0];
-            pfdtype = fileName.Split('★')[1];
+            xh = nodeTag.Split('★')[0];
+            pfdtype = nodeTag.Split('★')[1];
             dv.RowFilter = "PFDXh='" + xh + "' and PFDType='" + pfdtype + "'";
             if (dv.Count == 0)
             {
