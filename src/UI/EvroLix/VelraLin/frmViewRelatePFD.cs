@@ -361,21 +361,21 @@ namespace TorveRex.UI.EvroLix.VelraLin
                     return;
                 }
 
-                string displayflag = dataGridView1.SelectedRows[0].Cells["FileCatalog"].Value.ToString();
+                string fileCatalog = dataGridView1.SelectedRows[0].Cells["FileCatalog"].Value.ToString();
                 string filename = dataGridView1.SelectedRows[0].Cells["FileName"].Value.ToString();
                 string path = this.TBContext.GetTemplatePath()+@"\tmp";
                 string pathfilename = path + "\\" + filename + ".pdf";
            
                 // A link is allowed only to a PDF that has already been generated for the file
                 // selected in dataGridView1.
-                if (!TBContext.ProjectFileInfo.PDFIsGen(filename, displayflag))
+                if (!TBContext.ProjectFileInfo.PDFIsGen(filename, fileCatalog))
                 {
                     MsgBox.ShowWarning("PDF还未生成，请重新生成PDF文件");
                     return;
                 }
                 // A new link is stored as "FileCatalog-Page". Catalog 3 at page 12 gives "3-12".
                 // dgvGLXXRset later splits entries on ';' and '-'.
-                string PFDMapUrl = displayflag + "-" + pageNum;
+                string PFDMapUrl = fileCatalog + "-" + pageNum;
                 DataView dv = TBContext.ProjectFileInfo.ExecuteDataView("select * from RelateTerm  where pfdtype='" + SqlText(pfdtype) + "' and pfdxh='" + SqlText(xh) + "'");
                 if (dv.Count > 0)
                 {
@@ -393,7 +393,7 @@ namespace TorveRex.UI.EvroLix.VelraLin
                 string Sql;
                 Sql = "update RelateTerm set PFDMapUrl='" + SqlText(PFDMapUrl) + "' where pfdtype='" + SqlText(pfdtype) + "' and pfdxh='" + SqlText(xh) + "'  ";
                 base.TBContext.ProjectFileInfo.ExecuteNonQuery(Sql);
-                dvpdf.RowFilter = "FileCatalog=" + displayflag;
+                dvpdf.RowFilter = "FileCatalog=" + fileCatalog;
                 dgvGLXXRset(tvZBFile.SelectedNode.Tag.ToString());
                 tvZBFile.SelectedNode.ForeColor = Color.Black;
             }
@@ -495,7 +495,7 @@ namespace TorveRex.UI.EvroLix.VelraLin
             if (string.IsNullOrEmpty(dv[0]["PFDMapUrl"].ToString())) return;
             string PFDMapUrl = dv[0]["PFDMapUrl"].ToString();
             string[] PFDMapUrlcz = PFDMapUrl.Split(';');
-            string displayflag;
+            string fileCatalog;
             int pageNum;
             DataTable dt = new DataTable();
             dt.Columns.Add(new DataColumn("RealName", typeof(string)));
@@ -505,10 +505,10 @@ namespace TorveRex.UI.EvroLix.VelraLin
             {
                 if (!string.IsNullOrEmpty(s))
                 {
-                    displayflag = s.Split('-')[0];
+                    fileCatalog = s.Split('-')[0];
                     // Each FileCatalog is resolved to its display name through dvpdf. A catalog
                     // that is not in the list makes dvpdf[0] throw.
-                    dvpdf.RowFilter = "FileCatalog='" + displayflag + "'";
+                    dvpdf.RowFilter = "FileCatalog='" + fileCatalog + "'";
                     string showname = dvpdf[0]["RealName"].ToString();
                     pageNum = Convert.ToInt32(s.Split('-')[1]);
                     DataRow dr = dt.NewRow();
