@@ -157,12 +157,12 @@ namespace TorveRex.UI.EvroLix.VelraLin
                         string Method_name = "GetZtbInfo";
                         object[] parameters = new object[1] { BasicDB.Instance.XiaQuCode };
                         object o = ComFunction.InvokeWebService(url, class_name, Method_name, parameters);
-                        string ss = o.ToString();
+                        string infoXml = o.ToString();
                         // Paragraph tags are stripped before parsing so they do not end up as XML
                         // elements in the DataSet.
-                        ss = ss.Replace("<p>", "").Replace("</p>", "").ToString();
+                        infoXml = infoXml.Replace("<p>", "").Replace("</p>", "").ToString();
                         ds = new DataSet();
-                        byte[] byteArray = Encoding.UTF8.GetBytes(ss.ToString());
+                        byte[] byteArray = Encoding.UTF8.GetBytes(infoXml.ToString());
                         MemoryStream stream = new MemoryStream(byteArray);
                         XmlReaderSettings settings = new XmlReaderSettings();
                         // DTDs are ignored and no resolver is set, so the reply cannot make the
@@ -178,7 +178,7 @@ namespace TorveRex.UI.EvroLix.VelraLin
                             // Row 0 of the Info table is taken as the newest item; its InfoDate
                             // decides whether anything pops up.
                             DateTime lastInfoDate = DateTime.Parse(ds.Tables["Info"].Rows[0]["InfoDate"].ToString());
-                            DateTime liredate = DateTime.Now;
+                            DateTime lastPopDate = DateTime.Now;
                             // 获取上次弹出的日期，如果有更新的消息，则弹出最新的
                             string inipath = Application.StartupPath + "\\ini.ini";
                             if (!File.Exists(inipath))
@@ -193,16 +193,16 @@ namespace TorveRex.UI.EvroLix.VelraLin
                             // only if its InfoDate is later than now.
                             if (string.IsNullOrEmpty(lastUpNewDate))
                             {
-                                ini.SetValue("lastUpNewDate", "lastUpNewDate", liredate);
+                                ini.SetValue("lastUpNewDate", "lastUpNewDate", lastPopDate);
                                 this.PopFrm(mainPanel, ds.Tables["Info"].Rows[0]["InfoContent"].ToString());
                                 continue;
                             }
                             else
                             {
-                                // If the stored text does not parse, TryParse sets liredate to
+                                // If the stored text does not parse, TryParse sets lastPopDate to
                                 // DateTime.MinValue, so the newest item is shown.
-                                DateTime.TryParse(lastUpNewDate, out liredate);
-                                if (liredate < lastInfoDate)
+                                DateTime.TryParse(lastUpNewDate, out lastPopDate);
+                                if (lastPopDate < lastInfoDate)
                                 {
                                     this.PopFrm(mainPanel, ds.Tables["Info"].Rows[0]["InfoContent"].ToString());
                                     // The item's own date is stored rather than the current time,
