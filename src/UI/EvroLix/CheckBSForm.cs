@@ -777,65 +777,65 @@ namespace TorveRex.UI.EvroLix
                 // exact parameter type lists. If a name or signature in the loaded assembly
                 // changes, GetType or GetMethod returns null and the invoke throws. That exception
                 // is caught below and shown to the user as a check failure.
-                Assembly s = Assembly.LoadFile(dllFile);
-                Type ss = s.GetType("QingDanImport.TBImport");
-                object o = Activator.CreateInstance(ss);
-                EventInfo eventInfo = ss.GetEvent("importProcess");
+                Assembly dllAssembly = Assembly.LoadFile(dllFile);
+                Type objType = dllAssembly.GetType("QingDanImport.TBImport");
+                object obj = Activator.CreateInstance(objType);
+                EventInfo eventInfo = objType.GetEvent("importProcess");
                 // ImportProgressBar and QingBiaoProgressBar are non-public instance methods looked
                 // up by name on the runtime type. Their signatures must match the loaded
                 // assemblies' event handler types, or CreateDelegate throws.
                 MethodInfo methodHandler = this.GetType().GetMethod("ImportProgressBar", BindingFlags.NonPublic | BindingFlags.Instance);
                 Delegate d = Delegate.CreateDelegate(eventInfo.EventHandlerType, this, methodHandler);
-                eventInfo.AddEventHandler(o, d);
+                eventInfo.AddEventHandler(obj, d);
                 this.TBContext.FireDoProcess("开始导入投标文件", 0);
 
-                PropertyInfo pTestHService = ss.GetProperty("DQInfo");
-                pTestHService.SetValue(o, DQInfo, null);
+                PropertyInfo pTestHService = objType.GetProperty("DQInfo");
+                pTestHService.SetValue(obj, DQInfo, null);
 
                 // DelInfo clears the previous data for the fixed keys "Test"/"TestDW" before the
                 // import. The same keys are passed to ImportEco and CheckItem, so all three calls
                 // must keep them identical.
-                MethodInfo m1 = ss.GetMethod("DelInfo", new Type[] { typeof(string), typeof(string), typeof(Database), typeof(DbConnection) });
-                m1.Invoke(o, new object[] { "Test", "TestDW", db, conn });
-                MethodInfo m = ss.GetMethod("ImportEco", new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+                MethodInfo m1 = objType.GetMethod("DelInfo", new Type[] { typeof(string), typeof(string), typeof(Database), typeof(DbConnection) });
+                m1.Invoke(obj, new object[] { "Test", "TestDW", db, conn });
+                MethodInfo m = objType.GetMethod("ImportEco", new Type[] { typeof(string), typeof(string), typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
                 // With the BZFJSGDZZB template, the importer is always given "1" in the
                 // project-type slot in place of the project's XMType. The same substitution is
                 // repeated for the tender import and for CheckItem.
                 if (this.TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "BZFJSGDZZB")
                 {
-                    m.Invoke(o, new object[] { "Test", "TestDW", "TestDW", File.ReadAllBytes(TBQDXML), db, conn, "1", this.TBContext.ProjectFileInfo.CurrentProject.BiaoDuanType });
+                    m.Invoke(obj, new object[] { "Test", "TestDW", "TestDW", File.ReadAllBytes(TBQDXML), db, conn, "1", this.TBContext.ProjectFileInfo.CurrentProject.BiaoDuanType });
                 }
                 else
                 {
-                    m.Invoke(o, new object[] { "Test", "TestDW", "TestDW", File.ReadAllBytes(TBQDXML), db, conn, this.TBContext.ProjectFileInfo.CurrentProject.XMType, this.TBContext.ProjectFileInfo.CurrentProject.BiaoDuanType });
+                    m.Invoke(obj, new object[] { "Test", "TestDW", "TestDW", File.ReadAllBytes(TBQDXML), db, conn, this.TBContext.ProjectFileInfo.CurrentProject.XMType, this.TBContext.ProjectFileInfo.CurrentProject.BiaoDuanType });
                 }
 
                 // The bidder bill is imported before the tender bill, and both imports finish
                 // before QingBiaoReset and CheckItem run against the same connection.
                 this.TBContext.FireDoProcess("开始导入招标文件", 0);
 
-                ss = s.GetType("QingDanImport.ZBImport");
-                o = Activator.CreateInstance(ss);
-                eventInfo = ss.GetEvent("importProcess");
+                objType = dllAssembly.GetType("QingDanImport.ZBImport");
+                obj = Activator.CreateInstance(objType);
+                eventInfo = objType.GetEvent("importProcess");
                 methodHandler = this.GetType().GetMethod("ImportProgressBar", BindingFlags.NonPublic | BindingFlags.Instance);
                 d = Delegate.CreateDelegate(eventInfo.EventHandlerType, this, methodHandler);
-                eventInfo.AddEventHandler(o, d);
+                eventInfo.AddEventHandler(obj, d);
 
 
-                pTestHService = ss.GetProperty("DQInfo");
-                pTestHService.SetValue(o, DQInfo, null);
+                pTestHService = objType.GetProperty("DQInfo");
+                pTestHService.SetValue(obj, DQInfo, null);
 
-                m1 = ss.GetMethod("DelInfo", new Type[] { typeof(string), typeof(Database), typeof(DbConnection) });
-                m1.Invoke(o, new object[] { "Test", db, conn });
-                m = ss.GetMethod("ImportEco", new Type[] { typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });               
+                m1 = objType.GetMethod("DelInfo", new Type[] { typeof(string), typeof(Database), typeof(DbConnection) });
+                m1.Invoke(obj, new object[] { "Test", db, conn });
+                m = objType.GetMethod("ImportEco", new Type[] { typeof(string), typeof(byte[]), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });               
 
                 if (this.TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "BZFJSGDZZB")
                 {
-                    m.Invoke(o, new object[] { "Test", File.ReadAllBytes(ZBQDXML), db, conn, "1", this.TBContext.ProjectFileInfo.CurrentProject.BiaoDuanType });
+                    m.Invoke(obj, new object[] { "Test", File.ReadAllBytes(ZBQDXML), db, conn, "1", this.TBContext.ProjectFileInfo.CurrentProject.BiaoDuanType });
                 }
                 else
                 {
-                    m.Invoke(o, new object[] { "Test", File.ReadAllBytes(ZBQDXML), db, conn, this.TBContext.ProjectFileInfo.CurrentProject.XMType, this.TBContext.ProjectFileInfo.CurrentProject.BiaoDuanType });
+                    m.Invoke(obj, new object[] { "Test", File.ReadAllBytes(ZBQDXML), db, conn, this.TBContext.ProjectFileInfo.CurrentProject.XMType, this.TBContext.ProjectFileInfo.CurrentProject.BiaoDuanType });
                 }
 
                 this.TBContext.FireDoProcess("开始" + this.CheckName, 0);
@@ -854,18 +854,18 @@ namespace TorveRex.UI.EvroLix
                     return;
                 }
 
-                s = Assembly.LoadFile(dllFile);
-                ss = s.GetType("Alvorio.PingBiao.QingBiao.QingBiaoHelper");
+                dllAssembly = Assembly.LoadFile(dllFile);
+                objType = dllAssembly.GetType("Alvorio.PingBiao.QingBiao.QingBiaoHelper");
 
-                o = Activator.CreateInstance(ss);
-                eventInfo = ss.GetEvent("processEvent");
+                obj = Activator.CreateInstance(objType);
+                eventInfo = objType.GetEvent("processEvent");
                 methodHandler = this.GetType().GetMethod("QingBiaoProgressBar", BindingFlags.NonPublic | BindingFlags.Instance);
                 d = Delegate.CreateDelegate(eventInfo.EventHandlerType, this, methodHandler);
-                eventInfo.AddEventHandler(o, d);
+                eventInfo.AddEventHandler(obj, d);
 
 
-                m = ss.GetMethod("QingBiaoReset", new Type[] { typeof(string), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
-                m.Invoke(o, new object[] { "Test", db, conn, "", this.TBContext.ProjectFileInfo.CurrentProject.XMType });
+                m = objType.GetMethod("QingBiaoReset", new Type[] { typeof(string), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+                m.Invoke(obj, new object[] { "Test", db, conn, "", this.TBContext.ProjectFileInfo.CurrentProject.XMType });
 
 
 
@@ -879,26 +879,26 @@ namespace TorveRex.UI.EvroLix
                 {
                     if (ZBQDXML.Substring(ZBQDXML.LastIndexOf('.') + 1, 3) == "qdz")
                     {
-                        m = ss.GetMethod("CheckItem", new Type[] { typeof(string), typeof(string), typeof(string), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+                        m = objType.GetMethod("CheckItem", new Type[] { typeof(string), typeof(string), typeof(string), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
                         if (this.TBContext.ProjectFileInfo.CurrentProject.UseZBTempCode == "BZFJSGDZZB")
                         {
-                            m.Invoke(o, new object[] { "Test", "TestDW", "TestDW", db, conn, "DQBinZhouFL", "1" });
+                            m.Invoke(obj, new object[] { "Test", "TestDW", "TestDW", db, conn, "DQBinZhouFL", "1" });
                         }
                         else
                         {
-                            m.Invoke(o, new object[] { "Test", "TestDW", "TestDW", db, conn, "DQBinZhouFL", this.TBContext.ProjectFileInfo.CurrentProject.XMType });
+                            m.Invoke(obj, new object[] { "Test", "TestDW", "TestDW", db, conn, "DQBinZhouFL", this.TBContext.ProjectFileInfo.CurrentProject.XMType });
                         }
                     }
                     else
                     {
-                        m = ss.GetMethod("CheckItem", new Type[] { typeof(string), typeof(string), typeof(string), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
-                        m.Invoke(o, new object[] { "Test", "TestDW", "TestDW", db, conn, this.TBContext.ProjectFileInfo.CurrentProject.AreaName, this.TBContext.ProjectFileInfo.CurrentProject.XMType });
+                        m = objType.GetMethod("CheckItem", new Type[] { typeof(string), typeof(string), typeof(string), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+                        m.Invoke(obj, new object[] { "Test", "TestDW", "TestDW", db, conn, this.TBContext.ProjectFileInfo.CurrentProject.AreaName, this.TBContext.ProjectFileInfo.CurrentProject.XMType });
                     }
                 }
                 else
                 {
-                    m = ss.GetMethod("CheckItem", new Type[] { typeof(string), typeof(string), typeof(string), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
-                    m.Invoke(o, new object[] { "Test", "TestDW", "TestDW", db, conn, this.TBContext.ProjectFileInfo.CurrentProject.AreaName, this.TBContext.ProjectFileInfo.CurrentProject.XMType });
+                    m = objType.GetMethod("CheckItem", new Type[] { typeof(string), typeof(string), typeof(string), typeof(Database), typeof(DbConnection), typeof(string), typeof(string) });
+                    m.Invoke(obj, new object[] { "Test", "TestDW", "TestDW", db, conn, this.TBContext.ProjectFileInfo.CurrentProject.AreaName, this.TBContext.ProjectFileInfo.CurrentProject.XMType });
                 }
 
 
