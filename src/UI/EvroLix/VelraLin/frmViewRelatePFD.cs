@@ -104,13 +104,13 @@ namespace TorveRex.UI.EvroLix.VelraLin
                 xh = nodeTag.Split('★')[0];
                 pfdtype = nodeTag.Split('★')[1];
                 dgvGLXXRset(tvZBFile.SelectedNode.Tag.ToString());
-                DataView dvtemp = dgvGLXX.DataSource as DataView;
-                if (dvtemp == null)
+                DataView dvGLXX = dgvGLXX.DataSource as DataView;
+                if (dvGLXX == null)
                 {
                     return;
                 }
                 // Only the first linked page of the item is opened on selection.
-                if (dvtemp.Count > 0)
+                if (dvGLXX.Count > 0)
                 {
                     Type formType =TBContext.FormTypelst[DisplayType];
                     if (formType == null)
@@ -121,9 +121,9 @@ namespace TorveRex.UI.EvroLix.VelraLin
                     curForm.TBContext = TBContext;
                     // The first link's display name is mapped back to its FileCatalog through
                     // dvpdf. This assumes the name is present there, otherwise dvpdf[0] throws.
-                    dvpdf.RowFilter = "RealName = '" + dvtemp[0]["RealName"].ToString() + "'";
+                    dvpdf.RowFilter = "RealName = '" + dvGLXX[0]["RealName"].ToString() + "'";
                     string FileCatalog= dvpdf[0]["FileCatalog"].ToString();
-                    curForm.OpenNodeName = dvtemp[0]["RealName"].ToString();
+                    curForm.OpenNodeName = dvGLXX[0]["RealName"].ToString();
                     curForm.FileCatalog = FileCatalog;
                     curForm.DisplayType = DisplayType;
                     string path1 = curForm.GetPDFPath();
@@ -134,7 +134,7 @@ namespace TorveRex.UI.EvroLix.VelraLin
                     // DoEvents lets pending paint messages run before the viewer loads the file.
                     Application.DoEvents();
                     basePdf1.ShowFile(path1, IsCopyNew);
-                    basePdf1.GoToPagePos(Convert.ToInt32(dvtemp[0]["Page"]));
+                    basePdf1.GoToPagePos(Convert.ToInt32(dvGLXX[0]["Page"]));
                 }
             }
 
@@ -418,17 +418,17 @@ namespace TorveRex.UI.EvroLix.VelraLin
                 string xh, pfdtype;
                 xh = nodeTag.Split('★')[0];
                 pfdtype = nodeTag.Split('★')[1];
-                DataView dvtemp = dgvGLXX.DataSource as DataView;
+                DataView dvGLXX = dgvGLXX.DataSource as DataView;
                 // The grid shows only the display name, so the file's FileCatalog is found again
                 // by matching RealName in dvpdf. This leaves dvpdf's RowFilter changed for later
                 // readers.
-                dvpdf.RowFilter = "RealName = '" + dvtemp[e.RowIndex]["RealName"].ToString() + "'";
+                dvpdf.RowFilter = "RealName = '" + dvGLXX[e.RowIndex]["RealName"].ToString() + "'";
                 string FileCatalog = dvpdf[0]["FileCatalog"].ToString();
                 // dv is the RelateTerm view that dgvGLXXRset last filtered to the selected item,
                 // so row 0 is that item's current mapping. This depends on dgvGLXXRset having run
                 // for the current node.
                 string oldPFDMapUrl = dv[0]["PFDMapUrl"].ToString();
-                string needDel = FileCatalog + "-" + dvtemp[e.RowIndex]["Page"].ToString();
+                string needDel = FileCatalog + "-" + dvGLXX[e.RowIndex]["Page"].ToString();
                 // PFDMapUrl holds ';'-separated "FileCatalog-Page" entries, for example
                 // "3-12;5-4". Removing "3-12" leaves ";5-4", and the trims turn that into "5-4".
                 // Replace removes every occurrence of the text, including one that sits inside a
@@ -441,9 +441,9 @@ namespace TorveRex.UI.EvroLix.VelraLin
                 Sql = "update RelateTerm set PFDMapUrl='" + SqlText(newPFDMapUrl) + "' where  PFDMapUrl='" + SqlText(oldPFDMapUrl) + "' and PFDType='" + SqlText(pfdtype) + "' and PFDXh='" + SqlText(xh) + "'";
                 base.TBContext.ProjectFileInfo.ExecuteNonQuery(Sql);
 
-                string temp;
-                temp=base.TBContext.ProjectFileInfo.ExecuteToString("select PFDMapUrl from RelateTerm where PFDType='" + SqlText(pfdtype) + "' and PFDXh='" + SqlText(xh) + "'");
-                if (string.IsNullOrEmpty(temp))
+                string curPFDMapUrl;
+                curPFDMapUrl=base.TBContext.ProjectFileInfo.ExecuteToString("select PFDMapUrl from RelateTerm where PFDType='" + SqlText(pfdtype) + "' and PFDXh='" + SqlText(xh) + "'");
+                if (string.IsNullOrEmpty(curPFDMapUrl))
                 {
                     tvZBFile.SelectedNode.ForeColor = Color.Red;
                 }
